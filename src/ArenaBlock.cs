@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ArenaBlock : MonoBehaviour {
+
+    public GameObject[] enemies;
+    public GameObject obj;
+
+	void Start () {
+	}
+
+    /// <summary>
+    /// Counts entries still present; destroyed enemies compare equal to null.
+    /// </summary>
+    public int CheckEnemies() {
+        int i = 0;
+        for (int c = 0; c < enemies.Length; c++) {
+            if (enemies[c] != null) {
+                i++;
+            }
+        }
+        return i;
+    }
+	void Update () {
+        if (CheckEnemies() == 0) {
+            // Sends the message every frame while the block is clear, so the target gets
+            // DoBehaviour again each frame.
+            obj.transform.SendMessage("DoBehaviour");
+        }
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for boss spells; subclasses override DoSpell.
+/// </summary>
+public class Boss_4_5_spell : MonoBehaviour 
+{
+	void Start () 
+    {
+	    	
+	}
+
+    /// <summary>
+    /// The default only logs.
+    /// </summary>
+    protected virtual void DoSpell()
+    {
+        Debug.Log("Spell");
+    }
+
+}

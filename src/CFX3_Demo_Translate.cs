@@ -1,0 +1,27 @@
+using UnityEngine;
+ 
+public class CFX3_Demo_Translate : MonoBehaviour {
+
+	public bool gravity;
+
+	private Vector3 dir;
+	public float speed = 30;
+	public Vector3 rotation = Vector3.forward;
+	public Vector3 axis = Vector3.forward;
+ 
+ 
+	void Start () 
+	{
+		dir = new Vector3(Random.Range(0f,360), Random.Range(0f,360), Random.Range(0f,360));
+		// Scale keeps the random angle only on axes where rotation is nonzero, so the default
+		// turns around Z only.
+		dir.Scale(rotation);
+		transform.localEulerAngles = dir;
+	}
+ 
+	void Update () 
+	{
+		transform.Translate(axis*speed*Time.deltaTime,Space.Self);
+	}
+ 
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class SmoothRotating : MonoBehaviour {
+
+	public float speed;
+	public float power;
+	private float t;
+	private float l;
+	
+	private Vector3 startAngles;
+	public bool smooth;
+	// Use this for initialization
+	void Start () {
+		startAngles = transform.eulerAngles;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		t += Time.deltaTime * speed;
+		// v swings between -power and +power degrees around the start angle.
+		float v = Mathf.PingPong(t, power * 2);
+		v -= power;
+		Vector3 ang;
+		if (smooth) {
+			l = Mathf.Lerp(l, v, Time.deltaTime);
+			ang = Vector3.forward * l;
+		}
+		else 
+			ang = Vector3.forward * v;
+		// Uses world angles, so parent rotation is overridden.
+		transform.eulerAngles = startAngles + ang;
+	}
+}
