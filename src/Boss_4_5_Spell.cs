@@ -5,6 +5,15 @@ using UnityEngine;
 /// </summary>
 public class Boss_4_5_spell : MonoBehaviour {
 
+	void Start () 
+    {
+	    	
+	}
+
+    /// <summary>
+    /// The default only logs.
+    /// </summary>
     protected virtual void DoSpell() { 
+        Debug.Log("Spell");
     }
 }

@@ -137,10 +137,13 @@ sealed class ProgressBinder : SerializationBinder
 
     public override Type BindToType(string assemblyName, string typeName)
     {
-        // Matches on full type name alone; the assembly name is ignored.
+        // Matches on full type name alone; the assembly name is ignored. A generic type's name
+        // also names its arguments' assemblies, which the runtime may write under older names, so
+        // the name is resolved as well.
+        Type named = Type.GetType(typeName);
         foreach (Type t in allowed)
         {
-            if (t.FullName == typeName)
+            if (t.FullName == typeName || t == named)
                 return t;
         }
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// State of an atlas source.
+/// </summary>
+public enum SpFlag {
+	JustCreated
+}

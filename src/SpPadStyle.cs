@@ -1,0 +1,5 @@
+/// <summary>
+/// How an atlas source is padded.
+/// </summary>
+public enum SpPadStyle {
+}
