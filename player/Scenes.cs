@@ -342,7 +342,21 @@ public static class Scenes
             stat.textCost = MakeText("Cost" + i, shopPanel.transform);
         }
 
-        GameObject skateBar = Obj("SkateBar", hud.transform);
+        gui.skillUnlockWindows = new UnlockSkill_Window[3];
+        gui.skillUpScreen = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            var window = gui.skillUnlockWindows[i] = Obj("UnlockSkill" + i, canvas, false).AddComponent<UnlockSkill_Window>();
+            window.skillName = MakeText("SkillName", window.transform);
+            GameObject tutorial = window.tutWindow = Obj("SkillTutorial" + i, canvas, false);
+            var screen = tutorial.AddComponent<Tutorial_Screen>();
+            screen.joystickIcon = Obj("JoystickIcon", tutorial.transform);
+            MakeButton("ShowSkillTutorial", window.transform, window.ShowTutorial);
+            MakeButton("CloseSkillTutorial", tutorial.transform, () => { tutorial.SetActive(false); gui.ShowHud(); });
+            gui.skillUpScreen[i] = Obj("SkillLevelUp" + i, canvas, false);
+        }
+
+        GameObject skateBar = Obj("SkateBar", canvas);
         var bar = skateBar.AddComponent<SkateBar>();
         bar.fill = MakeImage("SkateFill", skateBar.transform);
         bar.appearSpeed = 2; bar.fadeSpeed = 2;

@@ -89,6 +89,7 @@ namespace UnityEngine
             RunInvokes();
             RunStarts();
             ForEachBehaviour("LateUpdate");
+            ForEachBehaviour("OnGUI");
             RunCoroutines(Phase.EndOfFrame);
             RunDestroys();
             if (pendingLoad != null)
@@ -341,6 +342,7 @@ namespace UnityEngine
         {
             var g = new GameObject(src.name, false) { tag = src.tag, layer = src.layer };
             g.SetActiveQuiet(src.activeSelf);
+            if (src.transform.GetType() != typeof(Transform)) g.AddComponent(src.transform.GetType());
             map[src] = g;
             map[src.transform] = g.transform;
             if (parent != null) { g.transform.parentT = parent; parent.children.Add(g.transform); }
@@ -421,6 +423,8 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object m) ? m : o;
                 case string _: return v;
+                // A call on an object inside the copy is pointed at the copy, as the engine's persistent calls are.
+                case Delegate d: return d.Target is Object target && map.TryGetValue(target, out Object to) ? Delegate.CreateDelegate(d.GetType(), to, d.Method) : d;
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(CloneValue(a.GetValue(i), map, depth + 1), i);

@@ -329,7 +329,8 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-                    if ((ra == null && rbb == null) || ra == rbb || ignored.Contains((a, b))) continue;
+                    // As in the engine, a contact needs a body that is neither static nor kinematic.
+                    if (!Dynamic(ra) && !Dynamic(rbb) || ra == rbb || ignored.Contains((a, b))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (Overlap(a, b, trigger ? 0 : Skin)) now[(a, b)] = trigger;
                 }
@@ -340,6 +341,8 @@ namespace UnityEngine
                     Message(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit2D");
             contacts = now;
         }
+
+        static bool Dynamic(Rigidbody2D rb) => rb != null && !rb.isKinematic;
 
         static void Message(Collider2D a, Collider2D b, bool trigger, string kind)
         {

@@ -100,7 +100,7 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) => axes[name] = value;
         public static void SetTouches(params Touch[] touches) { touchList.Clear(); touchList.AddRange(touches); }
 
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void EndFrame() { down.Clear(); up.Clear(); GUI.clicked = null; }
         internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList.Clear(); mousePosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
