@@ -334,7 +334,7 @@ public static class Scenes
         for (int i = 0; i < 3; i++)
         {
             int id = i;
-            var stat = shopStats.stats[i] = new ShopController_Stats.Stat { id = i };
+            var stat = shopStats.stats[i] = new ShopController_Stats.Stat { id = i, icons = new GameObject[0] };
             stat.iconsGroup = Obj("Stat" + i + "Icons", shopPanel.transform);
             for (int k = 0; k < 6; k++) Obj("Icon" + k, stat.iconsGroup.transform);
             stat.onButton = MakeButton("Buy" + i, shopPanel.transform, () => shopStats.AddLevel(id)).gameObject;
