@@ -17,10 +17,9 @@ public class ScreenScaler : MonoBehaviour
     void Scale()
     {
     
-        // position is a percentage of the screen. Both axes use Screen.width, and the integer
-        // division truncates, e.g. width 1050 gives 10 per percent.
-        float posX = Screen.width / 100 * position.x;
-        float posY = Screen.width / 100 * position.y;
+        // position is a percentage of the screen's width (x) and height (y).
+        float posX = Screen.width / 100f * position.x;
+        float posY = Screen.height / 100f * position.y;
     
         Vector3 newPos = uiCamera.ScreenToWorldPoint(new Vector3(posX, posY, position.z));
     
