@@ -18,6 +18,7 @@ public static class Scenes
         Engine.AddScene(MenuIndex, "Test", BuildMenu);
         Engine.AddScene(LoadingIndex, "loading_screen", BuildLoading);
         Engine.AddScene(Level1Index, "level_1", BuildLevel1);
+        Engine.AddScene(Level1Index + 1, "level_2", BuildLevel1); // the next level, for NextLevel and Level2
     }
 
     // ---- helpers ----

@@ -415,10 +415,11 @@ public void Win()
 		}
 		Debug.Log ("Loading : " + id);
 		// Marking the entry notSaved makes a fresh load start at the level beginning instead of
-		// the checkpoint.
+		// the checkpoint; it is saved, as the loaded scene reads the save.
 		if (GetProgressID (id) != -1) {
 			Debug.Log ("Erased at " + GetProgressID (id));
 			progressData.progress [GetProgressID (id)].notSaved = true;
+			Save ();
 		}
 		StartCoroutine (InnerLoad (id));
 	}
