@@ -58,8 +58,8 @@ public class AudioManager : MonoBehaviour
 		void Update ()
 		{
 				// The SFX volume drives the global listener every frame, so it also scales the
-				// music source on top of its own volume.
-				AudioListener.volume = volumeSFX;
+				// music source on top of its own volume; mute silences both.
+				AudioListener.volume = mute ? 0 : volumeSFX;
 		}
 
 		public void Mute ()
@@ -103,10 +103,9 @@ public class AudioManager : MonoBehaviour
 						volumeMusic = sliderMusic.value;
 				}
 
-				// The menu slider, if present, wins over the in-game music slider because it is
-				// read last.
+				// The menu slider is only mirrored from the value, as in SetVolumes.
 				if (sliderMusicMenu) {
-						volumeMusic = sliderMusicMenu.value;
+						sliderMusicMenu.value = volumeMusic;
 				}
 
 				// The music source is looked up by name on first need, so it can live in another
@@ -133,7 +132,7 @@ public class AudioManager : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Saves the value but does not apply it to the music source.
+		/// Saves the value and applies it to the music source.
 		/// </summary>
 		public void SetMusicVolumeMenu ()
 		{
@@ -146,5 +145,6 @@ public class AudioManager : MonoBehaviour
 				}
 				if (!music)
 						return;
+				music.volume = volumeMusic;
 		}
 }
