@@ -131,6 +131,9 @@ public static class Scenes
         MakeButton("NoAds", mainMenu.menu.transform, game.OpenNoAdsStore);
         MakeButton("OtherGames", mainMenu.menu.transform, game.OpenCriterionSite);
         MakeButton("Exit", mainMenu.menu.transform, game.Exit);
+        GameObject store = Obj("Store");
+        store.AddComponent<AdsInitiator>();
+        MakeButton("BuyNoAds", mainMenu.menu.transform, store.AddComponent<Soomla.Store.Example.NORRATEC_StoreController>().BuyNoAdsItem);
         MakeButton("NewGame", mainMenu.startNewGame.transform, () => mainMenu.NewGame(false));
         MakeButton("NewGameHardcore", mainMenu.startNewGame.transform, () => mainMenu.NewGame(true));
 

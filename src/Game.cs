@@ -239,6 +239,9 @@ public class Game:MonoBehaviour
 	}
 	private void SetAds()
 	{
+		if (Soomla.Store.Example.NORRATEC_StoreController.IsNoAdsBuyed ()) {
+			ads = false;
+		}
 	}
 	
 	
