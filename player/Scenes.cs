@@ -18,6 +18,7 @@ public static class Scenes
         Engine.AddScene(MenuIndex, "Test", BuildMenu);
         Engine.AddScene(LoadingIndex, "loading_screen", BuildLoading);
         Engine.AddScene(Level1Index, "level_1", BuildLevel1);
+        Engine.AddScene(Level1Index + 1, "level_2", BuildLevel1); // the next level, for NextLevel and Level2
     }
 
     // ---- helpers ----
@@ -130,6 +131,9 @@ public static class Scenes
         MakeButton("NoAds", mainMenu.menu.transform, game.OpenNoAdsStore);
         MakeButton("OtherGames", mainMenu.menu.transform, game.OpenCriterionSite);
         MakeButton("Exit", mainMenu.menu.transform, game.Exit);
+        GameObject store = Obj("Store");
+        store.AddComponent<AdsInitiator>();
+        MakeButton("BuyNoAds", mainMenu.menu.transform, store.AddComponent<Soomla.Store.Example.NORRATEC_StoreController>().BuyNoAdsItem);
         MakeButton("NewGame", mainMenu.startNewGame.transform, () => mainMenu.NewGame(false));
         MakeButton("NewGameHardcore", mainMenu.startNewGame.transform, () => mainMenu.NewGame(true));
 

@@ -239,6 +239,9 @@ public class Game:MonoBehaviour
 	}
 	private void SetAds()
 	{
+		if (Soomla.Store.Example.NORRATEC_StoreController.IsNoAdsBuyed ()) {
+			ads = false;
+		}
 	}
 	
 	
@@ -415,10 +418,11 @@ public void Win()
 		}
 		Debug.Log ("Loading : " + id);
 		// Marking the entry notSaved makes a fresh load start at the level beginning instead of
-		// the checkpoint.
+		// the checkpoint; it is saved, as the loaded scene reads the save.
 		if (GetProgressID (id) != -1) {
 			Debug.Log ("Erased at " + GetProgressID (id));
 			progressData.progress [GetProgressID (id)].notSaved = true;
+			Save ();
 		}
 		StartCoroutine (InnerLoad (id));
 	}
