@@ -69,6 +69,8 @@ namespace UnityEngine
 
         static void StepFrame()
         {
+            // What the host did between frames counts as done in the frame before.
+            FinishFrame();
             frame++;
             Time.BeginFrame(FrameTime);
             fixedAccumulator += Time.deltaTime;
@@ -91,6 +93,12 @@ namespace UnityEngine
             ForEachBehaviour("LateUpdate");
             ForEachBehaviour("OnGUI");
             RunCoroutines(Phase.EndOfFrame);
+            FinishFrame();
+            Input.EndFrame();
+        }
+
+        static void FinishFrame()
+        {
             RunDestroys();
             if (pendingLoad != null)
             {
@@ -99,7 +107,6 @@ namespace UnityEngine
                 DoLoad(load.index);
                 if (load.op != null) { load.op.progress = 1f; load.op.isDone = true; }
             }
-            Input.EndFrame();
         }
 
         static IEnumerable<MonoBehaviour> LiveBehaviours() =>
