@@ -225,7 +225,7 @@ public static class Scenes
         hero.onSkate = true;
         hero.speed = 10; hero.jumpforce = 20; hero.jump2force = 15; hero.jumpWallforce = 10; hero.jumpForceLegs = 18;
         hero.acceleration = 20; hero.maxSpeed = 12; hero.legsSpeed = 8; hero.speedMod = 1; hero.charLenght = 0.5f;
-        hero.hitRate = 0.3f; hero.totalAttacks = 3; hero.skateTrickRadius = 5; hero.maxVerticalJumps = 1;
+        hero.hitRate = 0.3f; hero.totalAttacks = 4; hero.skateTrickRadius = 5; hero.maxVerticalJumps = 1;
         hero.hitEnergy = 2; hero.demonCallCost = 5; hero.demonHoldTime = 1; hero.blockMod = 0.5f;
         hero.maxHealthLevels = new[] { 10, 12, 14, 16, 18, 20 };
         hero.strenghtLevels = new[] { new Vector2(1, 2), new Vector2(2, 3), new Vector2(3, 4), new Vector2(4, 5), new Vector2(5, 6), new Vector2(6, 7) };
@@ -233,7 +233,8 @@ public static class Scenes
         hero.fireKickLevels = new[] { new Vector2(2, 3), new Vector2(3, 4), new Vector2(4, 5), new Vector2(5, 6) };
         hero.sounds = new AudioClip[12];
         for (int i = 0; i < hero.sounds.Length; i++) hero.sounds[i] = Clip("hero_sound_" + i);
-        hero.hitEffect = effect; hero.critEffect = effect;
+        hero.hitEffect = effect; hero.critEffect = effect; hero.useGroundVelocity = true;
+        g.AddComponent<ClipEvents>().events = HeroClips();
 
         var stats = g.AddComponent<HeroStats>();
         stats.maxEnergy = 10;
@@ -250,6 +251,24 @@ public static class Scenes
                 props = new HeroStats.stat.Props { stats1 = new string[0], stats2 = new string[0], stats3 = new string[0] }
             };
         return hero;
+    }
+
+    // The hero's clips (state, time, event): landing, wall jump, hits, the skate/legs switch, block,
+    // plate break (block and plate break share state 13, on legs and on the skate) and the blocked hit.
+    static ClipEvents.Event[] HeroClips()
+    {
+        Func<Animator, bool> skate = a => a.GetBool("onSkate"), legs = a => !a.GetBool("onSkate");
+        ClipEvents.Event E(int state, float time, string message, Func<Animator, bool> when = null) =>
+            new ClipEvents.Event { state = state, time = time, message = message, when = when };
+        return new[]
+        {
+            E(5, 0.15f, "StopLanding"), E(4, 0.1f, "StopWallJump"), E(8, 0.1f, "StopWallJump"), E(4, 0.3f, "EndWallJump"), E(8, 0.3f, "EndWallJump"),
+            E(9, 0.1f, "Hit1", a => a.GetInteger("curHit") == 1), E(9, 0.1f, "Hit2", a => a.GetInteger("curHit") == 2),
+            E(9, 0.1f, "Hit3", a => a.GetInteger("curHit") == 3), E(9, 0.1f, "Hit4", a => a.GetInteger("curHit") == 4),
+            E(9, 0.3f, "ResetShooting"), E(9, 0.3f, "ResetHitting"), E(10, 0.4f, "OnLegs", skate), E(10, 0.4f, "OnSkate", legs),
+            E(13, 0.2f, "ActivateBlock", legs), E(13, 1.4f, "BreakPlates", skate), E(13, 1.5f, "StopBreakPlatesTrick", skate),
+            E(99, 0.2f, "StopTakeDamageBlock"),
+        };
     }
 
     static void BuildEnemy(Vector3 position)

@@ -64,12 +64,9 @@ public class BattleSystem : MonoBehaviour
 
 		void CheckCombos ()
 		{
-				// started and i are not reset between combos, so matching progress carries over
-				// from one combo to the next.
-				bool started = false;
-				int i = 0;
-
 				foreach (Combo c in combos) {
+						bool started = false;
+						int i = 0;
 						int count = c.actions.Count;
 
 						for (int k = 0; k < actions.Count; k++) {

@@ -47,8 +47,8 @@ public class FireBall : MonoBehaviour {
 
 	void OnTriggerEnter2D( Collider2D col ){
 
-		// With a hero set, only colliders belonging to the hero are let through.
-		if (hero && col.transform != hero.transform) return;
+		// With a hero set, the hero's own colliders are let through.
+		if (hero && col.transform == hero.transform) return;
 
 		if (!col.isTrigger && launched)
 			Explode();

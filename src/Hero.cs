@@ -728,13 +728,11 @@ public class Hero : MonoBehaviour
 			this.animBehaviour = true;
 			base.rigidbody2D.velocity = Vector2.zero;
 			this.anim.SetInteger("state", 9);
-			this.anim.SetInteger("curHit", this.currentAttackType);
-			// The animator receives the index before this correction, so an out-of-range value is
-			// sent once before it is wrapped to 1.
 			if (this.currentAttackType > this.totalAttacks || this.currentAttackType == 0)
 			{
 				this.currentAttackType = 1;
 			}
+			this.anim.SetInteger("curHit", this.currentAttackType);
 			// The combo stays alive for 1 + hitRate seconds. When it expires, Update resets
 			// currentAttackType to 0.
 			this.attackTimer = 1f + this.hitRate;
@@ -873,7 +871,7 @@ public class Hero : MonoBehaviour
 					raycastHit2D.transform.GetComponent<Enemy>().Attacked((int)num4, true);
 				}
 			}
-			raycastHit2D.transform.SendMessage("TakeDamageWorld", num4, SendMessageOptions.DontRequireReceiver);
+			raycastHit2D.transform.SendMessage("TakeDamageWorld", (int)num4, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	public void Hit1()
@@ -890,9 +888,9 @@ public class Hero : MonoBehaviour
 	}
 	public void Hit4()
 	{
-		// The kick needs the energy to be spent and ability 1 to be unlocked. Otherwise it falls
+		// The kick needs ability 1 to be unlocked and the energy to be spent. Otherwise it falls
 		// back to a normal hit.
-		if (HeroStats.instance.UseEnergy(this.hitEnergy) && HeroStats.instance.abillities[1].level > 0)
+		if (HeroStats.instance.abillities[1].level > 0 && HeroStats.instance.UseEnergy(this.hitEnergy))
 		{
 			UnityEngine.Debug.Log("Attack");
 			RaycastHit2D[] array = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * 1.5f + Vector2.up * -1f, base.transform.right * base.transform.localScale.x, 6f);

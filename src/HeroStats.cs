@@ -188,9 +188,8 @@ public class HeroStats : MonoBehaviour {
     {
         soundkoolCatCurrent++;
         if (soundkoolCatCurrent >= soundkoolCat) SayKoolCat();
-        // Health rises by hp itself, not by the percentage computed into _hpInt.
         float _hpInt = Hero.instance.maxHealth * (hp/100f);
-        Hero.instance.health += (int) hp;
+        Hero.instance.health += (int) _hpInt;
     }
 
     private void CheckAbilities()

@@ -77,7 +77,7 @@ public class ST_Beam : Special_Trick
 	{
 		if(col.transform.GetComponent<Enemy>())
 		{
-			col.SendMessage("TakeDamage",damage);
+			col.GetComponent<Enemy>().TakeDamage((int)damage, hero.gameObject);
 		}
 	}
 }

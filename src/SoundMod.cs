@@ -105,8 +105,7 @@ public class SoundMod : MonoBehaviour
         currentMod = 1f;
         if (source)
         {
-            // Restore resets the pitch to 1, not to startPitch.
-            source.pitch = 1f;
+            source.pitch = startPitch;
         }
     }
 

@@ -311,7 +311,11 @@ namespace UnityEngine
                     if (!Overlap(c, s, -1e-4f)) continue;
                     var (cmin, cmax) = c.Box(); var (smin, smax) = s.Box();
                     float push = delta > 0 ? (axis == 0 ? smin.x - cmax.x : smin.y - cmax.y) : (axis == 0 ? smax.x - cmin.x : smax.y - cmin.y);
-                    if (Mathf.Abs(push) > Mathf.Abs(delta) + 1e-3f) continue;
+                    // A body that entered this step stops at the face; one that was already in
+                    // (a trigger turned solid) is pushed out on the side it is least inside, as
+                    // the engine's solver does.
+                    float across = axis == 0 ? Mathf.Min(cmax.y - smin.y, smax.y - cmin.y) : Mathf.Min(cmax.x - smin.x, smax.x - cmin.x);
+                    if (Mathf.Abs(push) > Mathf.Abs(delta) + 1e-3f && Mathf.Abs(push) > across) continue;
                     p = rb.transform.position;
                     if (axis == 0) p.x += push; else p.y += push;
                     rb.transform.position = p;
