@@ -253,8 +253,8 @@ public static class Scenes
         return hero;
     }
 
-    // The hero's clips (state, time, event): landing, wall jump, hits, the skate/legs switch, block,
-    // plate break (block and plate break share state 13, on legs and on the skate) and the blocked hit.
+    // The hero's clips (state, time, event): landing, wall jump, hits and shots, the skate/legs
+    // switch, block (state 13 on legs) and the blocked hit.
     static ClipEvents.Event[] HeroClips()
     {
         Func<Animator, bool> skate = a => a.GetBool("onSkate"), legs = a => !a.GetBool("onSkate");
@@ -266,7 +266,7 @@ public static class Scenes
             E(9, 0.1f, "Hit1", a => a.GetInteger("curHit") == 1), E(9, 0.1f, "Hit2", a => a.GetInteger("curHit") == 2),
             E(9, 0.1f, "Hit3", a => a.GetInteger("curHit") == 3), E(9, 0.1f, "Hit4", a => a.GetInteger("curHit") == 4),
             E(9, 0.3f, "ResetShooting"), E(9, 0.3f, "ResetHitting"), E(10, 0.4f, "OnLegs", skate), E(10, 0.4f, "OnSkate", legs),
-            E(13, 0.2f, "ActivateBlock", legs), E(13, 1.4f, "BreakPlates", skate), E(13, 1.5f, "StopBreakPlatesTrick", skate),
+            E(13, 0.2f, "ActivateBlock", legs),
             E(99, 0.2f, "StopTakeDamageBlock"),
         };
     }

@@ -66,9 +66,8 @@ public class HeroCombatTests : HeroWorld
 
         KoolCatMachine machine = Build(() =>
         {
-            GameObject can = Box("Can", 0, 0, 0.5f, 0.5f);
-            can.transform.parent = new GameObject("Prefabs") { }.transform;
-            can.transform.parent.gameObject.SetActive(false);
+            GameObject can = Prefab("Can");
+            can.AddComponent<BoxCollider2D>();
             can.AddComponent<Rigidbody2D>();
             var cat = can.AddComponent<KoolCat>();
             cat.hpAdd = 20;
@@ -103,10 +102,7 @@ public class HeroCombatTests : HeroWorld
         Enemy foe = Foe(-24, 100);
         hero.shootParams.pilaPrefab = Build(() =>
         {
-            var holder = new GameObject("Prefabs");
-            holder.SetActive(false);
-            var saw = new GameObject("Saw").AddComponent<PilaProjectile>();
-            saw.transform.parent = holder.transform;
+            var saw = Prefab("Saw").AddComponent<PilaProjectile>();
             saw.speed = 20;
             saw.damage = 5;
             saw.mask = 1;

@@ -43,6 +43,16 @@ public abstract class HeroWorld : World
         return g;
     }
 
+    /// <summary>A prefab: an object kept under an inactive holder.</summary>
+    protected static GameObject Prefab(string name)
+    {
+        var holder = new GameObject(name + "Prefab");
+        holder.SetActive(false);
+        var g = new GameObject(name);
+        g.transform.parent = holder.transform;
+        return g;
+    }
+
     /// <summary>An enemy standing on the ground that does not look for the hero.</summary>
     protected static Enemy Foe(float x, int health = 10) => Build(() =>
     {
@@ -50,9 +60,11 @@ public abstract class HeroWorld : World
         GameObject g = Box("Foe", x, 1.5f, 1.5f, 3);
         g.AddComponent<Rigidbody2D>().fixedAngle = true;
         new GameObject("Sprite").transform.parent = g.transform;
+        g.AddComponent<SpriteRenderer>();
         var enemy = g.AddComponent<Enemy>();
         enemy.animator = g.AddComponent<Animator>();
         enemy.health = health;
+        enemy.speed = 0;
         return enemy;
     });
 }
