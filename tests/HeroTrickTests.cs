@@ -202,4 +202,227 @@ public class HeroTrickTests : HeroWorld
         Assert.Null(GameObject.Find("Beam(Clone)"));
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void TheKnifeDemonSlowsTimeKillsTheEnemiesClickedAndTheEffectRestoresSounds()
+    {
+        Level();
+        Object.Destroy(GameObject.Find("Enemy"));
+        Enemy first = Foe(-26), second = Foe(-22);
+        hero.spTrickPrefab_dk = Build(() =>
+        {
+            var st = Prefab("KnifeDemon").AddComponent<ST_Knifes_Demon>();
+            st.gameObject.AddComponent<SpriteRenderer>();
+            st.gameObject.AddComponent<Animator>();
+            st.poof1 = st.poof2 = new GameObject("Poof");
+            return st.gameObject;
+        });
+        AudioSource sound = Build(() =>
+        {
+            new GameObject("AudioManager").AddComponent<AudioManager>();
+            var source = new GameObject("Waterfall").AddComponent<AudioSource>();
+            source.pitch = 1.2f;
+            source.gameObject.AddComponent<SoundMod>();
+            var effect = new GameObject("TrickEffect").AddComponent<SpecialTrickEffect>();
+            effect.transform.parent = hero.transform;
+            effect.backCam = new GameObject("BackCamera").AddComponent<Camera>();
+            return source;
+        });
+        Engine.Step(1);
+        Assert.Equal(0.7f, sound.pitch);
+        GUIManager.instance.DemonK();
+        Engine.Step(2);
+        Assert.Equal(0.1f, Time.timeScale);
+        var demon = Object.FindObjectOfType<ST_Knifes_Demon>();
+        foreach (Enemy foe in new[] { first, second, first })
+        {
+            Input.mousePosition = Camera.main.WorldToScreenPoint(foe.transform.position);
+            Input.SetKey(KeyCode.Mouse0, true);
+            Engine.Step(1);
+            Input.SetKey(KeyCode.Mouse0, false);
+            Engine.Step(1);
+        }
+        Assert.Equal(new[] { first, second }, demon.selectedEnemies);
+        Assert.Same(first.transform, demon.transform.parent);
+        demon.SendMessage("Kill");
+        Engine.Step(1);
+        Assert.Same(second.transform, demon.transform.parent);
+        demon.SendMessage("Kill");
+        Engine.Step(1);
+        Assert.True(first.died && second.died);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(demon);
+
+        Object.Destroy(Object.FindObjectOfType<SpecialTrickEffect>().gameObject);
+        Engine.Step(1);
+        Assert.Equal(1.2f, sound.pitch);
+        Assert.True(Camera.main.GetComponent<CameraController>().enabled);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void HoldingHitAndStanceCallsTheDemonWhoTakesTheInputUntilHisTimeEnds()
+    {
+        Level();
+        Enemy foe = Foe(-22);
+        hero.demonTime = 3;
+        hero.demon = Build(() =>
+        {
+            var demon = Prefab("Demon").AddComponent<Demon>();
+            demon.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+            demon.gameObject.AddComponent<Rigidbody2D>().fixedAngle = true;
+            demon.gameObject.AddComponent<Animator>();
+            demon.speed = 8;
+            demon.damageLevels = new[] { 0, 4 };
+            demon.check.groundedMask = 1 << Scenes.GroundLayer;
+            demon.check.dist = 1.5f;
+            demon.attack.distance = 3;
+            demon.hitEffect = new GameObject("Slash");
+            return demon.gameObject;
+        });
+        stats.energy = 10;
+        Input.SetKey(KeyCode.E, true);
+        Input.SetKey(KeyCode.Q, true);
+        Engine.Step(60);
+        Assert.Null(hero.demonInst);
+        Input.SetKey(KeyCode.E, false);
+        Input.SetKey(KeyCode.Q, false);
+        stats.abillities[0].level = 1;
+        Input.SetKey(KeyCode.E, true);
+        Input.SetKey(KeyCode.Q, true);
+        Engine.Step(55);
+        Input.SetKey(KeyCode.E, false);
+        Input.SetKey(KeyCode.Q, false);
+        Demon called = hero.demonInst.GetComponent<Demon>();
+        Assert.Equal(10 - hero.demonCallCost, stats.energy);
+        Engine.Step(30);
+        Assert.Same(called.gameObject, hero.transferInputTo);
+        Assert.True(hero.god);
+
+        Click("GoRight");
+        Engine.Step(30);
+        Assert.True(called.transform.position.x > -27);
+        Assert.Equal(-30f, hero.transform.position.x, 0);
+        Click("Stop");
+        Engine.Step(20);
+        Click("Hit");
+        Assert.True(called.hitting);
+        called.SendMessage("Hit");
+        Assert.Equal(6, foe.health);
+        // The enemy logs damage from anyone but the hero as an error.
+        Assert.Equal(new[] { "dmg from bot or env!" }, Debug.errors);
+        Debug.errors.Clear();
+        Engine.Step(100);
+        Assert.False(called);
+        Assert.Null(hero.transferInputTo);
+        Assert.False(hero.god);
+
+        var skate = Build(() => Box("DemonSkate", -30, 1, 2, 2, trigger: true).AddComponent<DemonSkate>());
+        skate.demon = hero.demon;
+        Click("ChangeState");
+        Engine.Step(25);
+        Assert.Same(skate.gameObject, hero.interactionObject);
+        Click("Hit");
+        hero.SendMessage("BreakPlates");
+        Engine.Step(1);
+        Assert.False(skate);
+        Assert.NotNull(Object.FindObjectOfType<Demon>());
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void KeyCombosStartTheirComboOnlyWithItsAbilityAndMatchEachComboAfresh()
+    {
+        Level();
+        Enemy foe = Foe(-20, 100);
+        Combo_SkateKick kick = Build(() =>
+        {
+            var k = Prefab("SkateKick").AddComponent<Combo_SkateKick>();
+            k.skate = new GameObject("Skate");
+            k.skate.AddComponent<SpriteRenderer>();
+            k.skate.transform.parent = k.transform;
+            k.skateSpeed = 10;
+            k.skateTime = 1;
+            k.damage = 7;
+            return k;
+        });
+        Combo_FireDrive drive = Build(() =>
+        {
+            var fire = Prefab("Fire").AddComponent<Combo_FireDrive_Fire>();
+            fire.time = 1;
+            fire.radius = 2;
+            fire.mask = 1;
+            var d = Prefab("FireDrive").AddComponent<Combo_FireDrive>();
+            d.firePrefab = fire.gameObject;
+            d.sparksEffect = new GameObject("Sparks");
+            d.fireStep = 1;
+            d.damageRate = 0.25f;
+            var level = new Combo_FireDrive.level { firedamage = new Vector2(3, 3), time = 0.5f };
+            d.levels = new[] { level, level };
+            return d;
+        });
+        var combos = BattleSystem.instance.combos;
+        combos.Add(new BattleSystem.Combo { actions = { BattleSystem.Action.Left, BattleSystem.Action.Down, BattleSystem.Action.Up }, comboObj = kick, id = 1 });
+        combos.Add(new BattleSystem.Combo { actions = { BattleSystem.Action.Down, BattleSystem.Action.Up }, comboObj = drive, id = 2 });
+        Keys(KeyCode.A, KeyCode.S, KeyCode.W);
+        Assert.Null(hero.comboInst);
+        stats.abillities[1].level = 1;
+        Keys(KeyCode.A, KeyCode.S, KeyCode.W);
+        Assert.NotNull(hero.comboInst.GetComponent<Combo_SkateKick>());
+        hero.SendMessage("DoComboAction");
+        Engine.Step(60);
+        Assert.Equal(93, foe.health);
+
+        stats.abillities[2].level = 1;
+        stats.energy = 10;
+        Click("GoRight");
+        Engine.Step(30);
+        Keys(KeyCode.S, KeyCode.W);
+        Assert.True(hero.blockMovement);
+        Assert.Equal(5, stats.energy);
+        Engine.Step(40);
+        Assert.False(hero.blockMovement);
+        Assert.True(foe.health < 93);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void TheBurningBuddhaBurnsEachEnemyInReachOnceWhileItLasts()
+    {
+        Level();
+        Enemy near = Foe(-27, 100), far = Foe(-15, 100);
+        near.speed = 4;
+        BurningBuddha buddha = Build(() =>
+        {
+            var burn = Prefab("Burning").AddComponent<Burning_Buddha_Debuff>();
+            burn.tickRate = 0.5f;
+            burn.damage = 2;
+            burn.burningEffect = new GameObject("Flames").transform;
+            var b = new GameObject("Buddha").AddComponent<BurningBuddha>();
+            b.transform.position = hero.transform.position;
+            b.radius = 5;
+            b.debuff = burn;
+            return b;
+        });
+        Engine.Step(40);
+        Assert.Single(near.buffs);
+        Assert.Empty(far.buffs);
+        Assert.Equal(2f, near.speed);
+        Assert.Equal(100 - 2, near.health);
+        Object.Destroy(buddha.gameObject);
+        Engine.Step(2);
+        Assert.Equal(4f, near.speed);
+        Assert.Empty(Debug.errors);
+    }
+
+    static void Keys(params KeyCode[] keys)
+    {
+        foreach (KeyCode key in keys)
+        {
+            Input.SetKey(key, true);
+            Engine.Step();
+            Input.SetKey(key, false);
+            Engine.Step();
+        }
+    }
 }
