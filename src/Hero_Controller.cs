@@ -3,6 +3,7 @@ using UnityEngine;
 public class Hero_Controller : MonoBehaviour
 {
     private bool joystick;
+    private bool joystickV;
 
     // Use this for initialization
     private void Start()
@@ -13,9 +14,10 @@ public class Hero_Controller : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        // Marks that the stick was pushed past 0.9, so only then does its return to centre reset
-        // the input.
-        if (InControl.InputManager.ActiveDevice.LeftStick.X >= 0.9f || InControl.InputManager.ActiveDevice.LeftStick.X <= -0.9f || InControl.InputManager.ActiveDevice.LeftStick.Y >= 0.9f || InControl.InputManager.ActiveDevice.LeftStick.Y <= -0.9f) joystick = true;
+        // Marks that the stick was pushed past 0.9 on an axis, so only then does its return to
+        // centre reset that axis.
+        if (InControl.InputManager.ActiveDevice.LeftStick.X >= 0.9f || InControl.InputManager.ActiveDevice.LeftStick.X <= -0.9f) joystick = true;
+        if (InControl.InputManager.ActiveDevice.LeftStick.Y >= 0.9f || InControl.InputManager.ActiveDevice.LeftStick.Y <= -0.9f) joystickV = true;
 
         // Stick or d-pad overwrite the same fields, and a later check in the same frame wins.
         if (InControl.InputManager.ActiveDevice.DPadRight.WasPressed || InControl.InputManager.ActiveDevice.LeftStick.X >= 0.9f)
@@ -60,13 +62,11 @@ public class Hero_Controller : MonoBehaviour
             Hero.instance.inputV = -1;
         }
 
-        // Any centred axis clears joystick, so the other axis can still be pushed and not reset
-        // until it is pushed again.
         if (InControl.InputManager.ActiveDevice.DPadUp.WasReleased || InControl.InputManager.ActiveDevice.DPadDown.WasReleased ||
-            (InControl.InputManager.ActiveDevice.LeftStick.Y >= -0.9f && InControl.InputManager.ActiveDevice.LeftStick.Y <= 0.9f && joystick))
+            (InControl.InputManager.ActiveDevice.LeftStick.Y >= -0.9f && InControl.InputManager.ActiveDevice.LeftStick.Y <= 0.9f && joystickV))
         {
             Hero.instance.inputV = 0;
-            joystick = false;
+            joystickV = false;
         }
     }
 }
