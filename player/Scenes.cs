@@ -266,8 +266,7 @@ public static class Scenes
             E(9, 0.1f, "Hit1", a => a.GetInteger("curHit") == 1), E(9, 0.1f, "Hit2", a => a.GetInteger("curHit") == 2),
             E(9, 0.1f, "Hit3", a => a.GetInteger("curHit") == 3), E(9, 0.1f, "Hit4", a => a.GetInteger("curHit") == 4),
             E(9, 0.3f, "ResetShooting"), E(9, 0.3f, "ResetHitting"), E(10, 0.4f, "OnLegs", skate), E(10, 0.4f, "OnSkate", legs),
-            E(13, 0.2f, "ActivateBlock", legs),
-            E(99, 0.2f, "StopTakeDamageBlock"),
+            E(13, 0.2f, "ActivateBlock", legs), E(99, 0.2f, "StopTakeDamageBlock"),
         };
     }
 

@@ -106,9 +106,11 @@ public class HeroControlTests : HeroWorld
         Assert.Equal(0f, hero.inputH);
 
         pad.Action1.SetPressed(true);
-        Engine.Step(1);
+        pad.Action4.SetPressed(true);
+        Engine.Step(25);
         Assert.False(hero.grounded);
-        pad.Action1.SetPressed(false);
+        Assert.True(hero.onSkate);
+        pad.Action4.SetPressed(false);
         Engine.Step(100);
         pad.Action4.SetPressed(true);
         Engine.Step(25);

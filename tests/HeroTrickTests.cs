@@ -41,7 +41,7 @@ public class HeroTrickTests : HeroWorld
     }
 
     [Fact]
-    public void HeroGrindsARailHeTouchesInATrickAndJumpsOff()
+    public void RailsCatchTheHeroInATrickAndRampsOnlyFromAbove()
     {
         Level(-26);
         Rails rail = Build(() => Box("Rail", -18, 3, 10, 0.4f, layer: Scenes.GroundLayer).AddComponent<Rails>());
@@ -65,6 +65,17 @@ public class HeroTrickTests : HeroWorld
         Assert.False(rail.collider2D.enabled);
         Engine.Step(25);
         Assert.True(rail.collider2D.isTrigger && rail.collider2D.enabled);
+
+        Ramp ramp = Build(() => Box("Ramp", -40, 3, 6, 0.5f, layer: Scenes.GroundLayer).AddComponent<Ramp>());
+        Click("Stop");
+        hero.rigidbody2D.velocity = Vector2.zero;
+        hero.transform.position = new Vector3(-40, 1, 0);
+        Engine.Step(5);
+        Assert.False(ramp.collider2D.enabled);
+        hero.transform.position = new Vector3(-40, 6, 0);
+        Engine.Step(30);
+        Assert.Same(ramp.gameObject, hero.ground);
+        Assert.Same(ramp, hero.ramp);
         Assert.Empty(Debug.errors);
     }
 
