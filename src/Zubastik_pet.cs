@@ -163,6 +163,8 @@ public class Zubastik_pet : MonoBehaviour
 		if(dir == 1) dirV.y = 0;
 			else dirV.y = 180;
 		transform.eulerAngles = dirV;
+		transform.localScale = currentScale;
+		direction = dir;
 	}
 
 	void TeleportToHero()
@@ -201,9 +203,9 @@ public class Zubastik_pet : MonoBehaviour
 	bool CheckMove()
 	{
 		Vector3 originPos = transform.position;
-		// Probe sits checkMovement.dist ahead and height above, then casts down downDist looking
-		// for floor.
-		originPos += Vector3.right * transform.localScale.x * checkMovement.dist;
+		// Probe sits checkMovement.dist ahead (facing is the rotation) and height above, then casts
+		// down downDist looking for floor.
+		originPos += transform.right * transform.localScale.x * checkMovement.dist;
 		originPos += Vector3.up * checkMovement.height;	
 
 		RaycastHit2D hit = Physics2D.Raycast(originPos, -Vector2.up, checkMovement.downDist, checkMovement.mask);
