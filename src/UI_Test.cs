@@ -10,10 +10,9 @@ public class UI_Test : MonoBehaviour {
 
 	void Start () {
 
-		// The event data is built before the system is found, with the serialized value.
-		data = new PointerEventData(system);
-
 		system = FindObjectOfType<EventSystem>();
+
+		data = new PointerEventData(system);
 
 		button.OnPointerClick(data);
 	}
