@@ -34,16 +34,16 @@ public class CutScene_5_1 : MonoBehaviour
 
 		cam.lookPoint = Camera.main.transform.position;
 
-		// These loops never yield, so the whole pan finishes within one frame and the camera jumps
-		// straight to the last point.
 		while(cam.lookPoint != points[0].position)
 		{
 			cam.lookPoint = Vector3.MoveTowards(cam.lookPoint,points[0].position,Time.deltaTime * speed);
+			yield return null;
 		}
 
 
 				while (cam.lookPoint != points[1].position) {
 						cam.lookPoint = Vector3.MoveTowards (cam.lookPoint, points [1].position, Time.deltaTime * speed);
+						yield return null;
 				}
 	}
 }
