@@ -13,12 +13,14 @@ public class StoryTests : World
         return g;
     }
 
-    static Text TextObj(string name, Transform parent)
+    static T UI<T>(string name, Transform parent) where T : Component
     {
         GameObject g = Obj(name, parent);
         g.AddComponent<RectTransform>();
-        return g.AddComponent<Text>();
+        return g.AddComponent<T>();
     }
+
+    static Text TextObj(string name, Transform parent) => UI<Text>(name, parent);
 
     // A trigger zone that activates its target and sends it DoBehaviour when the hero enters.
     static GameObject Zone(string name, float x, float width, GameObject target)
@@ -111,9 +113,7 @@ public class StoryTests : World
             bubble.AddComponent<Image>();
             var message = bubble.AddComponent<SmartPhoneMessage>();
             message.textInst = TextObj("BubbleText", bubble.transform);
-            GameObject picture = Obj("BubbleImage", bubble.transform);
-            picture.AddComponent<RectTransform>();
-            message.image = picture.AddComponent<Image>();
+            message.image = UI<Image>("BubbleImage", bubble.transform);
             message.textInst.gameObject.SetActive(false);
             message.image.gameObject.SetActive(false);
 
@@ -121,8 +121,8 @@ public class StoryTests : World
             var ui = phone.AddComponent<SmartPhoneUI>();
             phone.AddComponent<AudioSource>();
             ui.messagePrefab = bubble;
-            ui.screen = Obj("PhoneScreen", phone.transform).AddComponent<Image>();
-            ui.screen.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 600);
+            ui.screen = UI<Image>("PhoneScreen", phone.transform);
+            ui.screen.rectTransform.sizeDelta = new Vector2(400, 600);
             ui.color1 = Color.green;
             ui.color2 = Color.blue;
             ui.sender1Sound = new AudioClip { name = "beep" };
@@ -246,6 +246,208 @@ public class StoryTests : World
         Engine.Step(40);
         Assert.InRange(Vector3.Distance(scene.points[1].position, cam.lookPoint), 0, 0.001f);
         Assert.Equal(10, Camera.main.transform.position.x, 3);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void CameraToursVisitTheirPointsHoldingTheHeroThenGiveTheCameraBack()
+    {
+        Load(Scenes.Level1Index);
+        CutScene_Points tour = null;
+        Text caption = null;
+        Engine.Build(() =>
+        {
+            caption = TextObj("Caption", GameObject.Find("Canvas").transform);
+            caption.text = "Wolf!";
+            caption.gameObject.AddComponent<TextTypeAnimation>().typeDelay = 0.04f;
+            tour = Obj("Tour").AddComponent<CutScene_Points>();
+            tour.onStart = false;
+            tour.points = new[] { Point(10, 5), Point(20, 5) };
+            tour.speed = 40;
+            tour.waitTime = 0.2f;
+            tour.activate = caption.gameObject;
+            Zone("TourZone", 0, 4, tour.gameObject);
+        });
+        var cam = Camera.main.GetComponent<CameraController>();
+        var xs = new System.Collections.Generic.List<float>();
+        for (int i = 0; i < 45; i++)
+        {
+            Engine.Step();
+            xs.Add(cam.lookPoint.x);
+            if (i > 2) Assert.True(Hero.instance.blockMovement);
+        }
+        Assert.InRange(xs.Count(x => Mathf.Abs(x - 10) < 0.5f), 10, 14);
+        Assert.InRange(xs.Max(), 19.5f, 20);
+        Engine.Step(10);
+        Assert.False(tour.gameObject.activeSelf);
+        Assert.True(cam.lookAtPlayer);
+        Assert.False(Hero.instance.blockMovement);
+        Assert.True(caption.text.Length < 5);
+        Engine.Step(15);
+        Assert.Equal("Wolf!", caption.text);
+
+        Engine.Build(() =>
+        {
+            var wolf = Obj("WolfCutScene", null, 30, 1).AddComponent<CutScene_Boss_Wolf>();
+            wolf.offset = new Vector3(0, 2, 0);
+            wolf.waitTime = 0.5f;
+            wolf.camSpeed = 40;
+        });
+        xs.Clear();
+        for (int i = 0; i < 80; i++)
+        {
+            Engine.Step();
+            xs.Add(cam.lookPoint.x);
+            if (i < 60) Assert.True(Hero.instance.blockMovement);
+        }
+        Assert.InRange(xs.Max(), 23, 24);
+        Assert.InRange(xs.Count(x => x == xs.Max()), 24, 27);
+        Assert.True(cam.lookAtPlayer);
+        Assert.False(Hero.instance.blockMovement);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void WagonCutScenePansWhileTheWagonSlidesInThenTheTrickWalksTheHeroAndTheBossFallsOffTheRails()
+    {
+        Load(Scenes.Level1Index);
+        CutScene_1_5_1 wagonScene = null;
+        Wagon wagon = null;
+        Engine.Build(() =>
+        {
+            wagon = Obj("Wagon", null, 20, 1).AddComponent<Wagon>();
+            wagon.speed = 1;
+            wagon.l = 0.5f;
+            GameObject zone = Zone("WagonScene", 0, 4, null);
+            wagonScene = zone.AddComponent<CutScene_1_5_1>();
+            wagonScene.wagon = wagon.gameObject;
+            wagonScene.startWagonOffset = 6;
+            wagonScene.points = new[] { Point(-5, 1), Point(-10, 1), Point(0, 1), Point(5, 4), Point(10, 1) };
+        });
+        Transform cam = Camera.main.transform;
+        float camStart = 0, camFar = 0;
+        Engine.Step(5);
+        Assert.True(Hero.instance.cutScene);
+        Assert.False(wagon.enabled);
+        Assert.InRange(wagon.transform.position.x, 14, 15);
+        camStart = cam.position.x;
+        Engine.Step(40);
+        camFar = cam.position.x;
+        Assert.Equal(20, wagon.transform.position.x);
+        Assert.True(wagon.enabled);
+        Assert.InRange(camFar - camStart, 10, 16);
+        Engine.Step(80);
+        Assert.Equal(0, cam.position.x, 0);
+        Assert.False(Hero.instance.cutScene);
+        Assert.True(cam.GetComponent<CameraController>().enabled);
+        Assert.Same(wagonScene.gameObject, Hero.instance.interactionObject);
+
+        Click("Hit");
+        Engine.Step();
+        Assert.True(Hero.instance.cutScene && Hero.instance.rigidbody2D.isKinematic);
+        Assert.Equal(1, Hero.instance.anim.GetInteger("state"));
+        Engine.Step(200);
+        Assert.Equal(5, Hero.instance.anim.GetInteger("state"));
+        Assert.InRange(Hero.instance.transform.position.x, 9, 10);
+        Assert.False(Hero.instance.cutScene || Hero.instance.rigidbody2D.isKinematic);
+
+        GameObject boss = null, rails = null;
+        Engine.Build(() =>
+        {
+            var ui = Obj("BossUI").AddComponent<BossUI>();
+            ui.canvas = Obj("BossCanvas", ui.transform);
+            ui.hpBar = UI<Image>("BossHP", ui.canvas.transform);
+            ui.icon = Obj("BossIcon", ui.canvas.transform).AddComponent<Image>();
+            boss = Obj("Boss", null, 30, 10);
+            boss.AddComponent<Rigidbody2D>().isKinematic = true;
+            var fight = boss.AddComponent<Boss_1_5>();
+            fight.animator = boss.AddComponent<Animator>();
+            fight.health = 100;
+            var fall = Obj("BossFall").AddComponent<CutScene_1_5_2>();
+            rails = fall.rails = Obj("Rails");
+            GameObject prefabs = Obj("BossPrefabs");
+            prefabs.SetActive(false);
+            fall.soulsEffect = Obj("Souls", prefabs.transform);
+            fall.bossDieEffect = Obj("BossBlast", prefabs.transform);
+        });
+        Engine.Step();
+        CutScene_1_5_2.instance.Do();
+        Engine.Step(120);
+        Assert.True(Hero.instance.cutScene);
+        Assert.False(rails);
+        Assert.InRange(boss.transform.position.y, -400, 9);
+        Assert.Equal(boss.transform.position.y, cam.position.y, 3);
+        Engine.Step(250);
+        Assert.False(boss);
+        Assert.Equal(-420.6f, GameObject.Find("Souls(Clone)").transform.position.y, 1);
+        Assert.NotNull(GameObject.Find("BossBlast(Clone)"));
+        Assert.False(GUIManager.instance.ended);
+        Engine.Step(450);
+        Assert.True(GUIManager.instance.ended);
+        Assert.False(Hero.instance.cutScene);
+        Assert.True(cam.GetComponent<CameraController>().enabled);
+        Assert.Empty(Debug.errors);
+    }
+
+    static Enemy Foe(string name, float x)
+    {
+        GameObject g = Obj(name, null, x, 1.5f);
+        g.AddComponent<Rigidbody2D>().isKinematic = true;
+        g.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 3);
+        var enemy = g.AddComponent<Enemy>();
+        enemy.animator = g.AddComponent<Animator>();
+        enemy.health = 3;
+        enemy.speed = 2;
+        enemy.damage = 1;
+        enemy.spotRadius = 15;
+        enemy.hitMask = 1 << Scenes.GroundLayer;
+        return enemy;
+    }
+
+    [Fact]
+    public void EnemyCutScenesWakeSleepersWalkToTheirMarkAndEndTheLevelWithTheHerosFall()
+    {
+        Load(Scenes.Level1Index);
+        CutScene_4_2 ambush = null;
+        TombStoneTrigger tomb = null;
+        CutScene_enemy_MoveTo walker = null;
+        Engine.Build(() =>
+        {
+            ambush = Obj("Ambush").AddComponent<CutScene_4_2>();
+            ambush.enemy1 = Foe("Ambusher1", 6);
+            ambush.enemy2 = Foe("Ambusher2", -6);
+            ambush.showBlackScreenTime = 1;
+            tomb = Obj("Tomb").AddComponent<TombStoneTrigger>();
+            tomb.targets = new[] { Foe("Sleeper", -30), Foe("Sleeper2", -35) };
+            tomb.targets[0].use_tombstone_trigger = true;
+            walker = Obj("Walker", null, -20, 1).AddComponent<CutScene_enemy_MoveTo>();
+            Obj("WalkerBody", walker.transform).AddComponent<Animator>();
+            walker.speed = 5;
+            walker.target = Point(-25, 3);
+        });
+        Engine.Step();
+        Assert.False(ambush.enemy1.gameObject.activeSelf || ambush.enemy2.gameObject.activeSelf);
+        Assert.False(tomb.targets[0].heroSpotted);
+        tomb.gameObject.SendMessage("DoBehaviour");
+        Assert.True(tomb.targets[0].heroSpotted && tomb.targets[1].heroSpotted);
+
+        walker.active = true;
+        Engine.Step();
+        Animator body = walker.transform.GetChild(0).GetComponent<Animator>();
+        Assert.Equal(1, body.GetFloat("Speed"));
+        Engine.Step(50);
+        Assert.False(walker.active);
+        Assert.Equal(0, body.GetFloat("Speed"));
+        Assert.InRange(walker.transform.position.x, -25, -24.5f);
+
+        ambush.SendMessage("DoBehaviour");
+        Assert.True(ambush.enemy1.gameObject.activeSelf && ambush.enemy2.gameObject.activeSelf);
+        Assert.Equal(14, Hero.instance.anim.GetInteger("state"));
+        Assert.True(Hero.instance.blockMovement);
+        Engine.Step(45);
+        Assert.False(GUIManager.instance.EndGUI.activeSelf);
+        Engine.Step(10);
+        Assert.True(GUIManager.instance.EndGUI.activeSelf);
         Assert.Empty(Debug.errors);
     }
 }
