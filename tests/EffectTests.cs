@@ -23,6 +23,13 @@ public class EffectTests : World
 
     static Sprite Sprite(string name) => new Sprite { name = name };
 
+    static ParticleSystem.Particle First(ParticleSystem system)
+    {
+        var one = new ParticleSystem.Particle[1];
+        system.GetParticles(one);
+        return one[0];
+    }
+
     static void Near(Color expected, Color actual) =>
         Assert.Equal(0, Mathf.Abs(expected.r - actual.r) + Mathf.Abs(expected.g - actual.g) + Mathf.Abs(expected.b - actual.b) + Mathf.Abs(expected.a - actual.a), 3);
 
@@ -155,6 +162,186 @@ public class EffectTests : World
         Object.Destroy(links[1].gameObject);
         Engine.Step(2);
         Assert.Equal(new[] { Vector2.zero, Vector2.zero, new Vector2(2, -2) }, chainEdge.points);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void ZonesSwapWhatTheyDriveWhileTheHeroIsInsideAndSpritesCycleAndSort()
+    {
+        Load(Scenes.Level1Index);
+        GameObject landing = Hero.instance.landingEffect = new GameObject("Dust");
+        SpriteRenderer sign = null, frames = null, back = null, deep = null;
+        GameObject part = null, zone = null;
+        AudioSource ambient = null;
+        Engine.Build(() =>
+        {
+            var change = Zone<Trigger_SpriteChange>("Zone", 0);
+            zone = change.gameObject;
+            change.obj = (sign = Add<SpriteRenderer>("Sign")).gameObject;
+            change.In = Sprite("lit");
+            change.Out = Sprite("dark");
+            zone.AddComponent<DL_Zone>().part = part = new GameObject("Part");
+            zone.AddComponent<EnviromentZone>().landingEffect = new GameObject("Splash");
+            ambient = zone.AddComponent<AudioSource>();
+            ambient.volume = 0.5f;
+            zone.AddComponent<EnviromentZoneAmbient>().fadeSpeed = 1;
+            var switcher = (frames = Add<SpriteRenderer>("Frames")).gameObject.AddComponent<SpriteSwitcher>();
+            switcher.SpriteFrames = new[] { "a", "b", "c" }.Select(Sprite).ToList();
+            switcher.Interval = 0.1f;
+            var sorter = Add<SetSortingLayer>("Sorted");
+            sorter.sortingLayerName = "Front";
+            sorter.sortingOrder = 3;
+            back = Add<SpriteRenderer>("Back", 0, 0, sorter.transform);
+            deep = Add<SpriteRenderer>("Deep", 0, 0, back.transform);
+        });
+        Engine.Step(30);
+        Assert.Equal("lit", sign.sprite.name);
+        Assert.True(part.activeSelf);
+        Assert.Equal("Splash", Hero.instance.landingEffect.name);
+        Assert.Equal(0.5f, ambient.volume, 3);
+        Assert.True(ambient.isPlaying);
+        Assert.Equal("a", frames.sprite.name);
+        Assert.Equal(("Front", 3), (back.sortingLayerName, back.sortingOrder));
+        Assert.Equal(("Default", 0), (deep.sortingLayerName, deep.sortingOrder));
+
+        Hero.instance.transform.position = new Vector3(-20, 1, 0);
+        Engine.Step(10);
+        Assert.Equal("dark", sign.sprite.name);
+        Assert.False(part.activeSelf);
+        Assert.Same(landing, Hero.instance.landingEffect);
+        Assert.InRange(ambient.volume, 0.2f, 0.4f);
+        Engine.Step(20);
+        Assert.False(ambient.enabled);
+        frames.GetComponent<SpriteSwitcher>().SpriteFrames.Clear();
+        Engine.Step(6);
+        Assert.Null(frames.sprite);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void ParticleHelpersPullSwitchEmissionAndDrawLines()
+    {
+        Load(Scenes.Level1Index);
+        ParticleSystem pulled = null, pulledTo = null, souls = null, own = null, child = null, grandchild = null, auto = null;
+        GameObject door = null, prefabs = null;
+        Effect_Line line = null;
+        Engine.Build(() =>
+        {
+            pulled = Add<ParticleSystem>("Pulled");
+            var attract = pulled.gameObject.AddComponent<ParticleAttraction>();
+            attract.point = Add<Transform>("Target", 10, 0);
+            attract.attraction = 5;
+            pulledTo = Add<ParticleSystem>("PulledTo");
+            var toPoint = pulledTo.gameObject.AddComponent<ParticleAttractionVector>();
+            toPoint.point = new Vector3(0, -10, 0);
+            toPoint.attraction = 5;
+            souls = Add<ParticleSystem>("Souls", -10, 1);
+            souls.gameObject.AddComponent<SoulsEffect>().souls = souls;
+            souls.GetComponent<SoulsEffect>().attraction = 50;
+            own = Add<ParticleSystem>("Sparks");
+            child = Add<ParticleSystem>("Spark", 0, 0, own.transform);
+            grandchild = Add<ParticleSystem>("Ember", 0, 0, child.transform);
+            own.gameObject.AddComponent<ParticleSystemHelper>();
+            auto = Add<ParticleSystem>("Steam");
+            auto.gameObject.AddComponent<Effect_Auto_emmision>().obj = door = new GameObject("Door");
+            prefabs = new GameObject("LinePrefabs");
+            prefabs.SetActive(false);
+            line = Add<LineRenderer>("Laser", 0, 0, prefabs.transform).gameObject.AddComponent<Effect_Line>();
+            line.time = 0.5f;
+            line.startEffect = Add<Transform>("Muzzle", 0, 0, prefabs.transform).gameObject;
+            line.endEffect = Add<Transform>("Impact", 0, 0, prefabs.transform).gameObject;
+            Add<Transform>("Glow", 0, 0, line.transform);
+        });
+        pulled.Emit(2); pulledTo.Emit(2); souls.Emit(3);
+        Engine.Step();
+        Assert.Equal(Vector3.Lerp(Vector3.zero, Vector3.right * 5, 0.02f), First(pulled).velocity);
+        Assert.Equal(5000, pulled.particleCount);
+        Assert.Equal(Vector3.Lerp(Vector3.zero, Vector3.down * 5, 0.02f), First(pulledTo).velocity);
+        Assert.True(First(souls).velocity.x > 0);
+        Assert.Equal(50, souls.particleCount);
+
+        own.GetComponent<ParticleSystemHelper>().StopEmmision();
+        Assert.Equal((true, false, true), (own.enableEmission, child.enableEmission, grandchild.enableEmission));
+        door.SetActive(false);
+        Engine.Step();
+        Assert.False(auto.enableEmission);
+
+        var laser = (Effect_Line)Object.Instantiate(line);
+        laser.SetPositions(new Vector3(1, 2, 0), new Vector3(8, 2, 0));
+        Assert.Equal(new[] { new Vector3(1, 2, 0), new Vector3(8, 2, 0) }, laser.GetComponent<LineRenderer>().positions);
+        Assert.Equal(new Vector3(8, 2, 0), GameObject.Find("Impact(Clone)").transform.position);
+        Assert.Equal(0, laser.transform.childCount);
+        Engine.Step(30);
+        Assert.False(laser);
+        Assert.NotNull(GameObject.Find("Glow"));
+        Engine.Step(120);
+        Assert.False(souls);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void SpawnersPoolsAndSoundsMakeAndRemoveTheirObjectsAndFarChildrenSleep()
+    {
+        Load(Scenes.Level1Index);
+        GameObject prefabs = null, crate = null, shard = null, far = null, spring = null;
+        AnimationEffects breaker = null;
+        ComboObj combo = null;
+        Engine.Build(() =>
+        {
+            Add<AudioManager>("AudioManager").music = Add<AudioSource>("Music");
+            prefabs = new GameObject("Prefabs2");
+            prefabs.SetActive(false);
+            shard = Add<Transform>("Shard", 0, 0, prefabs.transform).gameObject;
+            crate = new GameObject("Crate");
+            breaker = Add<AnimationEffects>("CrateBody", 3, 4, crate.transform);
+            breaker.effect = shard;
+            breaker.destroy = breaker.destroyParent = true;
+            Add<Destroy>("Puff").lifetime = 0.5f;
+            var sleeper = Add<DisableChilds_Dist>("Far", 60, 1);
+            sleeper.dist = 30;
+            sleeper.ignoreKinematic = true;
+            far = Add<Transform>("FarThing", 60, 1, sleeper.transform).gameObject;
+            spring = Add<Rigidbody2D>("Spring", 60, 1, sleeper.transform).gameObject;
+            spring.GetComponent<Rigidbody2D>().isKinematic = true;
+            Add<SoundArray>("Sounds");
+            Add<ResetAnimationOnEnable>("Anim");
+            combo = Add<ComboObj>("Combo");
+        });
+        Engine.Step();
+        Assert.False(far.activeSelf);
+        Assert.True(spring.activeSelf);
+        Hero.instance.transform.position = new Vector3(40, 1, 0);
+        Engine.Step();
+        Assert.True(far.activeSelf);
+
+        breaker.SpawnEffect();
+        Engine.Step();
+        Assert.False(crate);
+        Assert.Equal(new Vector3(3, 4, 0), GameObject.Find("Shard(Clone)").transform.position);
+        combo.StartCoroutine(combo.SetAnim(9));
+        Assert.NotEqual(9, Hero.instance.anim.GetInteger("state"));
+        Engine.Step();
+        Assert.Equal(9, Hero.instance.anim.GetInteger("state"));
+
+        Transform bullets = new GameObject("Bullets").transform;
+        var pool = new PoolingSystem(shard, 2, "Bullet", bullets);
+        GameObject a = pool.Create(), b = pool.Create(), c = pool.Create();
+        Assert.Equal(3, new[] { a, b, c }.Distinct().Count());
+        pool.Remove(b);
+        Assert.Same(b, pool.Create());
+        Assert.Same(bullets, c.transform.parent);
+
+        var clip = new AudioClip { name = "bang", length = 0.3f };
+        SoundSystem.PlayOnce(clip, new Vector3(0, 2, -10), 50);
+        SoundArray.instance.PlaySoundInstance(clip);
+        Engine.Step();
+        AudioSource[] bangs = Object.FindObjectsOfType<AudioSource>().Where(x => x.name == "bang").ToArray();
+        Assert.Equal(2, bangs.Length);
+        Assert.All(bangs, x => Assert.True(x.isPlaying));
+        Assert.True(bangs.Any(x => x.GetComponent<SoundMod>()));
+        Engine.Step(20);
+        Assert.Single(Object.FindObjectsOfType<AudioSource>().Where(x => x.name == "bang"));
+        Assert.Null(GameObject.Find("Puff"));
         Assert.Empty(Debug.errors);
     }
 }
