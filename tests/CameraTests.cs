@@ -43,7 +43,7 @@ public class CameraTests : World
     }
 
     [Fact]
-    public void CameraZoneEasesTheOffsetWhileTheHeroIsInsideAndTheDisableZoneHoldsTheCamera()
+    public void CameraZoneEasesTheOffsetAndDisableZoneHoldsTheCamera()
     {
         Load(Scenes.Level1Index);
         var zone = Zone<CameraZone>("CameraZone", 0, 4);
@@ -74,7 +74,7 @@ public class CameraTests : World
     }
 
     [Fact]
-    public void ShakesStackOnTheCameraAndADirectionKeepsTheShakeOnItsAxis()
+    public void ShakesStackAndKeepToTheirAxis()
     {
         Load(Scenes.Level1Index);
         var shake = Camera.main.GetComponent<CameraShake>();
@@ -97,7 +97,7 @@ public class CameraTests : World
     }
 
     [Fact]
-    public void BackgroundStaysOnTheCameraAtItsHeightAndScrollsEachLayerByItsDistance()
+    public void BackgroundFollowsTheCameraAndScrollsLayersByDistance()
     {
         Load(Scenes.Level1Index);
         BackGround bg = null;
@@ -131,27 +131,20 @@ public class CameraTests : World
     }
 
     [Fact]
-    public void DemonEffectTakesTheCameraUntilItGoesAndTrailerCameraAndShakeObjectFollow()
+    public void DemonEffectTrailerCameraAndShakeObject()
     {
         Load(Scenes.Level1Index);
         GameObject demon = null, spawner = null, trailer = null, shaker = null;
         Engine.Build(() =>
         {
-            var prefabs = new GameObject("DemonPrefabs");
-            prefabs.SetActive(false);
-            var flames = new GameObject("DemonFlames");
-            flames.transform.parent = prefabs.transform;
-            demon = new GameObject("Demon");
+            GameObject prefabs = Scenes.Obj("DemonPrefabs", null, false);
+            demon = Scenes.Obj("Demon");
             demon.transform.position = new Vector3(-10, 5, 0);
-            spawner = new GameObject("DemonSpawn");
-            var spawn = spawner.AddComponent<SpawnDemonEffect>();
+            var spawn = (spawner = Scenes.Obj("DemonSpawn")).AddComponent<SpawnDemonEffect>();
             spawn.demon = demon;
-            spawn.specialEffect = flames;
-            trailer = new GameObject("TrailerCamera");
-            trailer.AddComponent<Trailer_Camera>();
-            shaker = new GameObject("Lamp");
-            shaker.transform.parent = trailer.transform;
-            shaker.transform.localPosition = new Vector3(1, 1, 1);
+            spawn.specialEffect = Scenes.Obj("DemonFlames", prefabs.transform);
+            (trailer = Scenes.Obj("TrailerCamera")).AddComponent<Trailer_Camera>();
+            shaker = Scenes.Obj("Lamp", trailer.transform);
             var shake = shaker.AddComponent<ShakeEffectObject>();
             shake.radius = 0.5f;
             shake.speed = 1;
@@ -162,9 +155,8 @@ public class CameraTests : World
         Assert.NotNull(GameObject.Find("DemonFlames(Clone)"));
         Assert.Equal(Camera.main.transform.position, trailer.transform.position);
         Vector3 lamp = shaker.transform.localPosition;
-        Assert.NotEqual(new Vector3(1, 1, 1), lamp);
-        Assert.InRange((lamp - new Vector3(1, 1, 1)).magnitude, 0, 0.5f);
-        Assert.Equal(1, lamp.z);
+        Assert.InRange(lamp.magnitude, 0.001f, 0.5f);
+        Assert.Equal(0, lamp.z);
 
         Object.Destroy(spawner);
         Engine.Step(2);

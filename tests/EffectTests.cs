@@ -13,14 +13,6 @@ public class EffectTests : World
         return g.GetComponent<T>() ?? g.AddComponent<T>();
     }
 
-    static T Zone<T>(string name, float x) where T : Component
-    {
-        var box = Add<BoxCollider2D>(name, x, 2);
-        box.size = new Vector2(4, 6);
-        box.isTrigger = true;
-        return box.gameObject.AddComponent<T>();
-    }
-
     static Sprite Sprite(string name) => new Sprite { name = name };
 
     static ParticleSystem.Particle First(ParticleSystem system)
@@ -34,7 +26,7 @@ public class EffectTests : World
         Assert.Equal(0, Mathf.Abs(expected.r - actual.r) + Mathf.Abs(expected.g - actual.g) + Mathf.Abs(expected.b - actual.b) + Mathf.Abs(expected.a - actual.a), 3);
 
     [Fact]
-    public void LampFlashesOnPassedDamageAndFadesBackWhileLightsPulseBlinkAndCycle()
+    public void LampFlashesOnPassedDamageAndLightsPulseBlinkAndCycle()
     {
         Load(Scenes.Level1Index);
         SpriteRenderer lamp = null, shade = null, circus = null;
@@ -92,7 +84,7 @@ public class EffectTests : World
     }
 
     [Fact]
-    public void MotionEffectsScaleSwingDriftFallFollowAndTrackTheirNodes()
+    public void MotionEffects()
     {
         Load(Scenes.Level1Index);
         Transform pulse = null, swing = null, swingLocal = null, shot = null, drop = null, badge = null, loose = null;
@@ -166,7 +158,7 @@ public class EffectTests : World
     }
 
     [Fact]
-    public void ZonesSwapWhatTheyDriveWhileTheHeroIsInsideAndSpritesCycleAndSort()
+    public void ZonesSwapWhileTheHeroIsInsideAndSpritesCycleAndSort()
     {
         Load(Scenes.Level1Index);
         GameObject landing = Hero.instance.landingEffect = new GameObject("Dust");
@@ -175,8 +167,10 @@ public class EffectTests : World
         AudioSource ambient = null;
         Engine.Build(() =>
         {
-            var change = Zone<Trigger_SpriteChange>("Zone", 0);
-            zone = change.gameObject;
+            var box = Add<BoxCollider2D>("Zone", 0, 2);
+            box.size = new Vector2(4, 6);
+            box.isTrigger = true;
+            var change = (zone = box.gameObject).AddComponent<Trigger_SpriteChange>();
             change.obj = (sign = Add<SpriteRenderer>("Sign")).gameObject;
             change.In = Sprite("lit");
             change.Out = Sprite("dark");
@@ -280,7 +274,7 @@ public class EffectTests : World
     }
 
     [Fact]
-    public void SpawnersPoolsAndSoundsMakeAndRemoveTheirObjectsAndFarChildrenSleep()
+    public void SpawnersPoolsSoundsAndFarChildren()
     {
         Load(Scenes.Level1Index);
         GameObject prefabs = null, crate = null, shard = null, far = null, spring = null;

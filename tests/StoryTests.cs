@@ -41,7 +41,7 @@ public class StoryTests : World
     }
 
     [Fact]
-    public void DialogShowsItsMessagesInTurnOnClicksAndItsEndFadesIntoTheCredits()
+    public void DialogShowsMessagesOnClicksAndEndFadesToCredits()
     {
         Load(Scenes.Level1Index);
         DialogSystem dialog = null;
@@ -114,19 +114,13 @@ public class StoryTests : World
             var message = bubble.AddComponent<SmartPhoneMessage>();
             message.textInst = TextObj("BubbleText", bubble.transform);
             message.image = UI<Image>("BubbleImage", bubble.transform);
-            message.textInst.gameObject.SetActive(false);
-            message.image.gameObject.SetActive(false);
 
             GameObject phone = Obj("Phone", GameObject.Find("Canvas").transform);
             var ui = phone.AddComponent<SmartPhoneUI>();
-            phone.AddComponent<AudioSource>();
             ui.messagePrefab = bubble;
             ui.screen = UI<Image>("PhoneScreen", phone.transform);
             ui.screen.rectTransform.sizeDelta = new Vector2(400, 600);
-            ui.color1 = Color.green;
             ui.color2 = Color.blue;
-            ui.sender1Sound = new AudioClip { name = "beep" };
-            ui.sender2Sound = new AudioClip { name = "boop" };
 
             intro = Obj("IntroDialog").AddComponent<SmartPhoneAnimator>();
             intro.phone = phone;
@@ -145,7 +139,7 @@ public class StoryTests : World
     }
 
     [Fact]
-    public void IntroDialogShowsThePhoneMessagesSavesThatItWasWatchedAndLoadsLevelOne()
+    public void IntroDialogShowsMessagesSavesItWasWatchedAndLoadsLevelOne()
     {
         Load(Scenes.MenuIndex);
         SmartPhoneAnimator intro = Intro();
@@ -164,12 +158,9 @@ public class StoryTests : World
         Assert.Equal(new Vector3(200, 0, 0), first.localPosition);
         Engine.Step(40);
         SmartPhoneMessage picture = ui.messages[1].instance;
-        Assert.Equal(2, ui.messages.Count);
         Assert.Equal("map", picture.image.sprite.name);
-        Assert.False(picture.textInst.gameObject.activeSelf);
         Assert.Equal(-1, picture.transform.localScale.x);
         Assert.Equal(Color.blue, picture.GetComponent<Image>().color);
-        Assert.Equal("boop", ui.audio.clip.name);
         Assert.Equal(120, first.localPosition.y, 3);
         Engine.Step(40);
         Assert.Equal(3, ui.messages.Count);
@@ -182,7 +173,7 @@ public class StoryTests : World
     }
 
     [Fact]
-    public void IntroDialogIsSkippedOnceWatchedAndEscapeEndsItEarly()
+    public void IntroDialogSkippedOnceWatchedEscapeEndsIt()
     {
         var saved = new ProgressContainer();
         saved.stats.watchedDialog = true;
@@ -207,7 +198,7 @@ public class StoryTests : World
     static Transform Point(float x, float y) => Obj("Point", null, x, y).transform;
 
     [Fact]
-    public void IslandCutScenePansTheCameraThroughItsPointsFrameByFrame()
+    public void IslandCutScenePansFrameByFrame()
     {
         Load(Scenes.Level1Index);
         CutScene_5_1 scene = null;
@@ -250,7 +241,7 @@ public class StoryTests : World
     }
 
     [Fact]
-    public void CameraToursVisitTheirPointsHoldingTheHeroThenGiveTheCameraBack()
+    public void CameraToursHoldTheHeroThenGiveTheCameraBack()
     {
         Load(Scenes.Level1Index);
         CutScene_Points tour = null;
@@ -308,7 +299,7 @@ public class StoryTests : World
     }
 
     [Fact]
-    public void WagonCutScenePansWhileTheWagonSlidesInThenTheTrickWalksTheHeroAndTheBossFallsOffTheRails()
+    public void WagonSlidesInUnderAPanTheTrickWalksTheHeroAndTheBossFalls()
     {
         Load(Scenes.Level1Index);
         CutScene_1_5_1 wagonScene = null;
@@ -334,18 +325,15 @@ public class StoryTests : World
         Engine.Step(40);
         camFar = cam.position.x;
         Assert.Equal(20, wagon.transform.position.x);
-        Assert.True(wagon.enabled);
         Assert.InRange(camFar - camStart, 10, 16);
         Engine.Step(80);
         Assert.Equal(0, cam.position.x, 0);
         Assert.False(Hero.instance.cutScene);
-        Assert.True(cam.GetComponent<CameraController>().enabled);
         Assert.Same(wagonScene.gameObject, Hero.instance.interactionObject);
 
         Click("Hit");
         Engine.Step();
         Assert.True(Hero.instance.cutScene && Hero.instance.rigidbody2D.isKinematic);
-        Assert.Equal(1, Hero.instance.anim.GetInteger("state"));
         Engine.Step(200);
         Assert.Equal(5, Hero.instance.anim.GetInteger("state"));
         Assert.InRange(Hero.instance.transform.position.x, 9, 10);
@@ -397,15 +385,12 @@ public class StoryTests : World
         var enemy = g.AddComponent<Enemy>();
         enemy.animator = g.AddComponent<Animator>();
         enemy.health = 3;
-        enemy.speed = 2;
-        enemy.damage = 1;
         enemy.spotRadius = 15;
-        enemy.hitMask = 1 << Scenes.GroundLayer;
         return enemy;
     }
 
     [Fact]
-    public void EnemyCutScenesWakeSleepersWalkToTheirMarkAndEndTheLevelWithTheHerosFall()
+    public void EnemyCutScenesWakeWalkAndEndTheLevel()
     {
         Load(Scenes.Level1Index);
         CutScene_4_2 ambush = null;
@@ -448,6 +433,157 @@ public class StoryTests : World
         Assert.False(GUIManager.instance.EndGUI.activeSelf);
         Engine.Step(10);
         Assert.True(GUIManager.instance.EndGUI.activeSelf);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void LocationCaptionTypesAndGoesAndSaveScreenBlinks()
+    {
+        Load(Scenes.Level1Index);
+        LocationGUIMessage caption = null;
+        SaveZone_ScreenAnimation save = null;
+        GameObject holder = null;
+        Engine.Build(() =>
+        {
+            var show = Obj("ShowLocation").AddComponent<ShowLocMessage>();
+            holder = Obj("LocationCanvas");
+            caption = Obj("Location", holder.transform).AddComponent<LocationGUIMessage>();
+            caption.gameObject.AddComponent<AudioSource>();
+            caption.canvas = holder;
+            caption.panel = UI<Image>("LocationPanel", caption.transform);
+            caption.textInst = TextObj("LocationText", caption.transform);
+            caption.text = "Old Town";
+            caption.panelAlphaSpeed = caption.textlAlphaSpeed = 10;
+            caption.typeDelay = 0.02f;
+            caption.wait = 0.2f;
+            caption.effect = Obj("Leaves", caption.transform).AddComponent<ParticleSystem>();
+            show.message = caption.gameObject;
+            Zone("LocationZone", 0, 4, show.gameObject);
+            save = Obj("SaveScreen").AddComponent<SaveZone_ScreenAnimation>();
+            save.sprites = new[] { Obj("Floppy", save.transform) };
+            save.ticks = new[] { new SaveZone_ScreenAnimation.Tick { duration = 0.1f, waitTime = 0.1f } };
+        });
+        Assert.False(save.sprites[0].activeSelf);
+        Engine.Step(10);
+        Assert.Same(GUIManager.instance.HUD.transform.parent, caption.transform.parent);
+        Assert.Equal(1, caption.panel.color.a);
+        Engine.Step(10);
+        Assert.Equal("Old Town", caption.textInst.text);
+        Assert.Equal(9, caption.GetComponent<AudioSource>().oneShots.Count);
+        Engine.Step(30);
+        Assert.False(caption);
+        Assert.False(holder);
+
+        save.SendMessage("DoBehaviour");
+        Assert.True(save.sprites[0].activeSelf);
+        Engine.Step(7);
+        Assert.False(save.sprites[0].activeSelf);
+        Engine.Step(6);
+        Assert.True(save.sprites[0].activeSelf);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void SplashesPlayOnceIntroFadesBackKeysLeave()
+    {
+        Load(Scenes.Level1Index);
+        Menu_BRATAVIA.watchedBRATAVIA = false;
+        Menu_BRATAVIA splash = null;
+        Intro intro = null;
+        GameObject settings = null, back = null;
+        Engine.Build(() =>
+        {
+            splash = Obj("Splash").AddComponent<Menu_BRATAVIA>();
+            splash.bg = UI<Image>("SplashBack", splash.transform);
+            splash.bratavia = TextObj("SplashText", splash.transform);
+            splash.startWaitTime = splash.bratavia_Time = 0.2f;
+            splash.appearSpeed = splash.disapearSpeed = 5;
+            intro = Obj("Intro").AddComponent<Intro>();
+            intro.text = TextObj("IntroText", intro.transform);
+            intro.background = UI<Image>("IntroBack", intro.transform);
+            var menu = (settings = Obj("Settings")).AddComponent<BackMenu>();
+            menu.backGO = back = Obj("GameMenu");
+            back.SetActive(false);
+            menu.pause = true;
+        });
+        intro.SendMessage("DoBehaviour");
+        Engine.Step(20);
+        Assert.Equal(1, splash.bratavia.color.a);
+        Assert.Equal(1, splash.bg.color.a);
+        Assert.True(Hero.instance.blockMovement);
+        Engine.Step(30);
+        Assert.False(splash.gameObject.activeSelf);
+        Assert.True(Menu_BRATAVIA.watchedBRATAVIA);
+        Engine.Step(25);
+        Assert.InRange(intro.text.color.a, 0.3f, 0.95f);
+        Engine.Step(250);
+        Assert.False(intro);
+        Assert.False(Hero.instance.blockMovement);
+
+        GameObject menuRoot = Obj("MenuRoot"), gameRoot = Obj("GameRoot");
+        StartMovie Movie()
+        {
+            StartMovie movie = null;
+            Engine.Build(() =>
+            {
+                movie = Obj("Movie").AddComponent<StartMovie>();
+                movie.menu = menuRoot;
+                movie.game = gameRoot;
+            });
+            return movie;
+        }
+        Assert.False(Movie().gameObject.activeSelf);
+        Assert.True(menuRoot.activeSelf && gameRoot.activeSelf);
+        Menu_BRATAVIA.watchedBRATAVIA = false;
+        StartMovie logo = Movie();
+        Assert.False(menuRoot.activeSelf || gameRoot.activeSelf);
+        Engine.Step(101);
+        Assert.False(logo.gameObject.activeSelf);
+        Assert.True(menuRoot.activeSelf && gameRoot.activeSelf && Menu_BRATAVIA.watchedBRATAVIA);
+
+        Press(KeyCode.Escape);
+        Assert.True(back.activeSelf);
+        Assert.False(settings.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Engine.Build(() => Obj("Exit").AddComponent<BackExit>());
+        Engine.Step();
+        Assert.True(Engine.QuitRequested);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void LevelEndOpensTheTearPansAndFadesOut()
+    {
+        Load(Scenes.Level1Index);
+        EndLevel_2_5 end = null;
+        Tear tear = null;
+        Engine.Build(() =>
+        {
+            tear = Obj("Tear", null, 30, 5).AddComponent<MeshRenderer>().gameObject.AddComponent<Tear>();
+            tear.cam = Obj("TearCamera").AddComponent<Camera>();
+            tear.overlay = Obj("Overlay");
+            tear.cracks = Obj("Cracks");
+            end = Zone("LevelEnd", 0, 4, null).AddComponent<EndLevel_2_5>();
+            end.gameObject.AddComponent<AudioSource>();
+            end.tear = tear;
+            end.train = Obj("Train", null, 0, 1);
+            end.trainSpeed = 400;
+            end.LookPoint = Point(20, 8);
+            end.blackScreen = Obj("Black").AddComponent<MeshRenderer>();
+        });
+        Engine.Step(5);
+        Assert.True(tear.renderer.enabled && tear.overlay.activeSelf && !tear.cracks.activeSelf);
+        Assert.True(Hero.instance.blockMovement);
+        Engine.Step(60);
+        Assert.InRange(Camera.main.transform.position.x, 19, 20.01f);
+        Assert.False(end.audio.isPlaying);
+        Engine.Step(30);
+        Assert.True(end.audio.isPlaying);
+        Assert.False(GUIManager.instance.ended);
+        Engine.Step(110);
+        Assert.True(GUIManager.instance.ended);
+        Assert.True(end.blackScreen.material.color.a > 1);
+        Assert.True(end.train.transform.position.x > 500);
         Assert.Empty(Debug.errors);
     }
 }

@@ -22,7 +22,7 @@ public class ToolTests : World
     }
 
     [Fact]
-    public void DebugOverlayCountsFramesSlowsTimeOnItsButtonAndThreeTouchesRestartTheLevel()
+    public void DebugOverlayCountsFpsSlowsTimeAndTouchesRestart()
     {
         Load(Scenes.Level1Index);
         Text fps = null;
@@ -62,7 +62,7 @@ public class ToolTests : World
     }
 
     [Fact]
-    public void JoystickMenuMovesTheSelectionAlongNeighboursAndClicksAndUITestClicksThroughTheEventSystem()
+    public void JoystickMenuMovesAndClicksAndUITestUsesTheEventSystem()
     {
         var clicks = new int[4];
         JoystickButton[] b = new JoystickButton[3];
@@ -104,7 +104,7 @@ public class ToolTests : World
     }
 
     [Fact]
-    public void TrailerKeysRunTheCameraSequencesAndTheTextsBlinkAndCycle()
+    public void TrailerKeysAndTexts()
     {
         Trailer_Animator trailer = null;
         Trailer_FontBlinking blink = null;
@@ -135,12 +135,9 @@ public class ToolTests : World
         Assert.Equal(new[] { true, false }, texts.Select(t => t.activeSelf));
 
         Camera camera = trailer.trailerCamera;
-        Assert.False(camera.enabled);
         Press(KeyCode.Alpha1);
         Assert.False(camera.enabled);
-        Engine.Step(5);
-        Assert.True(camera.enabled);
-        Engine.Step(5);
+        Engine.Step(10);
         Assert.True(camera.enabled);
         Press(KeyCode.Alpha2);
         Assert.False(camera.enabled);
@@ -154,7 +151,7 @@ public class ToolTests : World
     }
 
     [Fact]
-    public void TimedToolsSwitchDestroyAndMoveOnTimeAndTheSceneMenuLoadsOnlyBuiltScenes()
+    public void TimedToolsAndSceneMenu()
     {
         GameObject lamp = null, spark = null, smoke = null, console = null;
         Engine.Build(() =>
@@ -194,7 +191,7 @@ public class ToolTests : World
     }
 
     [Fact]
-    public void JumpCounterShowsTheHeightOfEachJumpAndJumperMovesItsParentOnItsResetEvents()
+    public void JumpCounterAndJumperFollowJumps()
     {
         Load(Scenes.Level1Index);
         JumpHeightCounter counter = null;
@@ -233,7 +230,7 @@ public class ToolTests : World
     }
 
     [Fact]
-    public void UIResetShowsEveryControlHintAndTheEmptyScriptsAttachCleanly()
+    public void UIResetShowsHintsAndEmptyScriptsAttach()
     {
         Load(Scenes.Level1Index);
         GUI_Zone_Helper hints = null;

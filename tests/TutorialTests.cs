@@ -41,7 +41,7 @@ public class TutorialTests : World
     }
 
     [Fact]
-    public void HintZoneShowsTheTutorialWhichPausesTurnsPagesAndClosesOnEscape()
+    public void HintZoneShowsTutorialThatPausesTurnsPagesAndClosesOnEscape()
     {
         Load(Scenes.Level1Index);
         var (_, screen, menu) = Tutorial();
@@ -65,7 +65,7 @@ public class TutorialTests : World
     }
 
     [Fact]
-    public void TutorialResumesByItsButtonAndHidesWhenTheHeroLeavesOrTheZoneGoes()
+    public void TutorialResumesByButtonAndHidesWhenTheHeroLeaves()
     {
         Load(Scenes.Level1Index);
         var (trigger, screen, menu) = Tutorial();
