@@ -332,9 +332,9 @@ public class EffectTests : World
         AudioSource[] bangs = Object.FindObjectsOfType<AudioSource>().Where(x => x.name == "bang").ToArray();
         Assert.Equal(2, bangs.Length);
         Assert.All(bangs, x => Assert.True(x.isPlaying));
-        Assert.True(bangs.Any(x => x.GetComponent<SoundMod>()));
+        Assert.Contains(bangs, x => x.GetComponent<SoundMod>());
         Engine.Step(20);
-        Assert.Single(Object.FindObjectsOfType<AudioSource>().Where(x => x.name == "bang"));
+        Assert.Single(Object.FindObjectsOfType<AudioSource>(), x => x.name == "bang");
         Assert.Null(GameObject.Find("Puff"));
         Assert.Empty(Debug.errors);
     }
