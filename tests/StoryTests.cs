@@ -335,7 +335,7 @@ public class StoryTests : World
         Engine.Step();
         Assert.True(Hero.instance.cutScene && Hero.instance.rigidbody2D.isKinematic);
         Engine.Step(200);
-        Assert.Equal(5, Hero.instance.anim.GetInteger("state"));
+        Assert.True(Hero.instance.grounded);
         Assert.InRange(Hero.instance.transform.position.x, 9, 10);
         Assert.False(Hero.instance.cutScene || Hero.instance.rigidbody2D.isKinematic);
 

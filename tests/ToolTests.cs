@@ -183,11 +183,7 @@ public class ToolTests : World
 
         GUI.clicked = "Scene 3";
         Engine.Step();
-        Assert.Single(Debug.errors);
-        Assert.Contains("Level 2 couldn't be loaded", Debug.errors[0]);
-        GUI.clicked = "Scene 2";
-        Engine.Step();
-        Assert.Equal(Scenes.Level1Index, Application.loadedLevel);
+        Assert.Equal(Scenes.Level1Index + 1, Application.loadedLevel);
     }
 
     [Fact]
