@@ -205,9 +205,7 @@ public class Boss_4_5_N_Dron : MonoBehaviour {
                 // The first empty slot stops all later drops and also skips the death effect.
                 return;
             }
-            // Drops are placed around the world origin, not the drone, with only z taken from the
-            // drone.
-            Vector3 pos = Random.insideUnitSphere * 2f;
+            Vector3 pos = transform.position + Random.insideUnitSphere * 2f;
             pos.z = transform.position.z;
             Instantiate(drops[i], pos, Quaternion.identity);
         }

@@ -1,0 +1,344 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BossTests : Arena
+{
+    // ---- job 15: the wagon boss of 1_5 ----
+
+    static Boss_1_5 Boss15(int health)
+    {
+        Boss_1_5 boss = null;
+        Engine.Build(() =>
+        {
+            GameObject train = Make("Train", -20, -1);
+            var rails = Make<Rails_1_5>("Rails", -20, -1);
+            Make<SpriteRenderer>("Rail", -20, -1, rails.transform);
+            boss = Make<Boss_1_5>("Boss_1_5", -45, 2);
+            Box(boss, 2, 4);
+            Body(boss, true);
+            boss.gameObject.AddComponent<AudioSource>();
+            GameObject graphics = Make("Graphics", -45, 2, boss.transform);
+            boss.animator = graphics.AddComponent<Animator>();
+            graphics.AddComponent<Boss_1_5Helper>().boss = boss;
+            boss.health = health;
+            boss.sounds = Clips(8);
+            boss.train = train;
+            boss.wagonPos = new Vector3(-20, -4, 0);
+            boss.wagonLenght = 14;
+            boss.runPoint = new Vector3(-45, 2, 0);
+            boss.trainRotation = new Vector3(0, 0, 5);
+            boss.movementSpeedWagon = 1;
+            boss.eatDist = 1;
+            boss.shootOffset2 = new Vector3(2, 0, 0);
+            boss.icon = new Sprite { name = "boss_1_5" };
+            GameObject effect = Prefab("Effect");
+            var intoAir = Prefab<Boss_1_5_Projectile_IntoAir>("IntoAir");
+            intoAir.dir = Vector3.up; intoAir.projectileSpeed = 20;
+            boss.projectileIntoAir = intoAir.gameObject;
+            var falling = Prefab<Boss_1_5_Projectile_Falling>("Falling");
+            falling.projectile = Make("Drop", 0, 0, falling.transform);
+            falling.shadow = Make("Shadow", 0, 0, falling.transform);
+            falling.projectileSpeed = 150; falling.shadowSize = 2;
+            falling.effect = effect; falling.acid = Prefab("Acid");
+            boss.projectileFalling = falling.gameObject;
+            var zigzag = Prefab<Boss_1_5_Projectile2>("ZigZag");
+            zigzag.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+            zigzag.GetComponent<CircleCollider2D>().isTrigger = true;
+            zigzag.projectileSpeed = 10; zigzag.projectileSpeedHitted = 20;
+            zigzag.zigzagSize = 0.5f; zigzag.zigzagSpeed = 1; zigzag.hitEffect = effect;
+            boss.projectileZigZag = zigzag.gameObject;
+        });
+        return boss;
+    }
+
+    [Fact]
+    public void TheWagonBossIsPushedOffByItsOwnDeflectedShotAndItsFallKillsItSoTheLevelIsWon()
+    {
+        Level();
+        Boss_1_5 boss = Boss15(21);
+        Click("GoLeft");
+        Engine.Step(3);
+        Click("Stop");
+        Assert.False(hero.facingRight);
+
+        StepUntil(() => bossUI.canvas.activeSelf, 1000);
+        Assert.Same(boss.icon, bossUI.icon.sprite);
+        StepUntil(() => GameObject.Find("Acid(Clone)") != null, 1500);
+        Assert.Same(GameObject.Find("Train").transform, GameObject.Find("Acid(Clone)").transform.parent);
+
+        // Battle 2: on the wagon the boss shoots zigzag shots; the hero's trick sends one back.
+        Boss_1_5_Projectile2 shot = null;
+        StepUntil(() => (shot = Object.FindObjectOfType<Boss_1_5_Projectile2>()) != null
+            && shot.transform.position.x > hero.transform.position.x - 4, 3000);
+        Assert.Same(shot.gameObject, hero.interactionObject);
+        Press(KeyCode.E);
+        Assert.True(shot.hitted);
+        Assert.Equal(20, boss.health);
+
+        StepUntil(() => !boss, 1000);
+        Assert.True(Won);
+        Assert.Equal(0, boss.health);
+        Assert.True(GameObject.Find("Rail").GetComponent<SpriteRenderer>().material.mainTextureOffset.x > 0);
+        NoErrors();
+    }
+
+    // ---- job 16: the hearts of 2_5 ----
+
+    static T Heart<T>(string name, float x, int health, GameObject effect) where T : Heart_2_5
+    {
+        T heart = Make<T>(name, x, 8);
+        Box(heart, 1, 16);
+        heart.gameObject.AddComponent<AudioSource>();
+        heart.gameObject.AddComponent<SpriteRenderer>();
+        heart.gameObject.AddComponent<ColorChanger>();
+        heart.health = health;
+        heart.explosions = new[] { effect };
+        heart.BigEffect = effect;
+        return heart;
+    }
+
+    [Fact]
+    public void HittingTheHeartsEmptiesTheirSharedBarSpawnsTheirWavesAndDropsAndTheLastOnesDeathWins()
+    {
+        Level();
+        Heart_2_5_2 second = null;
+        Heart_2_5_3 last = null;
+        Engine.Build(() =>
+        {
+            GameObject effect = Prefab("Explosion");
+            Make<HeartsUI>("HeartsUI");
+            Heart<Heart_2_5_1>("Heart1", 2, 1, effect);
+            second = Heart<Heart_2_5_2>("Heart2", 3, 2, effect);
+            second.waves = new[] { new Heart_2_5_2.Wave { health = 1, enemies = new[] { Make("WaveEnemy") } } };
+            second.waves[0].enemies[0].SetActive(false);
+            last = Heart<Heart_2_5_3>("Heart3", 4, 3, effect);
+            last.spawns = new[] { 2 };
+            last.dropSpawner = Make<DropsSpawner>("DropsSpawner", 4, 3);
+            last.dropSpawner.prefab = Prefab("Drop");
+            last.dropSpawner.count = 1;
+            last.shake = Make("Shake", 4, 8, last.transform);
+            last.shake.SetActive(false);
+            last.win = Make<B_Win>("Win");
+            last.win.time = 0.5f;
+        });
+        Engine.Step();
+        Assert.True(bossUI.canvas.activeSelf);
+        Assert.Equal(6, HeartsUI.instance.totalHealth);
+        OnLegs();
+
+        Strike();
+        Assert.Equal(3f / 6, bossUI.hpBar.rectTransform.localScale.x, 3);
+        Assert.True(second.waves[0].enemies[0].activeSelf);
+        Assert.NotNull(GameObject.Find("Drop(Clone)"));
+        Assert.True(hero.blockMovement);
+        Strike();
+        StepUntil(() => !GameObject.Find("Heart1") && !GameObject.Find("Heart2") && !hero.blockMovement, 600);
+        Assert.False(Won);
+
+        Strike();
+        StepUntil(() => Won, 600);
+        Assert.True(last.shake.activeSelf);
+        Assert.Null(last.shake.transform.parent);
+        Assert.Equal(0f, bossUI.hpBar.rectTransform.localScale.x);
+        NoErrors();
+    }
+
+    // ---- job 17: boss 3_5, its fists and lasers ----
+
+    /// <summary>The arena of 3_5 high up, where the fists' ground line is: an upper floor that
+    /// phase 1 breaks and a lower one 27 below; the hero stands under the boss.</summary>
+    static Boss_3_5 Boss35(int maxHP)
+    {
+        Boss_3_5 boss = null;
+        Engine.Build(() =>
+        {
+            GameObject upper = Make("UpperFloor", 0, 548);
+            Box(upper.transform, 60, 2).gameObject.layer = Scenes.GroundLayer;
+            GameObject lower = Make("LowerFloor", 0, 521);
+            Box(lower.transform, 60, 2).gameObject.layer = Scenes.GroundLayer;
+            boss = Make<Boss_3_5>("Boss_3_5", 0, 560);
+            Box(boss, 8, 24);
+            boss.gameObject.AddComponent<AudioSource>();
+            boss.gameObject.AddComponent<SpriteRenderer>();
+            boss.gameObject.AddComponent<ColorChanger>();
+            boss.maxHP = maxHP;
+            boss.FistDamage = 1; boss.LaserDamage = 1;
+            boss.fistUpOffset = -3; boss.groundOffset = -10; boss.speed = 1; boss.l = 1;
+            boss.phase1 = new Boss_3_5.Phase1 { hits = 2, offset = 4 };
+            boss.laserSpeed = 40; boss.laserPathLenght = 20; boss.laserMask = ~0;
+            boss.sounds = Clips(6);
+            boss.fightSound = boss.sounds[2];
+            boss.groundPlane = upper;
+            GameObject effect = Prefab("Effect");
+            boss.explosions = new[] { effect };
+            boss.fireEffect = effect; boss.laserEffect = effect;
+            boss.laser1 = Make("Laser1", -2, 558, boss.transform).transform;
+            boss.laser2 = Make("Laser2", 2, 558, boss.transform).transform;
+            boss.eyes = new[] { Make("Eye1", -1, 562, boss.transform), Make("Eye2", 1, 562, boss.transform) };
+            boss.eyesStartPos = new Vector3[2];
+            boss.projectors = new[] { Make("Projector1"), Make("Projector2"), Make("Projector3") };
+            boss.blackScreen = Make<SpriteRenderer>("BlackScreen");
+            boss.foreBlackScreen = Make<SpriteRenderer>("ForeBlackScreen").gameObject;
+            boss.blocks = new[] { Make<SpriteRenderer>("Block", 0, 556, boss.transform) };
+            foreach (bool right in new[] { true, false })
+            {
+                var fist = Make<Boss_3_5_Fist>(right ? "RightFist" : "LeftFist", right ? 6 : -6, 557, boss.transform);
+                Box(fist, 2, 2, true);
+                fist.gameObject.AddComponent<ColorChanger>();
+                fist.speedDown = 30; fist.speedUp = 5; fist.speedHorizontal = 20;
+                fist.hitWait = 0.3f; fist.groundWait = 0.5f; fist.hitEffect = effect;
+                if (right) boss.rightFist = fist; else boss.leftFist = fist;
+            }
+            boss.phaseEnemies = new Boss_3_5.PhaseEnemies
+            {
+                enemies = new[] { EnemyPrefab() }, spawnCount = 1, waitTime = 1,
+                spawnPoints = new[] { Make("SpawnPoint", 20, 551) }
+            };
+            boss.floors = new GameObject[] { Make<B_Win>("Floor").gameObject };
+        });
+        hero.transform.position = new Vector3(-3, 551, 0);
+        return boss;
+    }
+
+    static GameObject EnemyPrefab()
+    {
+        var enemy = Prefab<Enemy>("WaveEnemy");
+        Box(enemy, 1.5f, 3);
+        Body(enemy, true);
+        enemy.animator = enemy.gameObject.AddComponent<Animator>();
+        enemy.health = 3; enemy.damage = 1; enemy.hitMask = 1 << Scenes.GroundLayer;
+        return enemy.gameObject;
+    }
+
+    [Fact]
+    public void Boss35AtZeroHealthSlamsBothFistsBreaksTheFloorSinksAndDiesAtZeroAgainSoTheFloorsWin()
+    {
+        Level();
+        Boss_3_5 boss = Boss35(2);
+        StepUntil(() => boss.hitting, 600);
+        Assert.True(bossUI.canvas.activeSelf);
+        Assert.True(boss.projectors[2].activeSelf);
+        OnLegs();
+
+        Strike();
+        Assert.Equal(1, boss.phase1.health);
+        Strike();
+        StepUntil(() => !GameObject.Find("UpperFloor"), 600);
+        StepUntil(() => boss.hitting && boss.phase1.health == 2, 600);
+        Assert.True(boss.transform.position.y < boss.startPos.y - 25);
+        Assert.True(hero.transform.position.y < 524);
+        hero.SendMessage("StopLanding");
+
+        Strike();
+        Strike();
+        Assert.False(Won);
+        StepUntil(() => Won, 800);
+        Assert.False(boss);
+        NoErrors();
+    }
+
+    // ---- job 19: boss 4_5, head, hands, drones ----
+
+    /// <summary>The 4_5 boss beside the hero (placed at x 100): hands up at y 6, the head at y 10,
+    /// coming down in front of the hero when it shuts down; drone templates wait inactive.</summary>
+    static Boss_4_5_N Boss45(int health, params Boss_4_5_N_Dron.Type[] drones)
+    {
+        Boss_4_5_N boss = null;
+        Engine.Build(() =>
+        {
+            GameObject effect = Prefab("Effect");
+            boss = Make<Boss_4_5_N>("Boss_4_5_N", 103, 8);
+            boss.gameObject.AddComponent<Boss_4_5_N_Behaviours>();
+            boss.health = health;
+            boss.healthSounds = new[] { health - 1 };
+            boss.sounds = Clips(6);
+            boss.explosions = new[] { effect };
+            boss.head = Make<Boss_4_5_N_Head>("Head", 103, 10, boss.transform).gameObject;
+            Box(boss.head.transform, 3, 4);
+            boss.headOffOffset = 8.5f;
+            boss.flow = Make("Flow", 103, 8, boss.transform);
+            boss.hands = new Boss_4_5_N_Hand[2];
+            for (int i = 0; i < 2; i++)
+            {
+                var hand = boss.hands[i] = Make<Boss_4_5_N_Hand>("Hand" + i, 93 + 20 * i, 6, boss.transform);
+                hand.gameObject.AddComponent<Animator>();
+                hand.left = i == 0;
+                hand.shootPoint = hand.transform;
+                hand.shootPrefab = effect;
+                var proj = Prefab<Boss_4_5_Proj>("HandShot");
+                proj.speed = 10; proj.damage = 1;
+                hand.phase2 = new Boss_4_5_N_Hand.Phase2
+                {
+                    shootPerBurst = 2, shootRate = 0.2f, burstCount = 2, burstRate = 0.5f, projectile = proj.gameObject,
+                    settings1 = new Boss_4_5_N_Hand.Phase2.Settings { speed = 2, offset = 1 },
+                    settings2 = new Boss_4_5_N_Hand.Phase2.Settings { speed = 4, offset = 2 }
+                };
+            }
+            var laser = Prefab<Boss_4_5_Laser>("Laser");
+            laser.gameObject.AddComponent<LineRenderer>();
+            laser.width = 1; laser.time = 3;
+            boss.phase3 = new Boss_4_5_N.Phase3
+            {
+                fakeLaserPrefab = laser.gameObject, laserPrefab = laser.gameObject, fakeTime = 1, laserTime = 2,
+                eyePoint1 = Make("Eye1", 102, 10).transform, eyePoint2 = Make("Eye2", 104, 10).transform,
+                laserPointsEye1 = new[] { Make("Aim1", 95, 0).transform }, laserPointsEye2 = new[] { Make("Aim2", 110, 0).transform }
+            };
+            boss.phase4 = new Boss_4_5_N.Phase4 { effects = new[] { Make("Phase4Effect") }, drons = new GameObject[drones.Length] };
+            for (int i = 0; i < drones.Length; i++)
+            {
+                var dron = Make<Boss_4_5_N_Dron>("Dron" + i, 103, 1 + 0.3f * i);
+                dron.type = drones[i];
+                dron.speed = 5; dron.health = 2;
+                dron.graphics = Make("DronGraphics", 103, 1 + 0.3f * i, dron.transform);
+                Box(dron, 1, 3);
+                dron.waypoints = new[] { new Boss_4_5_N_Dron.Waypoint { point = Make("DronPoint" + i, 103, 1 + 0.3f * i).transform } };
+                dron.healSettings = new Boss_4_5_N_Dron.HealSettings { healCount = 2, healRate = 0.1f, waitTime = 0.1f, healPower = 1 };
+                dron.drops = new[] { Prefab("DronDrop") };
+                dron.deathEffect = effect;
+                dron.gameObject.SetActive(false);
+                boss.phase4.drons[i] = dron.gameObject;
+            }
+        });
+        hero.transform.position = new Vector3(100, 1, 0);
+        return boss;
+    }
+
+    [Fact]
+    public void Boss45FiresThenShootsBurstsThenLasersThenShutsDownWithDronesAndDiesOfHitsOnItsLoweredHead()
+    {
+        Level();
+        Boss_4_5_N boss = Boss45(3, Boss_4_5_N_Dron.Type.Laser, Boss_4_5_N_Dron.Type.Laser);
+        Engine.Step();
+        Assert.True(bossUI.canvas.activeSelf);
+        Assert.False(boss.phase4.effects[0].activeSelf);
+        OnLegs();
+        Strike();
+        Assert.Equal(3, boss.health);
+
+        StepUntil(() => boss.hands[0].state == 2, 200);
+        Animator hand = boss.hands[0].GetComponent<Animator>();
+        boss.hands[0].SendMessage("Shoot");
+        Assert.NotNull(GameObject.Find("Effect(Clone)"));
+        boss.hands[0].SendMessage("StopShoot");
+        Assert.Equal(0, hand.GetInteger("state"));
+
+        StepUntil(() => GameObject.Find("HandShot(Clone)"), 500);
+        StepUntil(() => GameObject.Find("Laser(Clone)"), 800);
+        StepUntil(() => boss.phase4.dronsInsts.Count == 2 && boss.head.transform.position.y < 1.7f, 800);
+        Assert.Equal(3, hand.GetInteger("state"));
+        Assert.True(boss.phase4.effects[0].activeSelf);
+        Strike();
+        Assert.Equal(2, boss.health);
+        Strike();
+        Engine.Step();
+        Assert.Empty(boss.phase4.dronsInsts);
+        var drops = Object.FindObjectsOfType<Transform>().Where(t => t.name == "DronDrop(Clone)").ToList();
+        Assert.Equal(2, drops.Count);
+        Assert.All(drops, d => Assert.True(Vector2.Distance(d.position, new Vector2(103, 1)) < 2.5f));
+        Strike();
+        StepUntil(() => Won, 400);
+        Assert.False(boss);
+        NoErrors();
+    }
+}
