@@ -20,6 +20,7 @@ public abstract class Arena : World
         Engine.Build(() =>
         {
             prefabs = Scenes.Obj("BossPrefabs", null, false).transform;
+            Scenes.Obj("ScoreManager").AddComponent<ScoreManager>();
             Transform canvas = GameObject.Find("Canvas").transform;
             bossUI = Scenes.Obj("BossUI", canvas).AddComponent<BossUI>();
             bossUI.canvas = Scenes.Obj("BossBar", canvas);
@@ -65,6 +66,18 @@ public abstract class Arena : World
         return body;
     }
 
+    /// <summary>An enemy as level 1 holds one: a kinematic body, a box, an animator.</summary>
+    protected static Enemy Foe(GameObject g, int health)
+    {
+        Box(g.transform, 1.5f, 3);
+        Body(g.transform, true);
+        var enemy = g.AddComponent<Enemy>();
+        enemy.animator = g.AddComponent<Animator>();
+        enemy.health = health;
+        enemy.hitMask = 1 << Scenes.GroundLayer;
+        return enemy;
+    }
+
     protected static AudioClip[] Clips(int n)
     {
         var clips = new AudioClip[n];
@@ -77,6 +90,16 @@ public abstract class Arena : World
     {
         for (int i = 0; i < maxFrames && !done(); i++) Engine.Step();
         Assert.True(done(), "not reached in " + maxFrames + " frames");
+    }
+
+    /// <summary>Turns the hero with a tap on the HUD's arrows.</summary>
+    protected static void Face(bool right)
+    {
+        Click(right ? "GoRight" : "GoLeft");
+        Engine.Step();
+        Click("Stop");
+        Engine.Step();
+        Assert.Equal(right, hero.facingRight);
     }
 
     /// <summary>The HUD's stance button, then the transition's animation event.</summary>

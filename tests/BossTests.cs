@@ -57,10 +57,7 @@ public class BossTests : Arena
     {
         Level();
         Boss_1_5 boss = Boss15(21);
-        Click("GoLeft");
-        Engine.Step(3);
-        Click("Stop");
-        Assert.False(hero.facingRight);
+        Face(false);
 
         StepUntil(() => bossUI.canvas.activeSelf, 1000);
         Assert.Same(boss.icon, bossUI.icon.sprite);
@@ -192,23 +189,13 @@ public class BossTests : Arena
             }
             boss.phaseEnemies = new Boss_3_5.PhaseEnemies
             {
-                enemies = new[] { EnemyPrefab() }, spawnCount = 1, waitTime = 1,
+                enemies = new[] { Foe(Prefab("WaveEnemy"), 3).gameObject }, spawnCount = 1, waitTime = 1,
                 spawnPoints = new[] { Make("SpawnPoint", 20, 551) }
             };
             boss.floors = new GameObject[] { Make<B_Win>("Floor").gameObject };
         });
         hero.transform.position = new Vector3(-3, 551, 0);
         return boss;
-    }
-
-    static GameObject EnemyPrefab()
-    {
-        var enemy = Prefab<Enemy>("WaveEnemy");
-        Box(enemy, 1.5f, 3);
-        Body(enemy, true);
-        enemy.animator = enemy.gameObject.AddComponent<Animator>();
-        enemy.health = 3; enemy.damage = 1; enemy.hitMask = 1 << Scenes.GroundLayer;
-        return enemy.gameObject;
     }
 
     [Fact]
@@ -339,6 +326,214 @@ public class BossTests : Arena
         Strike();
         StepUntil(() => Won, 400);
         Assert.False(boss);
+        NoErrors();
+    }
+
+    // ---- job 20: boss 5 ----
+
+    /// <summary>Boss 5 stands right of the hero; its skate (the part that takes hits) is within the
+    /// hero's reach, its hand is not.</summary>
+    static Boss_5 Boss5(int maxHealth, float handX = 5)
+    {
+        Boss_5 boss = null;
+        Engine.Build(() =>
+        {
+            GameObject effect = Prefab("Effect");
+            boss = Make<Boss_5>("Boss_5", 5, 3);
+            boss.gameObject.AddComponent<Animator>();
+            boss.gameObject.AddComponent<AudioSource>();
+            var skate = Make<Boss_5_Skate>("Skate", 3.5f, 1, boss.transform);
+            boss.coll = Box(skate, 2, 3);
+            boss.hand = Make("Hand", handX, 1, boss.transform).transform;
+            boss.maxHealth = maxHealth;
+            var shot = Prefab<Projectile_EnergyBall>("Boss5Shot");
+            shot.speed = 10;
+            boss.phase1 = new Boss_5.Phase1 { waitTime = 0.5f, radius = 1, damage = 2, failWaitTime = 3, maxHealth = 2, rate = 1, projecTile = shot.gameObject };
+            var bezier = Prefab<Boss_5_projectile>("Boss5Bezier");
+            bezier.speed = 2; bezier.curvy = 2; bezier.mask = 1 << Scenes.GroundLayer;
+            boss.phase2 = new Boss_5.Phase2 { projecTile = bezier.gameObject, spread = 1, point = Make("Muzzle", 5, 5, boss.transform).transform, count = 2, rate = 0.1f, chargeEffect = effect, mark = Prefab("Mark") };
+            boss.phase3 = new Boss_5.Phase3 { darkCopy = Foe(Prefab("DarkCopy"), 1).gameObject, darkCopyCount = 1, spawnPoint = Make("CopyPoint", -3, 1.5f).transform, rate = 0.2f, wait = 0.2f, flow = effect };
+            boss.agony = new Boss_5.Agony { impulse = new Vector2(-10, 10), sound = new AudioClip { name = "agony" } };
+            boss.diying = new Boss_5.Diying { bigExposion = effect, smallExplosions = new[] { effect }, rate = 0.05f, count = 10, sound = new AudioClip { name = "dying" } };
+            boss.win = Make<B_Win>("Boss5Win").gameObject;
+            boss.win.SetActive(false);
+        });
+        return boss;
+    }
+
+    [Fact]
+    public void Boss5MissesItsSlamIsHitIntoAgonyShootsAlongItsCurveSendsADarkCopyAndDiesOnTheNextMissedSlam()
+    {
+        Level();
+        Boss_5 boss = Boss5(4);
+        Animator anim = boss.GetComponent<Animator>();
+        OnLegs();
+        StepUntil(() => anim.GetInteger("state") == 2, 100);
+        Assert.True(bossUI.canvas.activeSelf);
+
+        boss.SendMessage("HitPhase1");
+        Assert.Equal(3, anim.GetInteger("state"));
+        Assert.False(boss.coll.isTrigger);
+        StepUntil(() => GameObject.Find("Boss5Shot(Clone)"), 100);
+        Strike();
+        Strike();
+        Assert.Equal(7, anim.GetInteger("state"));
+        Assert.Equal(0.5f, bossUI.hpBar.rectTransform.localScale.x);
+
+        boss.SendMessage("EndAgony");
+        StepUntil(() => anim.GetInteger("state") == 5, 100);
+        StepUntil(() => GameObject.Find("Boss5Bezier(Clone)"), 300);
+        StepUntil(() => GameObject.Find("DarkCopy(Clone)"), 500);
+        Face(false);
+        Strike();
+        Face(true);
+        StepUntil(() => anim.GetInteger("state") == 2, 500);
+
+        boss.SendMessage("HitPhase1");
+        Strike();
+        Strike();
+        Assert.True(hero.god);
+        StepUntil(() => Won, 500);
+        Assert.False(boss);
+        NoErrors();
+    }
+
+    // ---- job 21: the dragon boss ----
+
+    [Fact]
+    public void TheDragonBossSweepsItsLaserLaunchesFireballsAndAtZeroHealthItsHeadStartsTheTransition()
+    {
+        Level();
+        DragonBoss boss = null;
+        Transition transition = null;
+        Engine.Build(() =>
+        {
+            GameObject effect = Prefab("Effect");
+            boss = Make<DragonBoss>("DragonBoss", 8, 6);
+            boss.gameObject.AddComponent<Animator>();
+            boss.gameObject.AddComponent<AudioSource>();
+            boss.sounds = Clips(6);
+            boss.health = 2;
+            boss.waitingBetweenAttacks = 0.5f;
+            Box(Make<Dragon_Head>("DragonHead", 3, 1, boss.transform), 2, 3).GetComponent<Dragon_Head>().boss = boss;
+            boss.attack1 = new DragonBoss.Attack1
+            {
+                FireBall = Prefab("FireBall"), eyeEffects = effect, mouthEffect = effect, dir = Vector3.left,
+                effectPoint = new[] { Make("EyeL", 7, 7, boss.transform).transform, Make("EyeR", 9, 7, boss.transform).transform, Make("Mouth", 8, 5, boss.transform).transform },
+                fireBallPoint = Make("FireBallPoint", 6, 5, boss.transform).transform
+            };
+            boss.attack2 = new DragonBoss.Attack2
+            {
+                laserPoint = Make("LaserPoint", 6, 6, boss.transform).transform, laser = Prefab("DragonLaser"), chargeParticles = effect,
+                startDir = new Vector3(-1, -1, 0), endDir = new Vector3(1, -1, 0), laserSpeed = 90, chargeTime = 0.5f
+            };
+            transition = boss.transition = Make<Transition>("Transition");
+            transition.heroNewPoint = Make("NextRoom", 60, 2).transform;
+            transition.toDisable = new[] { boss.gameObject };
+            transition.toEnable = new[] { Make("NextPart") };
+            transition.toEnable[0].SetActive(false);
+        });
+        Animator anim = boss.GetComponent<Animator>();
+        Engine.Step();
+        Assert.Equal(2, anim.GetInteger("state"));
+        StepUntil(() => GameObject.Find("DragonLaser(Clone)"), 100);
+        StepUntil(() => anim.GetInteger("state") == 1, 300);
+        boss.SendMessage("ShootFireBall");
+        Assert.NotNull(GameObject.Find("FireBall(Clone)"));
+        StepUntil(() => anim.GetInteger("state") == 2, 300);
+
+        OnLegs();
+        Strike();
+        Assert.False(GUIManager.instance.blackScreen.gameObject.activeSelf && transition.toEnable[0].activeSelf);
+        Strike();
+        Strike();
+        StepUntil(() => transition.toEnable[0].activeSelf, 200);
+        Assert.Equal(60f, hero.transform.position.x);
+        Assert.False(boss.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    // ---- job 22: the acrobats' wheel ----
+
+    [Fact]
+    public void TheAcrobatsWheelBouncesBetweenItsPointsDropsLootPastItsBarrierAndItsDeathHidesTheBossBar()
+    {
+        Level();
+        Acrobats_Wheel wheel = null;
+        Engine.Build(() =>
+        {
+            wheel = Make<Acrobats_Wheel>("Acrobats_Wheel", 3, 2);
+            Box(wheel, 4, 4);
+            wheel.points = new[] { Make("WheelPoint0", 3, 2).transform, Make("WheelPoint1", 4, 2).transform, Make("WheelPoint2", 5, 2).transform };
+            wheel.height = 0.5f; wheel.jumpSpeed = 1; wheel.rotationSpeed = 90;
+            wheel.hitEffect = Prefab("WheelLanding");
+            wheel.health = 4; wheel.healthBarrier = 1;
+            var drop = Prefab<DropAnim>("WheelDrop");
+            drop.initForce = Vector3.up;
+            wheel.drops = new[] { drop.gameObject };
+        });
+        Engine.Step();
+        Assert.True(bossUI.canvas.activeSelf);
+        StepUntil(() => wheel.currentPoint == 2, 400);
+        StepUntil(() => wheel.currentPoint == 1, 200);
+        Assert.NotNull(GameObject.Find("WheelLanding(Clone)"));
+
+        OnLegs();
+        Strike();
+        Assert.Null(GameObject.Find("WheelDrop(Clone)"));
+        Strike();
+        Assert.True(GameObject.Find("WheelDrop(Clone)").GetComponent<DropAnim>().IsActive());
+        Assert.Equal(0.5f, bossUI.hpBar.rectTransform.localScale.x);
+        Strike();
+        Strike();
+        Engine.Step();
+        Assert.False(wheel);
+        Assert.False(bossUI.canvas.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheAcrobatsAssembleOnTheirPathsAndFallApartWhenTheWheelEnemyDies()
+    {
+        Level();
+        AcrobatWheelLogic logic = null;
+        BaloonLogic balloon = null;
+        Engine.Build(() =>
+        {
+            logic = Make<AcrobatWheelLogic>("AcrobatWheel", 3, 1.5f);
+            Enemy wheel = Foe(logic.gameObject, 1);
+            wheel.sendDeathEventToRoot = true;
+            logic.acrobat_prefab = Foe(Prefab("Acrobat"), 3).gameObject;
+            logic.acrobat_prefab.AddComponent<SpriteRenderer>();
+            logic.pose = new Sprite { name = "pose" };
+            logic.acrobat_spawn_points = new[] { Make("Spawn0", 10, 6).transform, Make("Spawn1", 12, 6).transform };
+            logic.acrobat_land_points = new[] { Make("Land0", 6, 1).transform, Make("Land1", 8, 1).transform };
+            logic.acrobat_target_points = new[] { Make("Seat0", 3, 3, logic.transform).transform, Make("Seat1", 3, 0, logic.transform).transform };
+            balloon = Make<BaloonLogic>("Baloon", -6, 8);
+            balloon.clown = Foe(Make("Clown", -6, 5, balloon.transform), 3).transform;
+            balloon.clown.rigidbody2D.isKinematic = false;
+            Make<Animator>("ClownGraphics", -6, 5, balloon.clown);
+        });
+        Engine.Step();
+        Enemy[] acrobats = Object.FindObjectsOfType<Enemy>().Where(e => e.name == "Acrobat(Clone)").ToArray();
+        Assert.Equal(2, acrobats.Length);
+        Assert.All(acrobats, a => Assert.Equal(logic.transform, a.fly.waypoints[4].parent));
+        Assert.All(acrobats, a => Assert.Same(logic.pose, a.GetComponent<SpriteRenderer>().sprite));
+
+        OnLegs();
+        Strike();
+        Assert.All(acrobats, a => Assert.True(a.died));
+        Assert.All(acrobats, a => Assert.False(a.rigidbody2D.isKinematic));
+
+        Enemy clown = balloon.clown.GetComponent<Enemy>();
+        Assert.False(clown.doLogic);
+        Assert.True(clown.rigidbody2D.isKinematic);
+        Assert.False(balloon.clown.GetChild(0).GetComponent<Animator>().enabled);
+        balloon.SendMessage("Drop");
+        Assert.True(clown.doLogic);
+        Assert.False(clown.rigidbody2D.isKinematic);
+        Assert.True(balloon.clown.GetChild(0).GetComponent<Animator>().enabled);
+        Assert.Null(balloon.clown.parent);
         NoErrors();
     }
 }

@@ -93,8 +93,8 @@ public class FlightTests : Arena
             cutScene = Make("CutScene_4_2");
             var scene = cutScene.AddComponent<CutScene_4_2>();
             cutScene.AddComponent<AutoActivate>();
-            scene.enemy1 = EnemyAt("CutSceneEnemy1", 60);
-            scene.enemy2 = EnemyAt("CutSceneEnemy2", 64);
+            scene.enemy1 = Foe(Make("CutSceneEnemy1", 60, 1.5f), 3);
+            scene.enemy2 = Foe(Make("CutSceneEnemy2", 64, 1.5f), 3);
             scene.showBlackScreenTime = 1;
             transition.toEnable = new[] { cutScene };
             cutScene.SetActive(false);
@@ -124,13 +124,4 @@ public class FlightTests : Arena
         NoErrors();
     }
 
-    static Enemy EnemyAt(string name, float x)
-    {
-        var enemy = Make<Enemy>(name, x, 1.5f);
-        Box(enemy, 1.5f, 3);
-        Body(enemy, true);
-        enemy.animator = enemy.gameObject.AddComponent<Animator>();
-        enemy.health = 3;
-        return enemy;
-    }
 }
