@@ -31,9 +31,8 @@ public class Battle_4_3_EnemyDrakkar : MonoBehaviour
 		void Update ()
 		{
 				if (falling) {
-						// The fall uses fixed values, not the fallSpeed and fallRot fields.
-						transform.Translate (new Vector3 (4, -7, 0) * Time.deltaTime);
-						transform.Rotate (new Vector3 (0, 0, -5) * Time.deltaTime);
+						transform.Translate (fallSpeed * Time.deltaTime);
+						transform.Rotate (fallRot * Time.deltaTime);
 						return;
 				}
 				if (moving) {
