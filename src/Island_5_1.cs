@@ -85,11 +85,11 @@ public class Island_5_1 : MonoBehaviour
 		Vector3 newAngles = transform.eulerAngles + (Vector3.forward * angle);
 
 
-		// Exact comparison of Euler angles. If the target is below zero, eulerAngles reports a
-		// value in 0 to 360 and the two may never match.
-		while(transform.eulerAngles != newAngles)
+		while(Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, newAngles.z)) > 0.01f)
 		{
-			transform.eulerAngles = Vector3.MoveTowards(transform.eulerAngles,newAngles,Time.deltaTime * 10);
+			Vector3 angles = transform.eulerAngles;
+			angles.z = Mathf.MoveTowardsAngle(angles.z, newAngles.z, Time.deltaTime * 10);
+			transform.eulerAngles = angles;
 			yield return new WaitForEndOfFrame();
 		}
 	}
@@ -118,12 +118,7 @@ public class Island_5_1 : MonoBehaviour
 
 	public void EngineDestroyed(bool right)
 	{
-		// The right engine is expected at index 0 and the left at index 1. Removing index 1 after
-		// index 0 is gone throws.
-		if(right)
-			engines.RemoveAt(0);
-		else
-			engines.RemoveAt(1);
+		engines.RemoveAll(e => e.right == right);
 
 		StartCoroutine(Rotate(right));
 	}

@@ -124,4 +124,48 @@ public class FlightTests : Arena
         NoErrors();
     }
 
+
+    // ---- job 34: 5_1, the platform and the birds ----
+
+    [Fact]
+    public void ThePlatformMovesOnTheHerosInputShootsDownTheBirdRowsAndFliesBackWhenTheLastIsDown()
+    {
+        Level();
+        Hero_Platform_5_1 platform = null;
+        Battle_5_1 battle = null;
+        Engine.Build(() =>
+        {
+            ZoneHelper();
+            platform = Make<Hero_Platform_5_1>("Platform", 0, 20);
+            platform.gameObject.AddComponent<Animator>();
+            platform.speed = 5; platform.range = 3; platform.drag = 1;
+            platform.fireOffset = new Vector3(2, 0, 0);
+            platform.projectile = Shot("PlatformShot", ~0).gameObject;
+            hero.transferInputTo = platform.gameObject;
+            battle = Make<Battle_5_1>("Battle_5_1", 40, 20);
+            battle.birdPrefab = Prefab<Bird_5_1>("Bird");
+            Box(battle.birdPrefab, 2, 2);
+            battle.birdPrefab.speed = 5; battle.birdPrefab.rate = 1; battle.birdPrefab.health = 1;
+            battle.birdPrefab.projectile = Shot("BirdShot", 0).gameObject;
+            battle.rate = 1; battle.rowRate = 0.5f; battle.nloCount = 2; battle.row = new Vector2(1, 2);
+        });
+        Engine.Step();
+        Assert.True(GUIManager.instance.verticalJoySticks.activeSelf);
+        Assert.False(platform.anim.enabled);
+        Click("GoRight");
+        Engine.Step(20);
+        Click("Stop");
+        Assert.True(platform.transform.position.x > 1);
+
+        for (int i = 0; i < 300 && battle.enabled; i++)
+        {
+            Click("Hit");
+            Engine.Step(5);
+        }
+        Assert.True(platform.end);
+        Assert.Same(platform.transform, Camera.main.GetComponent<CameraController>().hero);
+        StepUntil(() => platform.anim.enabled, 200);
+        Assert.Equal(new Vector3(0, 20, 0), platform.transform.position);
+        NoErrors();
+    }
 }

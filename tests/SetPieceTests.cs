@@ -61,4 +61,61 @@ public class SetPieceTests : Arena
         Assert.False(battle.playerDrakkar.GetComponent<B_Move>().enabled);
         NoErrors();
     }
+
+    // ---- job 34: 5_1, the islands, their engines and the ship's boarders ----
+
+    [Fact]
+    public void BoardersDroppedOnTheIslandBreakItsEnginesOneByOneAndTheIslandTiltsOnceForEach()
+    {
+        Level();
+        Island_5_1 island = null;
+        Drakkar_5_1 ship = null;
+        Engine.Build(() =>
+        {
+            island = Make<Island_5_1>("Island", 0, -1);
+            island.gameObject.AddComponent<Animator>();
+            island.rotateAngle = 5;
+            foreach (bool right in new[] { true, false })
+            {
+                var engine = Make<Engine_5_1>(right ? "RightEngine" : "LeftEngine", right ? 10 : -10, 0, island.transform);
+                Foe(engine.gameObject, 1).enabled = false;
+                engine.right = right; engine.health = 1;
+                engine.point = Make("EnginePoint", right ? 8 : -8, 1.5f, engine.transform).transform;
+                island.engines.Add(engine);
+            }
+            ship = Make<Drakkar_5_1>("Drakkar_5_1", 0, 12);
+            ship.gameObject.AddComponent<Animator>();
+            ship.countPerDrop = 2;
+            ship.infoTo = island.gameObject;
+            for (int i = 0; i < 2; i++)
+            {
+                Enemy boarder = Passenger(ship.transform, null);
+                boarder.attackEnemy = true;
+            }
+        });
+        Engine.Step();
+        Assert.True(hero.rigidbody2D.isKinematic && hero.blockMovement);
+        island.SendMessage("Hit2");
+        Assert.False(hero.rigidbody2D.isKinematic || hero.blockMovement);
+
+        Random.seed = 3;
+        ship.SendMessage("Ready");
+        Engine.Step();
+        Assert.Equal(1, ship.GetComponent<Animator>().GetInteger("stage"));
+        Assert.Empty(ship.enemies);
+        StepUntil(() => ship.enemiesTeleported.All(e => e.transform.parent == island.transform), 100);
+        foreach (Enemy boarder in ship.enemiesTeleported.OrderBy(e => e.enemyToAttack.name == "LeftEngine"))
+        {
+            Assert.True(boarder.enemyToAttack.GetComponent<Engine_5_1>().point.position == boarder.transform.position);
+            boarder.SendMessage("Hit");
+            Engine.Step(100);
+        }
+        Assert.Empty(island.engines);
+        Assert.Equal(0f, Mathf.DeltaAngle(island.transform.eulerAngles.z, 0), 2);
+        StepUntil(() => ship.GetComponent<Animator>().GetInteger("stage") == 2, 200);
+        island.SendMessage("Finish");
+        Assert.Equal(1, island.GetComponent<Animator>().GetInteger("state"));
+        Assert.True(hero.rigidbody2D.isKinematic && hero.blockMovement);
+        NoErrors();
+    }
 }
