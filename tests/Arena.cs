@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Level 1's Game, hero, camera and GUI (its enemy put away) with a boss health bar, as a
+/// <summary>Level 1's Game, hero, camera and GUI (its enemy, pickups and ends put away) with a boss health bar, as a
 /// boss level holds them; a test adds the fight's objects with Engine.Build.</summary>
 public abstract class Arena : World
 {
@@ -16,7 +16,7 @@ public abstract class Arena : World
     protected static void Level()
     {
         Load(Scenes.Level1Index);
-        GameObject.Find("Enemy").SetActive(false);
+        foreach (string name in new[] { "Enemy", "Coin", "Skate", "Checkpoint", "LevelEnd" }) GameObject.Find(name).SetActive(false);
         Engine.Build(() =>
         {
             prefabs = Scenes.Obj("BossPrefabs", null, false).transform;

@@ -118,4 +118,96 @@ public class SetPieceTests : Arena
         Assert.True(hero.rigidbody2D.isKinematic && hero.blockMovement);
         NoErrors();
     }
+
+    // ---- job 34: 1_3, the acid room ----
+
+    [Fact]
+    public void TurningTheThreeValvesStopsTheirLeaksOpensTheDoorAndDrainsTheAcidRoom()
+    {
+        Level();
+        Valve[] valves = new Valve[3];
+        GameObject acid = null, door = null;
+        Engine.Build(() =>
+        {
+            var room = Make<Env_1_3_AcidRoomController>("1_3_AcidRoomController");
+            room.acid = acid = Make("AcidPool", 30, -5);
+            room.speed = 50;
+            for (int i = 0; i < 3; i++)
+            {
+                valves[i] = Make<Valve>("Valve" + i, 8 * i, 1);
+                valves[i].useRadius = 2; valves[i].rotationSpeed = 2; valves[i].returnTime = 10; valves[i].wall = true;
+                valves[i].gameObject.AddComponent<Valve_1_3_acid>().emmiter = Make<ParticleSystem>("Leak", 8 * i, 3, valves[i].transform);
+            }
+            var doors = valves[2].gameObject.AddComponent<Env_1_3_ValveDoors>();
+            doors.door = door = Make("Door", 20, 2);
+            doors.l = 4;
+        });
+        Engine.Step();
+        for (int i = 0; i < 3; i++)
+        {
+            if (i > 0)
+            {
+                Click("GoRight");
+                StepUntil(() => hero.interactionObject == valves[i].gameObject, 200);
+            }
+            Press(KeyCode.E);
+            Assert.True(valves[i].use);
+            Click("GoRight");
+            StepUntil(() => !valves[i].GetComponent<Valve_1_3_acid>().enabled, 100);
+            Assert.False(valves[i].GetComponent<Valve_1_3_acid>().emmiter.gameObject.activeSelf);
+            Click("Stop");
+            Click("Jump");
+            Engine.Step(10);
+            StepUntil(() => hero.grounded, 300);
+            hero.SendMessage("StopLanding");
+            Assert.False(valves[i].use);
+        }
+        Assert.InRange(valves[2].position, 0.5f, 0.99f);
+        Assert.Equal(2 - 4 * valves[2].position, door.transform.position.y, 1);
+        StepUntil(() => acid.transform.position.y < -100, 300);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheHerosTrickBreaksTheTransformerToRaiseTheGatesWhileTheAcidPatrolsAndLimitsHisSpeed()
+    {
+        Level();
+        Transformator_1_3 transformer = null;
+        Acid_1_3 acid = null;
+        Enviroment_1_3 background = null;
+        Engine.Build(() =>
+        {
+            transformer = Make<Transformator_1_3>("Transformator", 1.5f, 1);
+            Box(transformer, 2, 2, true);
+            transformer.gameObject.AddComponent<SpriteRenderer>();
+            transformer.brokenSprite = new Sprite { name = "broken" };
+            transformer.indicator = Make<SpriteRenderer>("Indicator", 1.5f, 3).gameObject;
+            transformer.onIndicator = new Sprite { name = "on" };
+            transformer.gates = Make("Gates", 10, 2);
+            transformer.l = 3; transformer.gateSpeed = 0.5f;
+            acid = Make<Acid_1_3>("Acid", -10, -3);
+            acid.waypoint = new[] { Make("AcidPoint0", -10, 0).transform, Make("AcidPoint1", -4, 0).transform };
+            acid.loop = false;
+            background = Make<Enviroment_1_3>("Background", 0, 5);
+            background.gameObject.AddComponent<SpriteRenderer>();
+            background.speed = 1;
+        });
+        Engine.Step(2);
+        Assert.Equal(3 / 1.15f, hero.speedlimit, 3);
+        Assert.Same(transformer.gameObject, hero.interactionObject);
+        Press(KeyCode.E);
+        Assert.True(transformer.broken);
+        Assert.Same(transformer.brokenSprite, transformer.GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(transformer.onIndicator, transformer.indicator.GetComponent<SpriteRenderer>().sprite);
+        StepUntil(() => transformer.gates.transform.position.y >= 5, 60);
+        Engine.Step(5);
+        transformer.CloseGates();
+        StepUntil(() => transformer.gates.transform.position.y <= 2, 60);
+
+        StepUntil(() => hero.speedlimit == 0, 300);
+        Assert.Equal(-4f, acid.transform.position.x, 0);
+        Assert.Equal(Camera.main.transform.position.x, background.transform.position.x);
+        Assert.True(background.renderer.material.mainTextureOffset.x > 0);
+        NoErrors();
+    }
 }
