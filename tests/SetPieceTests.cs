@@ -210,4 +210,78 @@ public class SetPieceTests : Arena
         Assert.True(background.renderer.material.mainTextureOffset.x > 0);
         NoErrors();
     }
+
+    // ---- job 34: 2_1, the truck chase ----
+
+    [Fact]
+    public void TheHeroFallingOffTheRoadIsPutBackOnTheLastCarAndTruckZonesSendTheTruckBackAndReturnIt()
+    {
+        Level();
+        LevelControl_2_1_New control = null;
+        Car_2_1[] cars = new Car_2_1[2];
+        Level_2_1_throwObject thrown = null;
+        Engine.Build(() =>
+        {
+            control = Make<LevelControl_2_1_New>("LevelControl_2_1", 0, 1.5f);
+            control.truck = Make("Truck", -20, 2).transform;
+            control.truckSpeed = 10; control.damage = 1; control.HitEffect = Prefab("CarHit");
+            for (int i = 0; i < 2; i++)
+            {
+                cars[i] = Make<Car_2_1>("Car" + i, 20 + 40 * i, 2);
+                Box(cars[i], 4, 2);
+                cars[i].speedHorizontal = 1; cars[i].powerHorizontal = 0.5f; cars[i].speedVertical = 1; cars[i].powerVertical = 0.3f; cars[i].moveDownSpeed = 2;
+            }
+            control.lastCar = cars[0];
+            Box(Make<TruckZone>("HideZone", 20, 6.5f), 4, 1, true).GetComponent<TruckZone>().hide = true;
+            Box(Make<TruckZone>("ReturnZone", 20, 5), 4, 1, true).GetComponent<TruckZone>().point = Make("TruckPoint", 0, 2).transform;
+            thrown = Make<Level_2_1_throwObject>("Thrown", 50, 6, cars[1].transform);
+            thrown.gameObject.AddComponent<Obstacle>();
+            thrown.speed = new Vector2(-5, 5); thrown.wait = 0.1f; thrown.warning = Prefab("Warning");
+        });
+        int health = hero.health;
+        StepUntil(() => hero.transform.position.y > 5, 100);
+        Assert.Equal(cars[0].transform.position.x, hero.transform.position.x, 0);
+        Assert.Equal(health - 1, hero.health);
+        StepUntil(() => !Camera.main.GetComponent<CameraController>().enabled, 50);
+        Assert.Equal(0f, control.truck.position.x, 0);
+        Assert.True(hero.blockMovement);
+        Assert.True(cars[0].moveDown && !cars[1].moveDown);
+        StepUntil(() => Camera.main.GetComponent<CameraController>().enabled, 300);
+        Assert.False(hero.blockMovement);
+        Assert.NotNull(GameObject.Find("Warning(Clone)"));
+        Assert.Null(thrown.transform.parent);
+        StepUntil(() => thrown.GetComponent<Obstacle>().enabled, 200);
+        Assert.True(thrown.transform.position.y <= 2);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheScriptedChaseCarriesTheHeroAlongItsWaypointsAnObstacleStopsHimDeadAndSpaceJumps()
+    {
+        Level();
+        LevelControl_2_1 chase = null;
+        Engine.Build(() =>
+        {
+            chase = Make<LevelControl_2_1>("LevelControl_2_1");
+            chase.waypoints = new[] { Make("Way0", 10, 0).transform, Make("Way1", 30, 0).transform, Make("Way2", 90, 0).transform };
+            chase.speed = 10; chase.acceleration = 20; chase.jumpHeight = 2; chase.trackWidth = 1;
+            chase.truck = Make("Truck", 0, 6); chase.truck2 = Make("Truck2", 0, 6);
+            chase.truck2Offset = 100; chase.truck2spawnRate = 100; chase.truck2ChangeLineRate = 1;
+            chase.spawnPoint = Make("Truck2Spawn", 200, 6).transform;
+            chase.truck2Objects = new[] { Prefab<Obstacle>("Crate").gameObject };
+            Make<Obstacle>("Barrier", 20, 1).lenght = 2;
+        });
+        Engine.Step(5);
+        Assert.False(hero.enabled);
+        Assert.True(hero.rigidbody2D.isKinematic);
+        Assert.Equal(chase.truck2.transform, GameObject.Find("Crate(Clone)").transform.parent);
+        StepUntil(() => hero.transform.position.x > 19, 300);
+        float x = hero.transform.position.x;
+        Engine.Step(10);
+        Assert.InRange(hero.transform.position.x - x, 0, 1);
+        StepUntil(() => chase.curPoint == 2, 300);
+        Press(KeyCode.Space);
+        StepUntil(() => chase.jumpoffset > 1, 30);
+        NoErrors();
+    }
 }
