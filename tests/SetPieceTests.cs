@@ -284,4 +284,127 @@ public class SetPieceTests : Arena
         StepUntil(() => chase.jumpoffset > 1, 30);
         NoErrors();
     }
+
+    // ---- job 34: tears, and the ending of 2_5 ----
+
+    [Fact]
+    public void TheHeroOpensAndClosesATearObjectsCrossingItMoveWorldsAndThe25EndingOpensItAndRollsTheTrain()
+    {
+        Level();
+        Tear tear = null;
+        GameObject ghost = null, special = null, train = null;
+        TearInteractor crate = null;
+        Engine.Build(() =>
+        {
+            tear = Make<Tear>("Tear", -3, 6);
+            Box(tear, 4, 4, true);
+            tear.gameObject.AddComponent<SpriteRenderer>();
+            tear.cam = Make<Camera>("TearCamera");
+            tear.overlay = Make("TearOverlay");
+            var overlay = tear.overlay.AddComponent<Tear_Overlay>();
+            overlay.cam = Make<Camera>("OverlayCamera");
+            Make<SpriteRenderer>("OverlayImage", 0, 0, overlay.transform);
+            tear.cracks = Make("Cracks");
+            tear.useDist = 6; tear.radius = 6; tear.usable = true;
+            ghost = Make("Ghost", -6, 1);
+            Box(ghost.transform, 1, 1); Body(ghost.transform, false);
+            ghost.AddComponent<ColorChanger>();
+            Make<ColorChanger>("GhostPart", -6, 2, ghost.transform);
+            tear.underWorldObjects.Add(ghost);
+            special = Make("SpecialBridge");
+            tear.specialObjs = new[] { new Tear.SpecialObj { obj = special, disableGO = true } };
+            crate = Make<TearInteractor>("Crate", -3, 10);
+            Box(crate, 1, 1); Body(crate, false);
+            crate.canEnterTear = crate.canExitTear = true;
+            var ending = Make<EndLevel_2_5>("EndLevel_2_5", 12, 1);
+            Box(ending, 2, 4, true);
+            ending.tear = tear;
+            ending.train = train = Make("Train", -20, 2);
+            ending.trainSpeed = 500;
+            ending.LookPoint = Make("LookPoint", 2, 5).transform;
+            ending.blackScreen = Make<SpriteRenderer>("EndBlackScreen");
+        });
+        Engine.Step();
+        Assert.False(tear.renderer.enabled || tear.overlay.activeSelf || special.activeSelf);
+        Assert.True(ghost.collider2D.isTrigger && ghost.rigidbody2D.isKinematic);
+        Assert.False(ghost.GetComponent<ColorChanger>().enabled || ghost.transform.GetChild(0).GetComponent<ColorChanger>().enabled);
+
+        Press(KeyCode.E);
+        Assert.True(tear.opened && tear.renderer.enabled && special.activeSelf);
+        Assert.False(ghost.collider2D.isTrigger || ghost.rigidbody2D.isKinematic || tear.cracks.activeSelf);
+        Assert.True(ghost.transform.GetChild(0).GetComponent<ColorChanger>().enabled);
+        Engine.Step();
+        Assert.Same(tear.overlay.GetComponent<Tear_Overlay>().cam.targetTexture, tear.overlay.transform.GetChild(0).renderer.material.mainTexture);
+        Press(KeyCode.E);
+        Assert.False(tear.opened || special.activeSelf);
+
+        StepUntil(() => crate.inTear, 100);
+        Assert.Equal(12, crate.gameObject.layer);
+        Assert.Equal(10f, crate.transform.position.z);
+        StepUntil(() => !crate.inTear, 100);
+        Assert.Equal(0, crate.gameObject.layer);
+        Assert.DoesNotContain(crate.gameObject, tear.underWorldObjects);
+
+        Click("GoRight");
+        StepUntil(() => hero.blockMovement, 100);
+        Assert.True(tear.opened);
+        Assert.False(Camera.main.GetComponent<CameraController>().enabled);
+        StepUntil(() => GUIManager.instance.ended, 400);
+        Assert.True(train.transform.position.x > 0);
+        NoErrors();
+    }
+
+    // ---- job 34: the eagle ride, and the end of level 1 ----
+
+    [Fact]
+    public void TheHeroJumpingOnTheIdlingEagleRidesItToItsDestinationAndIsLetGoOnTheLedge()
+    {
+        Level();
+        Eagle eagle = null;
+        GameObject ledge = null;
+        Engine.Build(() =>
+        {
+            eagle = Make<Eagle>("Eagle", 7, 3);
+            eagle.idleWaypoint1 = Make("EagleIdle1", 6.5f, 3).transform;
+            eagle.idleWaypoint2 = Make("EagleIdle2", 7.5f, 3).transform;
+            eagle.destination = Make("EagleDestination", 25, 3).transform;
+            eagle.flySpeed = 5; eagle.idleFlySpeed = 1;
+            eagle.graphics = Make("EagleGraphics", 7, 3, eagle.transform);
+            var bob = eagle.graphics.AddComponent<Eagle_Levitating>();
+            bob.speed = 2; bob.offset = 0.5f; bob.eagle = eagle;
+            var back = Make<Eagle_Collider>("EagleBack", 7, 2.5f, eagle.transform);
+            Box(back, 6, 1).gameObject.layer = Scenes.GroundLayer;
+            back.eagle = eagle;
+            ledge = Make("Ledge", 31, 2.5f);
+            Box(ledge.transform, 6, 1).gameObject.layer = Scenes.GroundLayer;
+        });
+        Engine.Step(10);
+        Assert.NotEqual(3f, eagle.graphics.transform.position.y);
+        Click("GoRight");
+        Engine.Step(10);
+        Click("Jump");
+        Click("Stop");
+        StepUntil(() => eagle.state == Eagle.State.FlyToDestination, 100);
+        Assert.Same(eagle.transform, hero.transform.parent);
+        StepUntil(() => eagle.transform.position.x == 25, 300);
+        Assert.InRange(hero.transform.position.x, 22, 28);
+        hero.SendMessage("StopLanding");
+        Click("GoRight");
+        StepUntil(() => hero.transform.parent == null, 100);
+        Assert.Same(ledge, hero.ground);
+        Assert.True(hero.useGroundVelocity);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ReachingTheEndOfLevel1LoadsLevel2AndRemembersIt()
+    {
+        Engine.AddScene(2, "level_2", () => Scenes.Obj("Level2"));
+        Level();
+        Engine.Build(() => Box(Make<EndLevel1>("EndLevel1", 0, 1), 2, 2, true));
+        Engine.Step(2);
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+        NoErrors();
+    }
 }
