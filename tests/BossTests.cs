@@ -225,6 +225,24 @@ public class BossTests : Arena
         NoErrors();
     }
 
+    [Fact]
+    public void Boss35sSwingsLeadToHardHitsThenLaserSweepsHurtingTheHeroOncePerWayThenAnEnemyWave()
+    {
+        Level();
+        Boss_3_5 boss = Boss35(50);
+        boss.FistDamage = 0;
+        int health = hero.health;
+        StepUntil(() => boss.rightFist.hardHits, 1500);
+        StepUntil(() => boss.laser1.gameObject.activeSelf, 500);
+        StepUntil(() => !boss.laser1.gameObject.activeSelf, 500);
+        Assert.Equal(health - 2, hero.health);
+        StepUntil(() => GameObject.Find("WaveEnemy(Clone)"), 100);
+        Assert.True(GameObject.Find("WaveEnemy(Clone)").GetComponent<Enemy>().heroSpotted);
+        StepUntil(() => boss.hitting, 200);
+        Assert.Equal(0, boss.hitCount);
+        NoErrors();
+    }
+
     // ---- job 19: boss 4_5, head, hands, drones ----
 
     /// <summary>The 4_5 boss beside the hero (placed at x 100): hands up at y 6, the head at y 10,
@@ -329,6 +347,64 @@ public class BossTests : Arena
         NoErrors();
     }
 
+    [Fact]
+    public void TheOlder45BossCastsItsStatesSpellJumpsRegeneratesWalksOnAndDropsAStateWhenBeaten()
+    {
+        Level();
+        Boss_4_5 boss = null;
+        Engine.Build(() =>
+        {
+            boss = Make<Boss_4_5>("Boss_4_5", 3, 1.5f);
+            Box(boss, 2, 3);
+            Body(boss, false).gravityScale = 3;
+            boss.gameObject.AddComponent<Animator>();
+            boss.speed = 2; boss.walkTime = 1; boss.hitDistance = 1; boss.dam = 1;
+            var laser = Prefab<Boss_4_5_LaserRain>("LaserRain");
+            laser.laserPrefab = Prefab("RainBeam");
+            var meteor = Prefab<Boss_4_5_Projectile>("Meteor");
+            meteor.dir = Vector3.down; meteor.speed = 5;
+            var fan = Prefab<Boss_4_5_MeteorSpawn>("MeteorSpawn");
+            fan.laserPrefab = meteor.gameObject;
+            var rain = Prefab<Boss_4_5_MeteorRain>("MeteorRain");
+            rain.laserPrefab = meteor.gameObject;
+            boss.states = new Boss_4_5_spell[] { rain, rain, fan, laser }.Select(sp => new Boss_4_5.State { spell = sp, health = 4, regen = 1 }).ToArray();
+        });
+        OnLegs();
+        StepUntil(() => Object.FindObjectsOfType<Boss_4_5_Projectile>().Length == 5, 200);
+        Assert.Equal(new Vector3(-1, -1, 0), Object.FindObjectsOfType<Boss_4_5_Projectile>().First().dir);
+        StepUntil(() => boss.phase == 1, 300);
+        StepUntil(() => boss.phase == 2, 400);
+        Assert.True(boss.transform.position.y < -13.5f);
+        Assert.Equal(4, boss.curHP);
+        boss.SendMessage("EndRise");
+        Assert.Equal(3, boss.phase);
+        StepUntil(() => boss.state == 3, 100);
+        StepUntil(() => GameObject.Find("RainBeam(Clone)"), 200);
+        Assert.Equal(hero.transform.position.x, GameObject.Find("RainBeam(Clone)").transform.position.x);
+        for (int i = 0; i < 4; i++) Strike();
+        Assert.Equal(2, boss.state);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AHealingDroneHealsTheBossNoHigherThanItsStartAndDronesDieWithTheBoss()
+    {
+        Level();
+        Boss_4_5_N boss = Boss45(5, Boss_4_5_N_Dron.Type.Healing);
+        Engine.Step();
+        boss.TakeDamageWorld(1);
+        Assert.Equal(0.8f, bossUI.hpBar.rectTransform.localScale.x, 3);
+        boss.SpawnDrons();
+        StepUntil(() => boss.health == 5, 100);
+        Engine.Step(20);
+        Assert.Equal(5, boss.health);
+        boss.TakeDamageWorld(5);
+        Engine.Step();
+        Assert.Empty(boss.phase4.dronsInsts);
+        StepUntil(() => Won, 400);
+        NoErrors();
+    }
+
     // ---- job 20: boss 5 ----
 
     /// <summary>Boss 5 stands right of the hero; its skate (the part that takes hits) is within the
@@ -395,6 +471,22 @@ public class BossTests : Arena
         Assert.True(hero.god);
         StepUntil(() => Won, 500);
         Assert.False(boss);
+        NoErrors();
+    }
+
+    [Fact]
+    public void Boss5sSlamOnTheHeroHurtsHimAndReadiesTheNextSlamWithoutAFailedSlamsOpening()
+    {
+        Level();
+        Boss_5 boss = Boss5(4, 0);
+        Animator anim = boss.GetComponent<Animator>();
+        StepUntil(() => anim.GetInteger("state") == 2, 100);
+        int health = hero.health;
+        boss.SendMessage("HitPhase1");
+        Assert.Equal(health - 2, hero.health);
+        Assert.Equal(4, anim.GetInteger("state"));
+        Assert.True(boss.coll.isTrigger);
+        StepUntil(() => anim.GetInteger("state") == 2, 100);
         NoErrors();
     }
 

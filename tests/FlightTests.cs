@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -33,6 +34,22 @@ public class FlightTests : Arena
 
     // ---- job 18: 4_2, saucer waves, the saucer boss and the dragon flight ----
 
+    /// <summary>The dragon the hero's input is handed to; its animation events come to a child.</summary>
+    static Dragon_4_2_Helper Dragon(GameObject effect)
+    {
+        var dragon = Make<Dragon_4_2>("Dragon", 0, 20);
+        dragon.anim = dragon.gameObject.AddComponent<Animator>();
+        dragon.speed = 5; dragon.range = 5;
+        dragon.fireOffset = new Vector3(2, 0, 0);
+        dragon.head = Make("Head", 1, 20, dragon.transform).transform;
+        dragon.projectile = Shot("DragonShot", ~0).gameObject;
+        dragon.shootEffect = effect;
+        hero.transferInputTo = dragon.gameObject;
+        var events = Make<Dragon_4_2_Helper>("DragonGraphics", 0, 20, dragon.transform);
+        events.dragon = dragon;
+        return events;
+    }
+
     [Fact]
     public void TheDragonShootsDownTheSaucerWavesThenTheBossGunsAndFliesIntoTheTransitionToTheWinningCutScene()
     {
@@ -46,16 +63,8 @@ public class FlightTests : Arena
         {
             ZoneHelper();
             GameObject effect = Prefab("Explosion");
-            dragon = Make<Dragon_4_2>("Dragon", 0, 20);
-            dragon.anim = dragon.gameObject.AddComponent<Animator>();
-            dragon.speed = 5; dragon.range = 5;
-            dragon.fireOffset = new Vector3(2, 0, 0);
-            dragon.head = Make("Head", 1, 20, dragon.transform).transform;
-            dragon.projectile = Shot("DragonShot", ~0).gameObject;
-            dragon.shootEffect = effect;
-            events = Make<Dragon_4_2_Helper>("DragonGraphics", 0, 20, dragon.transform);
-            events.dragon = dragon;
-            hero.transferInputTo = dragon.gameObject;
+            events = Dragon(effect);
+            dragon = events.dragon;
 
             battle = Make<Battle_4_2>("Battle_4_2", 40, 20);
             battle.ufoPrefab = Prefab<NLO_4_2>("NLO");
@@ -124,6 +133,36 @@ public class FlightTests : Arena
         NoErrors();
     }
 
+
+    [Fact]
+    public void ASphereBlastHurtsTheHeroThroughTheDragonOnlyWithinItsAngleAndALaserSphereFiresUntilShotDown()
+    {
+        Level();
+        Dragon_4_2_Helper events = null;
+        Boss_4_2_NLO_LaserSphere laserSphere = null;
+        Engine.Build(() =>
+        {
+            ZoneHelper();
+            GameObject effect = Prefab("Effect");
+            events = Dragon(effect);
+            foreach (float y in new[] { 20f, 40f })
+            {
+                var sphere = Make<Boss_4_2_NLO_Sphere>("Sphere", 15, y);
+                sphere.speed = 20; sphere.offset = new Vector3(-5, 0, 0); sphere.chargeTime = 0.2f;
+                sphere.chargeEffect = effect; sphere.damagePrefab = effect; sphere.angle = 30; sphere.damage = 1;
+            }
+            laserSphere = Make<Boss_4_2_NLO_LaserSphere>("LaserSphere", 30, 20);
+            Box(laserSphere, 2, 2);
+            laserSphere.health = 2; laserSphere.rate = 0.5f; laserSphere.laser = Prefab("SphereLaser");
+        });
+        int health = hero.health;
+        StepUntil(() => !GameObject.Find("Sphere"), 300);
+        Assert.Equal(health - 1, hero.health);
+        Assert.True(Object.FindObjectsOfType<Transform>().Count(t => t.name == "SphereLaser(Clone)") > 2);
+        for (int i = 0; i < 20 && laserSphere; i++) Fire(events);
+        Assert.False(laserSphere);
+        NoErrors();
+    }
 
     // ---- job 34: 5_1, the platform and the birds ----
 
