@@ -387,6 +387,44 @@ public class BossTests : Arena
     }
 
     [Fact]
+    public void In45ZonesLinkMatchingConnectionsAndDieOnOthersAndTheLiftWaitsOutEachWave()
+    {
+        Level();
+        Boss_4_5_N boss = Boss45(3);
+        Boss_4_5_Lift lift = null;
+        Boss_4_5_N_Connection[] links = new Boss_4_5_N_Connection[2];
+        Engine.Build(() =>
+        {
+            var line = Prefab<Effect_Line>("ZoneLink");
+            line.gameObject.AddComponent<LineRenderer>();
+            line.startEffect = line.endEffect = Prefab("Spark");
+            for (int i = 0; i < 2; i++)
+            {
+                var zone = Make<Boss_4_5_n_ElectricZones>("Zone" + i, 60 + 10 * i, 5);
+                zone.radius = 2; zone.type = i; zone.effect = line;
+                links[i] = Make<Boss_4_5_N_Connection>("Link" + i, 61 + 10 * i, 5);
+                Box(links[i], 1, 1);
+            }
+            lift = Make<Boss_4_5_Lift>("Lift", 90, 1);
+            lift.speed = 20;
+            lift.waypoints = new[] { new Boss_4_5_Lift.WayPoint { point = Make("LiftStop0", 100, 1).transform, enemiesInChild = true }, new Boss_4_5_Lift.WayPoint { point = Make("LiftStop1", 100, 10).transform } };
+            Foe(Make("LiftEnemy", 103, 1.5f, lift.waypoints[0].point), 1).gameObject.SetActive(false);
+        });
+        Engine.Step();
+        Assert.False(links[0]);
+        Assert.NotNull(GameObject.Find("ZoneLink(Clone)"));
+        Assert.False(links[1] || GameObject.Find("Zone1"));
+
+        lift.SendMessage("DoBehaviour");
+        StepUntil(() => GameObject.Find("LiftEnemy"), 100);
+        OnLegs();
+        Strike();
+        StepUntil(() => lift.currentPoint == 1, 200);
+        StepUntil(() => lift.transform.position.y == 10, 100);
+        NoErrors();
+    }
+
+    [Fact]
     public void AHealingDroneHealsTheBossNoHigherThanItsStartAndDronesDieWithTheBoss()
     {
         Level();
