@@ -61,6 +61,8 @@ public class BossTests : Arena
 
         StepUntil(() => bossUI.canvas.activeSelf, 1000);
         Assert.Same(boss.icon, bossUI.icon.sprite);
+        boss.animator.SendMessage("Step");
+        Assert.NotNull(Object.FindObjectOfType<CameraShakeEffect>());
         StepUntil(() => GameObject.Find("Acid(Clone)") != null, 1500);
         Assert.Same(GameObject.Find("Train").transform, GameObject.Find("Acid(Clone)").transform.parent);
 
