@@ -199,6 +199,7 @@ public static class Scenes
         camera.gameObject.AddComponent<CameraShake>().shakePrefab = shake;
 
         Obj("BattleSystem").AddComponent<BattleSystem>();
+        Obj("ScoreManager").AddComponent<ScoreManager>();
 
         GameObject coin = Trigger<UpMonet>("Coin", new Vector3(10, 1, 0), new Vector2(1, 1)).gameObject;
         coin.GetComponent<UpMonet>().pickUpEffect = effect;
@@ -264,7 +265,7 @@ public static class Scenes
         enemy.speed = 2;
         enemy.damage = 1;
         enemy.spotRadius = 15;
-        enemy.hitMask = 1 << GroundLayer;
+        Obj("EnemyBody", g.transform, position).AddComponent<Enemy_AnimHelper>();
     }
 
     static void BuildGui(Game game, GameObject floatingText)

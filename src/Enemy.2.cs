@@ -427,9 +427,9 @@ public class Enemy : MonoBehaviour
 
 
             // This is the one way out of the endless loop. It runs only in non-random mode, once
-            // current_waypoint_id passes the last index. The component then disables itself and
-            // takes the waypoint's rotation.
-            if (!fly.random && fly.current_waypoint_id > fly.waypoints.Length - 1)
+            // the last waypoint is reached. The component then disables itself and takes the
+            // waypoint's rotation.
+            if (!fly.random && fly.current_waypoint_id >= fly.waypoints.Length - 1)
             {
                 fly.on = false;
                 enabled = false;
@@ -620,7 +620,7 @@ public class Enemy : MonoBehaviour
         t = 0f;
         while (Mathf.Abs(transform.position.x - target_pos_x) > 0.5f && t < charge_run.runDistance / charge_run.runSpeed)
         {
-            MoveTo(new Vector2(target_pos_x, transform.position.y), -1f, false);
+            MoveTo(new Vector2(target_pos_x, transform.position.y), charge_run.runSpeed, false);
             t += Time.deltaTime;
 
 
@@ -1804,6 +1804,7 @@ public class Enemy : MonoBehaviour
                 dmg = dmg / 2;
             }
             enemyToAttack.transform.SendMessage("TakeDamageEnemy", dmg, SendMessageOptions.DontRequireReceiver);
+            enemyToAttack.TakeDamage(dmg, gameObject);
         }
 
        
