@@ -33,8 +33,7 @@ public class DeBuff_Frozen : Buff
             timer -= Time.deltaTime;
             if(timer <= 0)
             {
-                // Removed through Hero.instance although AddBuff was called on the enemy.
-                Hero.instance.RemoveBuff(this);
+                e.RemoveBuff(this);
                 // Expiry returns the enemy to Fighting whatever its state was before.
                 e.state = Enemy.State.Fighting;
                 if (e.GetComponent<Animator>())

@@ -32,7 +32,7 @@ public class EnemyRangedStraight : Enemy {
 		}
 	}
 	
-	void Fight () {
+	public override void Fight () {
 		if (nextFire <= Time.time) {
 
 			Shoot();

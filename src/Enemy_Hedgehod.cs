@@ -96,6 +96,7 @@ public class Enemy_Hedgehod : Enemy
 		{
 			animator.SetInteger("state", 11);
 		}
+		rangedAttack = true;
 	}
 
 	void StartSneeze()

@@ -23,11 +23,9 @@ public class ProjecTileStraight : MonoBehaviour
     void Update()
     {
 
-        // Points from the new position back to the old one, but this is read before Translate
-        // runs, so it is zero on the first frame.
-        Vector2 direction = lastPos - transform.position;
-
         transform.Translate(0, 0, speed * Time.deltaTime);
+        // Points from the old position to the new one, along this frame's path.
+        Vector2 direction = transform.position - lastPos;
         float distance = Vector3.Distance(lastPos, transform.position);
 
         if (collidble)

@@ -207,4 +207,256 @@ public class EnemyTests : LevelKit
         Assert.Equal(16, midget.transform.position.x, 0);
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void AnEnemyBlocksOnlyOnceIdleIsHurtWhileStunnedCripplesOnAHeavyWoundAndAStunnerOnlyFalls()
+    {
+        Enemy brute = null, stunner = null;
+        GameObject arm = null;
+        Engine.Build(() =>
+        {
+            brute = Foe<Enemy>(3, e => { e.spotRadius = 0; e.health = 10; e.blockChance = 100; e.heavyWound.on = e.heavyWound.changeIdleAnim = true; e.heavyWound.hpPercentDamagedToCripple = 50; });
+            arm = Obj("Arm", 3, 2, brute.transform);
+            brute.heavyWound.disabledPartsOnHeavyWound = new[] { arm.transform };
+            stunner = Foe<Enemy>(-12, e => { e.stun = true; e.health = 1; });
+        });
+        Engine.Step();
+        brute.Attacked(2, true);
+        Assert.Equal(8, brute.health);
+        Event(brute, "SetIdle");
+        brute.Attacked(2, true);
+        Assert.Equal(8, brute.health);
+        Assert.True(brute.block);
+        Assert.Equal(3, brute.animator.GetInteger("state"));
+        Engine.Step(60);
+        brute.Attacked(2, false);
+        Assert.Equal(6, brute.health);
+
+        brute.Stun(1);
+        Engine.Step();
+        Assert.Equal(Enemy.State.Stunned, brute.state);
+        brute.AttackedCritical(2);
+        Assert.Equal(4, brute.health);
+        Assert.True(brute.heavyWound.woundedDisableAttack);
+        Engine.Step(60);
+        Assert.True(arm == null);
+        Assert.Equal(Enemy.State.Fighting, brute.state);
+        Assert.Contains(brute.animator.GetInteger("state"), new[] { 333, 334 });
+
+        stunner.Attacked(1, false);
+        Assert.False(stunner.died);
+        Assert.Equal(Enemy.State.Stunned, stunner.state);
+        Assert.DoesNotContain(stunner, Game.instance.enemies_list);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void ABufferSetsTheHeroBurningAndFreezingTheFireKickFreezesAnEnemyAndTheBuddhaAuraBurnsOne()
+    {
+        Enemy buffer = null, target = null;
+        GameObject flame = null, chill = null;
+        BurningBuddha aura = null;
+        Engine.Build(() =>
+        {
+            flame = Prefab("Flame");
+            var f = flame.AddComponent<DeBuff_Flaming>(); f.time = 0.2f; f.ticks = 2; f.damage = 1;
+            chill = Prefab("Chill");
+            var c = chill.AddComponent<DeBuff_Freezing>(); c.time = 0.3f; c.strength = 0.4f;
+            buffer = Foe<Enemy>(-3, e => { e.spotRadius = 0; e.gameObject.AddComponent<Enemy_Buffer>().buffPrefab = flame; });
+            target = Foe<Enemy>(3, e => { e.health = 20; e.spotRadius = 0; e.speed = 4; });
+            hero.FrozenDeBuff = Prefab("Frost");
+            hero.FrozenDeBuff.AddComponent<DeBuff_Frozen>().time = 0.5f;
+            GameObject burn = Prefab("Burn");
+            var b = burn.AddComponent<Burning_Buddha_Debuff>(); b.tickRate = 0.2f; b.damage = 1; b.burningEffect = burn.transform;
+            aura = Obj("Buddha", 30, 1).AddComponent<BurningBuddha>();
+            aura.radius = 3; aura.debuff = b;
+        });
+        Engine.Step();
+        Event(buffer, "Hit");
+        Assert.Equal(1, Count("Flame(Clone)"));
+        Engine.Step(30);
+        Assert.Equal(hero.maxHealth - buffer.damage - 2, hero.health);
+        Assert.Equal(0, Count("Flame(Clone)"));
+        Assert.Empty(hero.buffs);
+
+        buffer.GetComponent<Enemy_Buffer>().buffPrefab = chill;
+        Event(buffer, "Hit");
+        Engine.Step(2);
+        Assert.Equal(0.6f, hero.speedMod, 3);
+        Assert.Equal(0.8f, hero.anim.speed, 3);
+        Engine.Step(20);
+        Assert.Equal(1f, hero.speedMod);
+        Assert.Equal(1f, hero.anim.speed);
+
+        HeroStats.instance.abillities[1].level = 1;
+        HeroStats.instance.AddEnergy(10);
+        hero.SendMessage("Hit4");
+        Assert.Equal(20 - 3, target.health);
+        Engine.Step(2);
+        Assert.Equal(Enemy.State.Stunned, target.state);
+        Assert.Equal(0f, target.animator.speed);
+        Assert.Single(target.buffs);
+        Engine.Step(30);
+        Assert.Equal(Enemy.State.Fighting, target.state);
+        Assert.Equal(1f, target.animator.speed);
+        Assert.Equal(0, Count("Frost(Clone)"));
+        Assert.Empty(target.buffs);
+
+        target.transform.position = new Vector3(30, 1.5f, 0);
+        Engine.Step(2);
+        Assert.Equal(2f, target.speed);
+        Assert.True(StepUntil(() => target.health == 17 - 2, 30));
+        Object.Destroy(aura.gameObject);
+        Engine.Step(2);
+        Assert.Equal(0, Count("Burn(Clone)"));
+        Assert.Equal(4f, target.speed);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void ABigEnemyShowsItsHealthBarAndBattleMusicUntilItIsGoneAndAStunnedMinionIsThrownAtTheBoss()
+    {
+        Enemy big = null, minion = null;
+        BossUI ui = null;
+        AudioSource main = null;
+        Engine.Build(() =>
+        {
+            ui = Obj("BossUI", 0, 0).AddComponent<BossUI>();
+            ui.canvas = Obj("BossCanvas", 0, 0, ui.transform);
+            ui.hpBar = ui.canvas.AddComponent<RectTransform>().gameObject.AddComponent<UnityEngine.UI.Image>();
+            Obj("AudioManager", 0, 0).AddComponent<AudioManager>();
+            main = Obj("main_audio", 0, 0).AddComponent<AudioSource>();
+            main.loop = true;
+            main.Play();
+            big = Foe<Enemy>(10, e => { e.health = 4; e.speed = 0; });
+            big.gameObject.AddComponent<Enemy_HPbar>();
+            big.gameObject.AddComponent<Enemy_Music>().battleMusic = big.gameObject.AddComponent<AudioSource>();
+            minion = Foe<Enemy>(-4, e => { e.spotRadius = 0; e.specialRules = 1; });
+            var toss = minion.gameObject.AddComponent<Enemy_Throw>();
+            toss.speed = 2; toss.targetHeight = 2;
+            Obj("Boss", -14, 3.5f);
+        });
+        Assert.False(ui.canvas.activeSelf);
+        Engine.Step(2);
+        Assert.True(ui.canvas.activeSelf);
+        Assert.True(big.GetComponent<AudioSource>().isPlaying);
+        Assert.False(main.isPlaying);
+        big.Attacked(2, false);
+        Engine.Step();
+        Assert.Equal(0.5f, ui.hpBar.rectTransform.localScale.x);
+        Object.Destroy(big.gameObject);
+        Engine.Step();
+        Assert.False(ui.canvas.activeSelf);
+        Assert.True(main.isPlaying);
+
+        minion.Stun(5);
+        minion.Attacked(1, true);
+        Assert.Equal(3, minion.health);
+        Assert.True(minion.GetComponent<Enemy_Throw>().thr);
+        Engine.Step(20);
+        Assert.True(minion.transform.position.y > 4 && minion.transform.position.x < -5);
+        Assert.True(StepUntil(() => minion == null, 60));
+        Assert.Empty(Debug.errors);
+    }
+
+    GameObject Lob()
+    {
+        GameObject lob = Prefab("Lob");
+        var p = lob.AddComponent<TestProjectile>();
+        p.speed = 1; p.mask = 1; p.damage = 2; p.hitEffect = Prefab("Splash");
+        return lob;
+    }
+
+    [Fact]
+    public void ARangedEnemyLobsABurstOntoTheHeroAndAnImpLobsFromAfarButFightsUpClose()
+    {
+        EnemyRanged thrower = null;
+        Enemy_Imp imp = null;
+        Engine.Build(() =>
+        {
+            GameObject lob = Lob();
+            thrower = Foe<EnemyRanged>(12, e => { e.projectile = lob; e.burstCount = 2; e.burstRate = 0.2f; e.fireRate = 50; e.shootHeight = 3; });
+            imp = Foe<Enemy_Imp>(-12, e => { e.projectile = lob; e.distanceToShoot = 15; e.fireRate = 5; e.shootHeight = 3; });
+        });
+        Engine.Step(15);
+        Assert.Equal(3, Count("Lob(Clone)"));
+        Assert.Equal(11, thrower.animator.GetInteger("state"));
+        Assert.True(StepUntil(() => hero.health < hero.maxHealth, 150));
+        Assert.True(StepUntil(() => Count("Lob(Clone)") == 0, 150));
+        Assert.Equal(3, Count("Splash(Clone)"));
+        Assert.Equal(hero.maxHealth - 6, hero.health);
+
+        imp.transform.position = new Vector3(-5, 1.5f, 0);
+        Assert.True(StepUntil(() => imp.animator.GetInteger("state") == 2, 300));
+        Assert.True(imp.melee);
+        Assert.Equal(3, Count("Splash(Clone)") + Count("Lob(Clone)"));
+        imp.TakeDamage(3, hero.gameObject);
+        Engine.Step(150);
+        Assert.True(imp != null);
+        imp.demonAttackEnabled = true;
+        imp.Die();
+        Engine.Step();
+        Assert.True(imp == null);
+        Assert.Equal(imp.scoreValue, ScoreManager.instance.score);
+        Assert.Empty(Debug.errors);
+    }
+
+    GameObject Bullet(float speed)
+    {
+        GameObject bullet = Prefab("Bullet");
+        bullet.AddComponent<ProjecTileStraight>().speed = speed;
+        return bullet;
+    }
+
+    [Fact]
+    public void AStraightShooterStandsAndShootsBulletsThatHitTheHeroButStopAtAThinWall()
+    {
+        EnemyRangedStraight gunner = null;
+        Engine.Build(() =>
+        {
+            GameObject bullet = Bullet(40);
+            gunner = Foe<EnemyRangedStraight>(10, e => { e.projectile = bullet; e.distanceToShoot = 12; e.burstCount = 1; e.fireRate = 1; });
+        });
+        Assert.True(StepUntil(() => hero.health == hero.maxHealth - 1, 30));
+        Assert.Equal(0, Count("Bullet(Clone)"));
+        Assert.Equal(10, gunner.transform.position.x);
+        Engine.Build(() => Box("Wall", 5.1f, 2, 0.1f, 4));
+        Engine.Step(150);
+        Assert.Equal(hero.maxHealth - 1, hero.health);
+        Assert.Equal(10, gunner.transform.position.x);
+        Assert.Equal(0, Count("Bullet(Clone)"));
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void AHedgehogSneezesAtTheHeroAndShootsWithoutSneezingMidShotAndAPunkShootsOnceThenFights()
+    {
+        Enemy_Hedgehod hedgehog = null;
+        Enemy_PunkWoman punk = null;
+        Engine.Build(() =>
+        {
+            GameObject bullet = Bullet(10);
+            hedgehog = Foe<Enemy_Hedgehod>(10, e => { e.spotRadius = 0; e.projectile = bullet; e.sneezeRadius = 12; e.sneezeDamage = 2; e.sneezeRate = 2; e.shootRate = 5; e.sneezeEffect = Prefab("Sneeze"); });
+            punk = Foe<Enemy_PunkWoman>(-10, e => { e.projectile = bullet; e.gameObject.layer = 9; });
+        });
+        Engine.Step(2);
+        Assert.Equal(10, hedgehog.animator.GetInteger("state"));
+        Assert.Equal(11, punk.animator.GetInteger("state"));
+        Assert.True(punk.rangedAttack);
+        hedgehog.SendMessage("Sneeze");
+        Assert.Equal(hero.maxHealth - 2, hero.health);
+        Assert.Equal(1, Count("Sneeze(Clone)"));
+        Engine.Step(2);
+        Assert.Equal(11, hedgehog.animator.GetInteger("state"));
+        Engine.Step(60);
+        Assert.Equal(11, hedgehog.animator.GetInteger("state"));
+        hedgehog.SendMessage("StopShoot");
+        punk.SendMessage("StopShoot");
+        Assert.Equal(2, Count("Bullet(Clone)"));
+        Assert.True(StepUntil(() => Count("Bullet(Clone)") == 0, 100));
+        Assert.Equal(hero.maxHealth - 4, hero.health);
+        Assert.True(StepUntil(() => punk.animator.GetInteger("state") == 2, 200));
+        Assert.Equal(0, Count("Bullet(Clone)"));
+        Assert.Empty(Debug.errors);
+    }
 }

@@ -12,7 +12,7 @@ public abstract class LevelKit : World
     protected LevelKit()
     {
         Load(Scenes.Level1Index);
-        UnityEngine.Object.Destroy(GameObject.Find("Enemy"));
+        foreach (string name in new[] { "Enemy", "Coin", "Skate" }) UnityEngine.Object.Destroy(GameObject.Find(name));
         Engine.Step();
         hero = Hero.instance;
     }
