@@ -57,8 +57,9 @@ public class Enemy_Dog : Enemy {
 			MoveTo(targetPos, -1, false);
 		}
 
-		// Within 0.2 of the target x, the rush ends and canRush returns 2 s later.
-		if(Mathf.Abs(transform.position.x - targetPos.x) < 0.2f && rush)
+		// Within 0.4 of the target x, where MoveTo stops, the rush ends and canRush returns 2 s
+		// later.
+		if(Mathf.Abs(transform.position.x - targetPos.x) <= 0.4f && rush)
 		{
 			Invoke("CanRush", 2);
 			rush = false;

@@ -459,4 +459,114 @@ public class EnemyTests : LevelKit
         Assert.Equal(0, Count("Bullet(Clone)"));
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void ADogRushesPastBitingOnceABigDinoKnocksTheHeroGidralsHoldStillToHitAndHealTheHeartAndACrabWakesOnSight()
+    {
+        Enemy_Dog dog = null;
+        Enemy_Dino_big dino = null;
+        Enemy_Gidral gidral = null;
+        Enemy_HealGidral healer = null;
+        Enemy_Crab crab = null;
+        Heart_2_5_3 heart = null;
+        Engine.Build(() =>
+        {
+            dog = Foe<Enemy_Dog>(8, e => { e.canRush = true; e.biteDist = 2; e.speed = 10; });
+            dino = Foe<Enemy_Dino_big>(3, e => { e.spotRadius = 0; e.facingRight = false; e.damage = 2; });
+            gidral = Foe<Enemy_Gidral>(-6, e => e.rigidbody2D.isKinematic = false);
+            heart = Obj("Heart", 60, 5).AddComponent<Heart_2_5_3>();
+            heart.gameObject.AddComponent<AudioSource>();
+            heart.gameObject.AddComponent<ColorChanger>();
+            heart.health = 10;
+            healer = Foe<Enemy_HealGidral>(50, e => { e.healingRate = 0.5f; e.soulsPS = e.gameObject.AddComponent<ParticleSystem>(); });
+            crab = Foe<Enemy_Crab>(-40);
+        });
+        Engine.Step();
+        Assert.True(gidral.heroSpotted && healer.heroSpotted);
+        Assert.Equal(11, crab.animator.GetInteger("state"));
+        heart.health = 7;
+        Event(dino, "Hit");
+        Assert.Equal(hero.maxHealth - 2, hero.health);
+        Assert.Equal(50, hero.rigidbody2D.velocity.x, 0);
+
+        Assert.True(StepUntil(() => dog.rush, 5));
+        Assert.True(StepUntil(() => !dog.rush, 150));
+        Assert.True(dog.transform.position.x < -12);
+        Assert.Equal(hero.maxHealth - 3, hero.health);
+        Assert.True(StepUntil(() => dog.rush && dog.rightDir, 150));
+
+        Assert.True(StepUntil(() => gidral.hitting, 150));
+        Assert.True(gidral.rigidbody2D.isKinematic);
+        Event(gidral, "SetIdle");
+        Engine.Step();
+        Assert.False(gidral.rigidbody2D.isKinematic);
+        Assert.Equal(10, heart.health);
+
+        crab.transform.position = hero.transform.position + new Vector3(-10, 0.5f, 0);
+        Engine.Step();
+        Assert.Equal(0, crab.animator.GetInteger("state"));
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void TheSpiritJumpsBetweenPointsAndVolleysAtThresholdsGargoylesAndSoulsStrikeAWormAndAnEagleFollow()
+    {
+        Spirit_4_2 spirit = null;
+        Transform[] points = null;
+        Enemy hydra = null;
+        GameObject souls = null, worm = null;
+        Eagle eagle = null;
+        Engine.Build(() =>
+        {
+            points = new[] { Obj("S0", -30, 5).transform, Obj("S1", -20, 5).transform, Obj("S2", -25, 8).transform };
+            GameObject lob = Lob();
+            Enemy host = Foe<Enemy>(-30, e => { e.spotRadius = 0; e.health = 5; }, 5);
+            spirit = host.gameObject.AddComponent<Spirit_4_2>();
+            spirit.points = points; spirit.healthToTeleport = new[] { 2 }; spirit.teleportRate = 0.5f;
+            spirit.projectile = lob; spirit.shootCount = 2; spirit.fireRate = 0.1f; spirit.markRate = 0.1f; spirit.mark = Prefab("Mark"); spirit.firePoint = points[2];
+            GameObject ball = Prefab("Fireball");
+            ball.AddComponent<Projectile_EnergyBall>().speed = 1;
+            var gargoyle = Obj("Gargoyle", 40, 10).AddComponent<Gargoile>();
+            gargoyle.count = 3; gargoyle.angle = 1; gargoyle.fireRate = 1; gargoyle.delay = 0.1f; gargoyle.fireBallPrefab = ball;
+            hydra = Foe<Enemy>(-3, e => e.spotRadius = 0);
+            Obj("Head", -3, 1.5f, hydra.transform).AddComponent<Hydralisk_Helper>();
+            souls = Box("Souls", 70, 1, 4, 4, true);
+            var march = souls.AddComponent<MarchCreature_Souls>();
+            march.souls = souls.AddComponent<ParticleSystem>(); march.damage = 1; march.damageRate = 0.5f; march.count = 5;
+            var killer = Obj("Killer", 0, 0).AddComponent<MarchCreatureKiller>();
+            killer.creature = souls; killer.effect = Prefab("Puff");
+            worm = Obj("Worm", 5, 5);
+            worm.transform.position = new Vector3(5, 5, 3);
+            worm.AddComponent<WormFollowHero>();
+            eagle = Obj("Eagle", 100, 10).AddComponent<Eagle>();
+            eagle.idleWaypoint1 = Obj("E1", 95, 10).transform; eagle.idleWaypoint2 = Obj("E2", 105, 10).transform;
+            eagle.destination = Obj("Nest", 130, 20).transform; eagle.graphics = Obj("EagleBody", 100, 10, eagle.transform);
+        });
+        Engine.Step(20);
+        Assert.Equal(points[1].position, spirit.transform.position);
+        Assert.Equal(3, Count("Fireball(Clone)"));
+        Assert.Equal(new Vector3(hero.transform.position.x, hero.transform.position.y, 3), worm.transform.position);
+        Assert.InRange(eagle.transform.position.x, 95, 105);
+        hydra.transform.GetChild(1).SendMessage("Hit");
+        Assert.Equal(hero.maxHealth - 1, hero.health);
+
+        spirit.GetComponent<Enemy>().health = 2;
+        Engine.Step(2);
+        Assert.Equal(points[2].position, spirit.transform.position);
+        Assert.True(StepUntil(() => spirit.state == 0, 300));
+        Assert.Equal(2, Count("Mark(Clone)"));
+        Assert.Equal(2, Count("Lob(Clone)"));
+
+        eagle.state = Eagle.State.FlyToDestination;
+        hero.transform.position = new Vector3(70, 1, 0);
+        Engine.Step(40);
+        Assert.Equal(hero.maxHealth - 3, hero.health);
+        GameObject.Find("Killer").SendMessage("DoBehaviour");
+        Engine.Step();
+        Assert.True(souls == null);
+        Assert.Equal(1, Count("Puff(Clone)"));
+        Assert.True(StepUntil(() => eagle.transform.position == eagle.destination.position, 100));
+        Assert.Equal(-1, eagle.graphics.transform.localScale.x);
+        Assert.Empty(Debug.errors);
+    }
 }
