@@ -98,7 +98,7 @@ public class Shosse_Truck_Tubes : MonoBehaviour {
 	IEnumerator EFade () {
 		t = 1;
 		while (t != 0) {
-			t = Mathf.MoveTowards(t, 0, appearSpeed * Time.deltaTime);
+			t = Mathf.MoveTowards(t, 0, fadeSpeed * Time.deltaTime);
 			SetAlpha(t);
 			yield return new WaitForEndOfFrame();
 		}

@@ -42,11 +42,10 @@ public class TrainsZone : MonoBehaviour {
 
 	void Update () {
 
-		// The timer also counts down while the hero is outside, so trains spawn even when on is
-		// false.
 		timer -= Time.deltaTime;
 
-		if(timer <= 0){
+		// Trains come only while the hero is inside.
+		if(on && timer <= 0){
 			// Random.Range with ints excludes the upper bound, so 0 or 1, an even chance for each
 			// side.
 			int chance = Random.Range(0, 2);

@@ -12,7 +12,7 @@ public abstract class LevelKit : World
     protected LevelKit()
     {
         Load(Scenes.Level1Index);
-        foreach (string name in new[] { "Enemy", "Coin", "Skate" }) UnityEngine.Object.Destroy(GameObject.Find(name));
+        foreach (string name in new[] { "Enemy", "Coin", "Skate", "Checkpoint" }) UnityEngine.Object.Destroy(GameObject.Find(name));
         Engine.Step();
         hero = Hero.instance;
     }
