@@ -17,13 +17,11 @@ public class Cocon : MonoBehaviour {
 	void Start ()
 	{
 		startScale = transform.localScale;
+		startRot = transform.eulerAngles;
 		timer = timeToExplode;
 	}
 	void Update ()
 	{
-		// Captured each frame before shaking, so rotation offsets accumulate from the current
-		// angle.
-		startRot = transform.eulerAngles;
 		// The timed explosion takes priority over a health-based one in the same frame.
 		if(timer <= 0)
 		{

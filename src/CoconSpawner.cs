@@ -57,8 +57,7 @@ public class CoconSpawner : MonoBehaviour {
 		go.GetComponent<Cocon>().enabled = true;
 		go.rigidbody2D.isKinematic = false;
 		yield return new WaitForSeconds(waitToSpawn);
-		// canSpawn stays false, so after this the spawner never spawns again in the shown code.
-		canSpawn = false;
+		canSpawn = true;
 	}
 
 	public void StartHide()

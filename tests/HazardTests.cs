@@ -182,4 +182,192 @@ public class HazardTests : LevelKit
         Assert.Equal(2, Count("Rubble(Clone)"));
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void ACocoonSpawnerGrowsACocoonAgainAfterEachOneWhoseWobbleStaysBoundedUntilItHatchesOrBurstsOnHits()
+    {
+        CoconSpawner spawner = null;
+        Engine.Build(() =>
+        {
+            GameObject cocoon = Prefab("Cocoon", 1);
+            Body(cocoon, gravity: 0);
+            var c = cocoon.AddComponent<Cocon>();
+            c.rotatePower = 10; c.rotateSpeed = 100; c.shakePower = 0.1f; c.shakeSpeed = 1; c.timeToExplode = 1; c.dist = 8; c.health = 2;
+            c.enemy = Prefab("Hatchling"); c.effect = Prefab("Goo"); c.prefabs = new[] { Prefab("Shell") };
+            spawner = Obj("Nest", 5, 6).AddComponent<CoconSpawner>();
+            spawner.coconPrefab = cocoon; spawner.point = Obj("NestPoint", 5, 6, spawner.transform).transform;
+            spawner.growSpeed = 7; spawner.waitToSpawn = 0.5f; spawner.on = spawner.canBeDamaged = true; spawner.health = 1; spawner.hidePos = Vector3.up * 2;
+        });
+        Engine.Step();
+        GameObject first = spawner.go;
+        Assert.True(first.transform.localScale.x < 0.7f);
+        Assert.False(first.GetComponent<Cocon>().enabled);
+        Engine.Step(15);
+        Assert.True(first.GetComponent<Cocon>().enabled);
+        float widest = 0;
+        for (int i = 0; i < 40 && first; i++)
+        {
+            Engine.Step();
+            if (first) widest = Mathf.Max(widest, Mathf.Abs(Mathf.DeltaAngle(0, first.transform.eulerAngles.z)));
+        }
+        Assert.InRange(widest, 1, 10);
+        Assert.True(StepUntil(() => first == null, 30));
+        Assert.Equal(1, Count("Hatchling(Clone)"));
+        Assert.True(StepUntil(() => spawner.go != null && spawner.go != first, 30));
+        spawner.go.SendMessage("TakeDamageWorld", 2);
+        Engine.Step();
+        Assert.Equal(1, Count("Shell(Clone)"));
+        Assert.Equal(2, Count("Goo(Clone)"));
+        spawner.SendMessage("TakeDamageWorld", 1);
+        Assert.False(spawner.on);
+        spawner.StartHide();
+        Engine.Step(100);
+        Assert.Equal(8, spawner.transform.position.y, 3);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void ALaserBurnsTheHeroAtItsRateARandomShooterFlashesAFakeThenARealBeamAndMinesRollAtTheHeroAndBlow()
+    {
+        Laser laser = null;
+        RollingMineSpawner spawner = null;
+        Engine.Build(() =>
+        {
+            laser = Obj("Laser", -20, 1).AddComponent<Laser>();
+            laser.gameObject.AddComponent<LineRenderer>();
+            laser.mask = laser.EffectMask = 1; laser.width = 1; laser.hitEffect = Prefab("Burn");
+            var burn = laser.gameObject.AddComponent<LaserDamage>();
+            burn.damage = 1; burn.rate = 0.5f;
+            var shooter = Obj("LaserGun", -60, 1).AddComponent<RandomLaserShooter>();
+            shooter.rate = new Vector2(0.1f, 0.1f); shooter.fakeLaserTime = shooter.laserTime = 0.2f;
+            shooter.fakeLaser = Prefab("FakeBeam"); shooter.laser = Prefab("Beam");
+            GameObject mine = Prefab("Mine");
+            mine.AddComponent<CircleCollider2D>().radius = 0.5f;
+            Body(mine);
+            var m = mine.AddComponent<RollingMine>();
+            m.maxSpeed = 5; m.acceleration = 20; m.lifeTime = 10; m.checkDist = 1; m.groundDist = 1; m.groundMask = 1 << Scenes.GroundLayer;
+            m.explosion = Prefab("Blast");
+            m.explosion.AddComponent<ExplosionDamage>().dist = 2;
+            m.explosion.GetComponent<ExplosionDamage>().damage = 2;
+            spawner = Obj("MineNest", 12, 1).AddComponent<RollingMineSpawner>();
+            spawner.prefab = mine; spawner.count = 2; spawner.checkDist = 13; spawner.timeToExplode = 0.2f; spawner.rotatePower = 5; spawner.rotateSpeed = 50;
+        });
+        Engine.Step(30);
+        Assert.Equal(hero.maxHealth - 2, hero.health);
+        Assert.Equal(-1, laser.GetComponent<LineRenderer>().positions[1].x, 3);
+        Assert.Equal(2, Count("Mine(Clone)"));
+        Assert.True(spawner == null);
+        GameObject.Find("LaserGun").SendMessage("DoBehaviour");
+        Engine.Step(8);
+        Assert.Equal(1, Count("FakeBeam(Clone)"));
+        Engine.Step(10);
+        Assert.Equal(0, Count("FakeBeam(Clone)"));
+        Assert.Equal(1, Count("Beam(Clone)"));
+        Object.Destroy(laser.gameObject);
+        Assert.True(StepUntil(() => Count("Mine(Clone)") == 0, 300));
+        Assert.Equal(2, Count("Blast(Clone)"));
+        Assert.Equal(0, Count("Beam(Clone)"));
+        Assert.Equal(hero.maxHealth - 2 - 4, hero.health);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void AStalactiteShakesFallsOnTheHeroOnceAndBreaksDropsSplashAPressCyclesAndACometDropsAnEnemy()
+    {
+        Staloktit spike = null;
+        Press_3_1 press = null;
+        Engine.Build(() =>
+        {
+            spike = Box("Stalactite", 0, 8, 0.5f, 1, true).AddComponent<Staloktit>();
+            spike.breakTime = 0.2f; spike.shakePower = 0.01f; spike.fallSpeed = 20; spike.damage = 2; spike.mask = 1 << Scenes.GroundLayer; spike.hitEffect = Prefab("Shards");
+            var drop = Obj("Drop", -10, 3).AddComponent<WaterDrop>();
+            drop.mask = 1 << Scenes.GroundLayer; drop.hitPrefab = Prefab("Splash");
+            press = Obj("Press", -20, 1).AddComponent<Press_3_1>();
+            press.gameObject.AddComponent<AudioSource>();
+            press.offset = 3; press.upSpeed = 10; press.downSpeed = 20; press.waitTime = 0.2f;
+            var comets = Obj("CometSpawn", -30, 0).AddComponent<CometSpawn>();
+            comets.time = 0.5f; comets.enemy = Prefab("Alien");
+            comets.cometPrefab = Prefab("Comet");
+            comets.cometPrefab.AddComponent<Comet>().explosionPrefab = Prefab("Crater");
+        });
+        spike.SendMessage("DoBehaviour");
+        GameObject.Find("CometSpawn").SendMessage("DoBehaviour");
+        Assert.True(GameObject.Find("Comet(Clone)").transform.position.y > 80);
+        Engine.Step(10);
+        Assert.Equal(Staloktit.States.breaking, spike.state);
+        Assert.True(StepUntil(() => spike == null, 60));
+        Assert.Equal(1, Count("Splash(Clone)"));
+        Assert.Equal(0, Count("Drop"));
+        Assert.Equal(hero.maxHealth - 2, hero.health);
+        Assert.Equal(1, Count("Shards(Clone)"));
+        Assert.True(StepUntil(() => Count("Alien(Clone)") == 1, 30));
+        Assert.Equal(new Vector3(-30, 0, 0), GameObject.Find("Alien(Clone)").transform.position);
+        Assert.Equal(1, Count("Crater(Clone)"));
+        Assert.Equal(0, Count("Comet(Clone)"));
+        Assert.True(StepUntil(() => press.transform.position.y > 3.9f, 40));
+        Assert.True(StepUntil(() => press.transform.position.y < 1.1f, 40));
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void AFireballOrbitsThenKillsWhatItHitsBurningThingsLightExplosivesThatBlastAndIslandsBlowUnderfoot()
+    {
+        FireBall ball = null;
+        Enemy target = null, near = null;
+        Flamable_Object tinder = null;
+        Explosive_Obj barrel = null;
+        GameObject island = null, roller = null;
+        Engine.Build(() =>
+        {
+            ball = Box("Fireball", 32, 3, 0.5f, 0.5f, true).AddComponent<FireBall>();
+            ball.origin = new Vector3(30, 1.5f, 0); ball.distance = 0.5f; ball.speed = 5; ball.dir = Vector3.right; ball.launchSpeed = 20; ball.damageRadius = 2;
+            target = Foe<Enemy>(40, e => { e.spotRadius = 0; e.rigidbody2D.isKinematic = false; });
+            tinder = Obj("Tinder", -10, 1).AddComponent<Flamable_Object>();
+            tinder.gameObject.AddComponent<SpriteRenderer>();
+            tinder.appeared = true; tinder.fireTime = 2.5f; tinder.damage = 1; tinder.range = 3; tinder.fireEffect = Prefab("Flames");
+            near = Foe<Enemy>(-11, e => { e.spotRadius = 0; e.health = 10; });
+            barrel = Obj("Barrel", -12, 1).AddComponent<Explosive_Obj>();
+            barrel.time = 1.5f; barrel.timeToBlink = 0.5f; barrel.Damage = 2; barrel.range = 13; barrel.fireEffect = Prefab("Fuse"); barrel.explodeEffect = Prefab("Boom");
+            barrel.objs = new[] { Obj("Crate", -13, 1) };
+            barrel.spot = Obj("Spot", -12, 2).AddComponent<Flamable_Object>();
+            barrel.spot.gameObject.AddComponent<SpriteRenderer>();
+            barrel.spot.gameObject.SetActive(false);
+            tinder.objsToIgnite = new[] { barrel };
+            Obj("Timer", -50, 1).AddComponent<ExplodeOverTimer>().time = 0.5f;
+            GameObject.Find("Timer").GetComponent<ExplodeOverTimer>().explosion = Prefab("Pop");
+            island = Box("Island", 60, 3, 4, 1);
+            var blow = island.AddComponent<ExplodingIslands>();
+            blow.angle = 30; blow.time = 0.5f; blow.objs = new[] { Obj("Palm", 60, 4) };
+            roller = Obj("Roller", -40, 1);
+            roller.transform.forward = Vector3.left;
+            roller.AddComponent<CircleCollider2D>().radius = 0.5f;
+            Body(roller);
+            var r = roller.AddComponent<RollingProjectile>();
+            r.maxSpeed = 5; r.acceleration = 50; r.lifeTime = 0.5f; r.groundDist = 1; r.groundMask = 1 << Scenes.GroundLayer; r.explosion = Prefab("Pop");
+        });
+        Engine.Step(5);
+        Assert.Equal(0.5f, Vector3.Distance(ball.transform.position, ball.origin), 3);
+        barrel.TakeDamageWorld(1);
+        Assert.True(barrel.spot.gameObject.activeSelf);
+        ball.Launch();
+        tinder.Ignite();
+        Assert.True(barrel.on);
+        hero.transform.position = new Vector3(60, 6, 0);
+        Assert.True(StepUntil(() => target.died, 50));
+        Assert.True(ball == null);
+        Engine.Step(30);
+        Assert.True(island == null);
+        Assert.True(roller == null);
+        Assert.True(roller.transform.position.x < -41);
+        Assert.Equal(2, Count("Pop(Clone)"));
+        hero.transform.position = new Vector3(0, 1, 0);
+        Assert.True(StepUntil(() => barrel == null, 60));
+        Assert.Equal(hero.maxHealth - 2, hero.health);
+        Assert.Equal(10 - 1 - 2, near.health);
+        Assert.Equal(0, Count("Crate") + Count("Fuse(Clone)"));
+        Assert.Equal(1, Count("Boom(Clone)"));
+        Assert.True(StepUntil(() => tinder == null, 60));
+        Assert.Equal(10 - 2 - 2, near.health);
+        Assert.Empty(OtherErrors("dmg from bot or env!"));
+    }
 }
