@@ -370,4 +370,97 @@ public class HazardTests : LevelKit
         Assert.Equal(10 - 2 - 2, near.health);
         Assert.Empty(OtherErrors("dmg from bot or env!"));
     }
+
+    [Fact]
+    public void MovingSceneryBobsSwingsRollsAndCarriesWhatStandsOnItALiftRisesOnATrickAndAConveyorShipsItems()
+    {
+        GameObject bob = null, wagon = null, rider = null, wheel = null, rails = null;
+        Lift lift = null;
+        Engine.Build(() =>
+        {
+            bob = Obj("Bob", -30, 5);
+            var lev = bob.AddComponent<Levitating>(); lev.speed = 1; lev.offset = 2;
+            wagon = Box("Wagon", -40, 2, 4, 1);
+            var w = wagon.AddComponent<Wagon>(); w.speed = 2; w.l = 4;
+            wheel = Obj("Wheel", 0, 0, wagon.transform);
+            wheel.AddComponent<LM_Wheels>().rotationSpeed = 10;
+            rider = Obj("Rider", -40, 3);
+            var carried = rider.AddComponent<GroundTransfomation>(); carried.dist = 1; carried.mask = 1;
+            lift = Obj("Lift", 3, 0).AddComponent<Lift>();
+            lift.speed = 2; lift.l = 5; lift.useRadius = 4;
+            var belt = Obj("Belt", -60, 1).AddComponent<Conveer>();
+            belt.go = new[] { Prefab("Box") }; belt.rate = new Vector2(0.1f, 0.1f); belt.speed = 5; belt.offset = Vector3.right * 2;
+            rails = Obj("Rails", -70, 0);
+            Obj("Rail", -70, 0, rails.transform).AddComponent<SpriteRenderer>();
+            rails.AddComponent<Rails_1_5>().speed = 0.5f;
+        });
+        Engine.Step(25);
+        Assert.Equal(5.5f, bob.transform.position.y, 1);
+        Assert.Equal(2 + Time.time * 2, wagon.transform.position.y, 3);
+        Assert.Equal(wagon.transform.position.y + 1, rider.transform.position.y, 0);
+        Assert.NotEqual(0, wheel.transform.eulerAngles.z);
+        Assert.Equal(Time.time * 0.5f % 1, rails.transform.GetChild(0).GetComponent<Renderer>().material.mainTextureOffset.x, 3);
+        Assert.Same(lift.gameObject, hero.interactionObject);
+        lift.SendMessage("DoTrick");
+        GameObject box = GameObject.Find("Box(Clone)");
+        Assert.True(box != null);
+        Assert.True(StepUntil(() => lift.transform.position.y == 5, 30));
+        Assert.True(box == null);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void PlatformsUnderTheHeroLaunchSinkTiltBounceOrLetHimThroughAndZonesForceHisStanceAndCarryHim()
+    {
+        GameObject raft = null, tilt = null, wall = null;
+        StepUntil(() => hero.grounded);
+        hero.SendMessage("StopLanding");
+        Engine.Build(() =>
+        {
+            Box("Force", 0, 1, 2, 2, true).AddComponent<ForceStateZone>();
+            Box("Jump", 10, 1, 2, 2, true).AddComponent<JumpPlatform>().power = 15;
+            raft = Box("Raft", 30, 3, 4, 1);
+            var f = raft.AddComponent<floating>(); f.downSpeed = 1; f.recoverSpeed = 5;
+            tilt = Box("Tilt", 40, 3, 6, 1);
+            tilt.AddComponent<RotatingPlatform>().rotateParams = new RotatingPlatform.RotateParams();
+            wall = Box("Loop", 50, 2, 1, 4);
+            wall.AddComponent<loop>();
+            var shroom = Box("Mushroom", 60, 2, 2, 1).AddComponent<MushRoom>();
+            shroom.force = 10; shroom.angle = 45; shroom.restoreSpeed = 1; shroom.squezeY = 0.5f; shroom.yOffset = 1;
+            Box("Wind", 70, 1, 4, 2, true).AddComponent<MovePlayerZone>().dir = Vector3.right * 50;
+        });
+        Engine.Step(2);
+        Assert.True(hero.changingState);
+        Assert.False(hero.canChangeState);
+        hero.SendMessage("OnLegs");
+        hero.transform.position = new Vector3(10, 1, 0);
+        Engine.Step(2);
+        Assert.True(hero.canChangeState);
+        Assert.True(hero.rigidbody2D.velocity.y > 10);
+
+        hero.transform.position = new Vector3(30, 5, 0);
+        hero.rigidbody2D.velocity = Vector2.zero;
+        Engine.Step(40);
+        Assert.True(raft.transform.position.y < 2.9f);
+        hero.transform.position = new Vector3(41, 5, 0);
+        Engine.Step(60);
+        Assert.Equal(3, raft.transform.position.y, 3);
+        Assert.True(Mathf.DeltaAngle(0, tilt.transform.eulerAngles.z) < -0.5f);
+
+        hero.transform.position = new Vector3(52, 1, 0);
+        Engine.Step(3);
+        Assert.True(wall.collider2D.isTrigger);
+        hero.transform.position = new Vector3(45, 1, 0);
+        Engine.Step(3);
+        Assert.False(wall.collider2D.isTrigger);
+
+        hero.transform.position = new Vector3(60, 4, 0);
+        hero.rigidbody2D.velocity = Vector2.zero;
+        Assert.True(StepUntil(() => GameObject.Find("Mushroom").transform.localScale.y < 1, 30));
+        hero.transform.position = new Vector3(69, 1, 0);
+        hero.useGroundVelocity = true;
+        Engine.Step(30);
+        Assert.True(hero.transform.position.x > 69.5f);
+        Assert.Empty(Debug.errors);
+    }
 }
