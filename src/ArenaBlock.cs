@@ -22,9 +22,9 @@ public class ArenaBlock : MonoBehaviour {
     }
 	void Update () {
         if (CheckEnemies() == 0) {
-            // Sends the message every frame while the block is clear, so the target gets
-            // DoBehaviour again each frame.
+            // Sent once: the block stops checking when it is clear.
             obj.transform.SendMessage("DoBehaviour");
+            enabled = false;
         }
 	}
 }

@@ -1,0 +1,144 @@
+using UnityEngine;
+using Xunit;
+
+public class EventTests : LevelKit
+{
+    static void Trick(Hero hero) => hero.interactionObject.SendMessage("DoTrick");
+
+    [Fact]
+    public void ButtonsTheHeroPressesMoveADoorAndSwapObjectsPlatesBreakTogetherAndDestructiblesDropAndBreak()
+    {
+        B_Move door = null;
+        GameObject one = null, two = null, stance = null, shown = null, wreck = null;
+        Plate plate = null;
+        Engine.Build(() =>
+        {
+            door = Obj("Door", 5, 5).AddComponent<B_Move>();
+            door.speed = 1;
+            var button = Obj("Button", 2, 1).AddComponent<Button_Move>();
+            button.obj = door; button.useDist = 3; button.pos = new Vector3(5, 9, 0);
+            var lever = Obj("Lever", -20, 1).AddComponent<LM_Button>();
+            lever.useDist = 3;
+            lever.helper = Obj("Helper", -20, 3).AddComponent<PressHelper>();
+            stance = lever.helper.stanceButton = Obj("StanceHint", -20, 3, lever.helper.transform);
+            var swap = Obj("Swap", 0, 0).AddComponent<LM_SwapGO>();
+            one = swap.GO1 = Obj("One", 0, 0); two = swap.GO2 = Obj("Two", 0, 0);
+            lever.targetObj = swap.gameObject;
+            var plates = Obj("Plates", -40, 0).AddComponent<PlateArray>();
+            plates.autoGet = true;
+            shown = Obj("Shown", 0, 0);
+            shown.SetActive(false);
+            var reveal = Obj("Reveal", 0, 0).AddComponent<Enable_Event>();
+            reveal.enable = true; reveal.target = shown;
+            plates.ObjsActivate = new[] { reveal.gameObject };
+            for (int i = 0; i < 2; i++)
+            {
+                plate = Box("Plate", -41 + 2 * i, 0.5f, 2, 0.5f, false, plates.transform).AddComponent<Plate>();
+                plate.parts = new[] { Body(Obj("Shard", -41 + 2 * i, 0.5f, plate.transform), true) };
+            }
+            var crate = Box("Crate", 30, 1, 1, 2).AddComponent<Destructible>();
+            crate.drops = new[] { new Destructible.Drop { Count = 2, obj = Prefab("Gem") } };
+            crate.destroyObjectEvent = Obj("Event", 0, 0);
+            crate.destroyObjectEvent.AddComponent<Enable_Event>();
+            var glass = Box("Glass", 50, 1, 1, 4).AddComponent<DestructibleObject>();
+            glass.radius = 5;
+            wreck = Obj("Piece", 50, 2, glass.transform);
+            Body(wreck, gravity: 0);
+            var effect = glass.gameObject.AddComponent<DestuctibleObjectEffect>();
+            effect.parts = new[] { wreck }; effect.fullDestruct = true;
+        });
+        Engine.Step();
+        Trick(hero);
+        Assert.True(StepUntil(() => door.transform.position.y > 8.8f, 60));
+        hero.transform.position = new Vector3(-20, 1, 0);
+        Engine.Step();
+        Assert.True(stance.activeSelf);
+        Trick(hero);
+        Assert.False(one.activeSelf);
+        Assert.True(two.activeSelf);
+        Assert.False(stance.activeInHierarchy);
+
+        hero.interactionObject = plate.gameObject;
+        hero.BreakPlates();
+        Assert.Equal(2, Object.FindObjectsOfType<Plate>().Length);
+        foreach (Plate p in Object.FindObjectsOfType<Plate>()) Assert.False(p.parts[0].isKinematic);
+        Assert.True(shown.activeSelf);
+
+        hero.transform.position = new Vector3(28, 1, 0);
+        hero.SendMessage("Hit1");
+        Engine.Step();
+        Assert.Equal(0, Count("Crate"));
+        Assert.Equal(2, Count("Gem(Clone)"));
+        Assert.False(GameObject.Find("Event"));
+
+        hero.transform.position = new Vector3(46, 1, 0);
+        Engine.Step();
+        Trick(hero);
+        Assert.True(StepUntil(() => { hero.rigidbody2D.velocity = new Vector2(15, 0); return !GameObject.Find("Glass"); }, 30));
+        Assert.True(wreck.activeSelf);
+        Assert.Equal(50, wreck.rigidbody2D.velocity.magnitude, 1);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void TheHeroEnteringATriggerSetsOffADelayedMoveWhoseEndShowsTheNextPiece()
+    {
+        GameObject delay = null, reward = null;
+        B_Move platform = null;
+        Engine.Build(() =>
+        {
+            platform = Obj("Platform", 10, 2).AddComponent<B_Move>();
+            platform.targetPos = new Vector3(10, 6, 0); platform.speed = 1;
+            var show = Obj("Show", 0, 0).AddComponent<Enable_Event>();
+            show.enable = true; show.target = reward = Obj("Reward", 12, 7);
+            reward.SetActive(false);
+            platform.onEnd = show.gameObject;
+            delay = Obj("Delay", 0, 0);
+            var d = delay.AddComponent<B_Delay>(); d.delay = 0.5f; d.target = platform.gameObject;
+            delay.SetActive(false);
+            var trigger = Box("Trigger", 5, 1, 2, 4, true).AddComponent<TriggerActivate>();
+            trigger.target = delay; trigger.once = true;
+        });
+        hero.transform.position = new Vector3(5, 1, 0);
+        Engine.Step(2);
+        Assert.True(delay.activeSelf);
+        Engine.Step(20);
+        Assert.Equal(2, platform.transform.position.y);
+        Assert.True(StepUntil(() => reward.activeSelf, 60));
+        Assert.Equal(6, platform.transform.position.y, 0);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void AClearedArenaSendsItsLiftOnOnceWhichStopsAtEachWaveUntilItIsCleared()
+    {
+        GameObject guard = null, wave = null;
+        Boss_4_5_Lift lift = null;
+        Engine.Build(() =>
+        {
+            lift = Obj("Lift", -30, 0).AddComponent<Boss_4_5_Lift>();
+            lift.speed = 20;
+            wave = Obj("Wave", -30, 5);
+            wave.SetActive(false);
+            lift.waypoints = new[]
+            {
+                new Boss_4_5_Lift.WayPoint { point = Obj("Floor1", -30, 5).transform, enemies = new[] { wave } },
+                new Boss_4_5_Lift.WayPoint { point = Obj("Floor2", -30, 10).transform, enemies = new GameObject[0] },
+            };
+            var arena = Obj("Arena", -30, 0).AddComponent<ArenaBlock>();
+            arena.obj = lift.gameObject; arena.enemies = new[] { guard = Obj("Guard", -28, 1) };
+        });
+        Engine.Step(5);
+        Assert.Equal(0, lift.transform.position.y);
+        Object.Destroy(guard);
+        Assert.True(StepUntil(() => wave.activeSelf, 30));
+        Assert.Equal(5, lift.transform.position.y);
+        Engine.Step(150);
+        Assert.Equal(0, lift.currentPoint);
+        Object.Destroy(wave);
+        Assert.True(StepUntil(() => lift.transform.position.y == 10, 200));
+        Engine.Step(120);
+        Assert.Equal(2, lift.currentPoint);
+        Assert.Empty(Debug.errors);
+    }
+}
