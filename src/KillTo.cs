@@ -30,10 +30,11 @@ public class KillTo : MonoBehaviour {
 	
 	void FixedUpdate () 
 	{
-		// Once every object is gone, DoBehaviour is sent again on every physics step.
+		// Once every object is gone, DoBehaviour is sent once.
 		if ( Check( ) )
 		{
 			obj.transform.SendMessage( "DoBehaviour" );
+			enabled = false;
 		}
 	}
 }

@@ -3,8 +3,6 @@ using Xunit;
 
 public class EventTests : LevelKit
 {
-    static void Trick(Hero hero) => hero.interactionObject.SendMessage("DoTrick");
-
     [Fact]
     public void ButtonsTheHeroPressesMoveADoorAndSwapObjectsPlatesBreakTogetherAndDestructiblesDropAndBreak()
     {
@@ -48,12 +46,12 @@ public class EventTests : LevelKit
             effect.parts = new[] { wreck }; effect.fullDestruct = true;
         });
         Engine.Step();
-        Trick(hero);
+        Trick();
         Assert.True(StepUntil(() => door.transform.position.y > 8.8f, 60));
         hero.transform.position = new Vector3(-20, 1, 0);
         Engine.Step();
         Assert.True(stance.activeSelf);
-        Trick(hero);
+        Trick();
         Assert.False(one.activeSelf);
         Assert.True(two.activeSelf);
         Assert.False(stance.activeInHierarchy);
@@ -73,7 +71,7 @@ public class EventTests : LevelKit
 
         hero.transform.position = new Vector3(46, 1, 0);
         Engine.Step();
-        Trick(hero);
+        Trick();
         Assert.True(StepUntil(() => { hero.rigidbody2D.velocity = new Vector2(15, 0); return !GameObject.Find("Glass"); }, 30));
         Assert.True(wreck.activeSelf);
         Assert.Equal(50, wreck.rigidbody2D.velocity.magnitude, 1);
@@ -139,6 +137,72 @@ public class EventTests : LevelKit
         Assert.True(StepUntil(() => lift.transform.position.y == 10, 200));
         Engine.Step(120);
         Assert.Equal(2, lift.currentPoint);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void StartsTimersDestructionsKillsAndStayTriggersSendTheirEventsToRotatorsMoversSpawnersAndTheWin()
+    {
+        B_Rotate spinner = null;
+        B_RotateTo turner = null;
+        B_MoveRandom drifter = null;
+        GameObject first = null, second = null, victim = null, gate = null;
+        SpawnObjectsZone rain = null;
+        Engine.Build(() =>
+        {
+            spinner = Obj("Spinner", 0, 9).AddComponent<B_Rotate>();
+            spinner.speed = new Vector3(0, 0, 90);
+            spinner.gameObject.AddComponent<AutoActivate>();
+            var lift = Obj("TrickLift", -40, 0).AddComponent<Lift>();
+            lift.speed = 5; lift.l = 2;
+            var auto = Obj("AutoTrick", 0, 0).AddComponent<AutoDoTrick>();
+            auto.target = lift.gameObject; auto.time = 0.1f;
+            drifter = Obj("Drifter", 0, 12).AddComponent<B_MoveRandom>();
+            drifter.speed = new Vector2(5, 5); drifter.dir = Vector3.right;
+            victim = Obj("Victim", 0, 0);
+            victim.AddComponent<B_OnDestroy>().target = drifter.gameObject;
+            var timed = Obj("Timed", 0, 0).AddComponent<ActivateGOByTime>();
+            timed.events = new[] { new ActivateGOByTime.CompEvent { delay = 0.2f, go = first = Obj("First", 0, 0) }, new ActivateGOByTime.CompEvent { delay = 0.2f, go = second = Obj("Second", 0, 0) } };
+            turner = Obj("Turner", 0, 0).AddComponent<B_RotateTo>();
+            turner.targetAngles = new Vector3(0, 0, 45); turner.speed = 180;
+            rain = Obj("Rain", -60, 10).AddComponent<SpawnObjectsZone>();
+            rain.ObjectToSpawn = Prefab("Drop"); rain.RateOfSpawn = 0.1f; rain.size = new Vector3(4, 0, 0);
+            var all = Obj("All", 0, 0).AddComponent<Objects_Array>();
+            all.objects = new[] { rain.gameObject, turner.gameObject };
+            var kill = Obj("KillTo", 0, 0).AddComponent<KillTo>();
+            kill.obj = all.gameObject; kill.toKill.Add(gate = Obj("Gate", 0, 0));
+            var stay = Box("Stay", 20, 1, 2, 4, true).AddComponent<TriggerStayActivate>();
+            stay.target = Obj("Banner", 20, 5);
+            stay.target.SetActive(false);
+            stay.gameObject.AddComponent<B_Win>().time = 0.2f;
+        });
+        Engine.Step(15);
+        Assert.InRange(spinner.transform.eulerAngles.z, 10, 18);
+        Assert.True(GameObject.Find("TrickLift").transform.position.y > 1);
+        Assert.True(first.activeSelf);
+        Assert.False(second.activeSelf);
+        Object.Destroy(victim);
+        Object.Destroy(gate);
+        Engine.Step(15);
+        Assert.True(second.activeSelf);
+        Assert.True(drifter.transform.position.x > 1);
+        Assert.True(rain.spawining);
+        Assert.Equal(45, turner.transform.eulerAngles.z, 1);
+        Object.Destroy(GameObject.Find("KillTo"));
+        Engine.Step();
+        int drops = Count("Drop(Clone)");
+        Assert.InRange(drops, 2, 4);
+        GameObject.Find("All").SendMessage("DoBehaviour");
+        Engine.Step(10);
+        Assert.Equal(drops, Count("Drop(Clone)"));
+
+        hero.transform.position = new Vector3(20, 1, 0);
+        Engine.Step(2);
+        Assert.True(GameObject.Find("Banner"));
+        hero.transform.position = new Vector3(30, 1, 0);
+        Engine.Step(15);
+        Assert.False(GameObject.Find("Banner"));
+        Assert.True(GameObject.Find("WinScreen").activeSelf);
         Assert.Empty(Debug.errors);
     }
 }

@@ -463,4 +463,78 @@ public class HazardTests : LevelKit
         Assert.True(hero.transform.position.x > 69.5f);
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void SpawnersDropAndGenerateInWavesPickupsGiveAmmoEnergySoulsAndHealthAndAReflectedShotHitsItsOwner()
+    {
+        GameObject a = null, b = null, done = null, spawner = null;
+        Enemy owner = null;
+        PlayerTarget turret = null;
+        Engine.Build(() =>
+        {
+            var once = Obj("Sower", -30, 5).AddComponent<ObjectSpawner>();
+            once.prefab = Prefab("Seed"); once.rate = 0.1f; once.once = true;
+            var waves = Obj("Waves", -40, 0).AddComponent<ObjectSpawnerByOne>();
+            a = Obj("A", -40, 0, Obj("Group0", -40, 0, waves.transform).transform);
+            b = Obj("B", -41, 0, Obj("Group1", -41, 0, waves.transform).transform);
+            waves.objects = new[] { new ObjectSpawnerByOne.Item { objs = new[] { a } }, new ObjectSpawnerByOne.Item { objs = new[] { b } } };
+            var after = Obj("After", 0, 0).AddComponent<Enable_Event>();
+            after.enable = true; after.target = done = Obj("Done", 0, 0);
+            done.SetActive(false);
+            waves.sendTo = after.gameObject; waves.sendDoBehaviour = true;
+            var drops = (spawner = Obj("Dropper", 8, 3)).AddComponent<DropsSpawner>();
+            drops.prefab = Prefab("Loot"); drops.count = 2; drops.rate = 0.2f; drops.health = 2; drops.useRange = true; drops.dieParticles = Prefab("Dust");
+            var gen = Obj("Generator", -50, 3).AddComponent<BoxGenerator>();
+            gen.box = Prefab("Crate"); gen.spawnRate = 0.2f; gen.boxLife = 0.3f;
+            Box("Ammo", 0, 1, 1, 1, true).AddComponent<PilaAmmo>().ammoCount = 3;
+            Box("Orb", 0, 1, 1, 1, true).AddComponent<EnergyPick>().count = 2;
+            var zone = Box("EnergyZone", 0, 1, 4, 4, true).AddComponent<EnergyZone>();
+            zone.rate = 0.5f; zone.count = 1;
+            var souls = Box("Spirit", 0, 1, 1, 1, true).AddComponent<SoulsPoint>();
+            souls.scores = new Vector2(5, 6); souls.effect = Prefab("Glow");
+            var cat = Box("KoolCat", 0, 2.5f, 1, 1).AddComponent<KoolCat>();
+            cat.hpAdd = 1; cat.effect = Prefab("Purr");
+            owner = Foe<Enemy>(12, e => e.spotRadius = 0);
+            turret = Obj("Turret", 0, 8).AddComponent<PlayerTarget>();
+            turret.speed = 10; turret.limit = 181;
+        });
+        hero.health = 5;
+        Engine.Step(30);
+        Assert.Equal(3, hero.shootParams.ammo);
+        Assert.Equal(4, HeroStats.instance.energy);
+        Assert.Equal(5, ScoreManager.instance.souls);
+        Assert.Equal(6, hero.health);
+        Assert.Equal(0, Count("Ammo") + Count("Orb") + Count("Spirit") + Count("KoolCat"));
+        Assert.Equal(1, Count("Seed(Clone)"));
+        Assert.Equal(4, Count("Loot(Clone)"));
+        Assert.Equal(1, Count("Crate(Clone)"));
+        Assert.Equal(-1, turret.transform.up.y, 1);
+        Assert.True(a.activeSelf);
+        Assert.False(b.activeSelf);
+        Object.Destroy(a);
+        Engine.Step(2);
+        Assert.True(b.activeSelf);
+        Object.Destroy(b);
+        Engine.Step(3);
+        Assert.True(done.activeSelf);
+        spawner.SendMessage("TakeDamageWorld", 2);
+        Engine.Step();
+        Assert.True(spawner == null);
+        Assert.Equal(1, Count("Dust(Clone)"));
+
+        GameObject shot = null;
+        Engine.Build(() =>
+        {
+            shot = Obj("Shot", 3, 1.5f);
+            shot.transform.forward = Vector3.left;
+            var ball = shot.AddComponent<Projectile_EnergyBall>();
+            ball.owner = owner.gameObject; ball.speed = 5; ball.damage = 1; ball.mask = 1; ball.canBeHitted = true; ball.rangeHit = 3;
+        });
+        hero.onSkate = false;
+        Engine.Step();
+        Trick();
+        Assert.True(StepUntil(() => shot == null, 100));
+        Assert.Equal(2, owner.health);
+        Assert.Empty(OtherErrors("dmg from bot or env!"));
+    }
 }

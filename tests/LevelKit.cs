@@ -68,6 +68,9 @@ public abstract class LevelKit : World
     /// <summary>Sends an animation event the way the engine does at the event's frame.</summary>
     protected static void Event(Component c, string message) => c.transform.GetChild(0).SendMessage(message);
 
+    /// <summary>The hero's trick on the object he may use, as his trick input sends it.</summary>
+    protected void Trick() => hero.interactionObject.SendMessage("DoTrick");
+
     protected static bool StepUntil(Func<bool> done, int frames = 500)
     {
         for (int i = 0; i < frames && !done(); i++) Engine.Step();
