@@ -3,6 +3,7 @@
 //   key <KeyCode>            press a key for one frame
 //   hold <KeyCode> <frames>  hold a key for that many frames
 //   click <object name>      click an active button (its onClick), then run a frame
+//   event <object> <message> send an animation event to an active object, then run a frame
 //   frames <n>               run n frames
 //   quit                     stop
 // Saves go to the folder "saves" under the current directory.
@@ -59,13 +60,19 @@ public static class Program
                 Click(string.Join(" ", words, 1, words.Length - 1));
                 Engine.Step();
                 return true;
+            case "event":
+                GameObject receiver = GameObject.Find(words[1]);
+                if (receiver) receiver.SendMessage(words[2]);
+                else Console.WriteLine("? no active object " + words[1]);
+                Engine.Step();
+                return true;
             case "frames":
                 Engine.Step(int.Parse(words[1]));
                 return true;
             case "quit":
                 return false;
             default:
-                Console.WriteLine("? commands: key <KeyCode>, hold <KeyCode> <frames>, click <object name>, frames <n>, quit");
+                Console.WriteLine("? commands: key <KeyCode>, hold <KeyCode> <frames>, click <object name>, event <object> <message>, frames <n>, quit");
                 return true;
         }
     }
