@@ -205,4 +205,48 @@ public class EventTests : LevelKit
         Assert.True(GameObject.Find("WinScreen").activeSelf);
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void TheHeroGripsAValveThatSpringsBackWhenLeftFlipsOnAFastRampAndDefusesAMineHeFaces()
+    {
+        Valve valve = null;
+        Trick_Ramp_rotate ramp = null;
+        Engine.Build(() =>
+        {
+            valve = Obj("Valve", 0, 1.5f).AddComponent<Valve>();
+            valve.useRadius = 3; valve.returnTime = 1; valve.position = 0.5f;
+            ramp = Obj("Ramp", 20, 1).AddComponent<Trick_Ramp_rotate>();
+            ramp.useRadius = 3; ramp.neededSpeed = 5; ramp.rotateSpeed = 720;
+            var mine = Obj("Mine", 43, 1).AddComponent<RollingMine>();
+            mine.lifeTime = 10; mine.canBeHitted = true; mine.rangeHit = 4; mine.explosionNoDamage = Prefab("Fizz");
+        });
+        Engine.Step(10);
+        Assert.Equal(0.3f, valve.position, 1);
+        Trick();
+        Assert.True(valve.use);
+        Engine.Step(10);
+        Assert.Equal(0.3f, valve.position, 1);
+        valve.SendMessage("DoJump");
+        Assert.False(valve.use);
+        Assert.True(hero.rigidbody2D.velocity.y > 10);
+
+        hero.transform.position = new Vector3(20, 1, 0);
+        Engine.Step();
+        hero.rigidbody2D.velocity = new Vector2(6, 0);
+        Trick();
+        Assert.True(StepUntil(() => ramp.inTrick, 10));
+        Assert.True(hero.blockMovement);
+        Assert.True(StepUntil(() => !ramp.inTrick, 60));
+        Assert.Equal(-1, hero.transform.localScale.x);
+        Assert.False(hero.blockMovement);
+
+        hero.transform.position = new Vector3(45, 1, 0);
+        hero.onSkate = false;
+        Engine.Step();
+        Trick();
+        Engine.Step();
+        Assert.Equal(0, Count("Mine"));
+        Assert.Equal(1, Count("Fizz(Clone)"));
+        Assert.Empty(Debug.errors);
+    }
 }
