@@ -203,6 +203,7 @@ public static class Scenes
         camera.gameObject.AddComponent<CameraShake>().shakePrefab = shake;
 
         Obj("BattleSystem").AddComponent<BattleSystem>();
+        Obj("ScoreManager").AddComponent<ScoreManager>();
 
         GameObject coin = Trigger<UpMonet>("Coin", new Vector3(10, 1, 0), new Vector2(1, 1)).gameObject;
         coin.GetComponent<UpMonet>().pickUpEffect = effect;
@@ -281,12 +282,19 @@ public static class Scenes
         body.isKinematic = true;
         g.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 3);
         var enemy = g.AddComponent<Enemy>();
-        enemy.animator = g.AddComponent<Animator>();
         enemy.health = 3;
         enemy.speed = 2;
         enemy.damage = 1;
         enemy.spotRadius = 15;
-        enemy.hitMask = 1 << GroundLayer;
+        // The body holds the animator, whose melee clip (state 2) sends Hit, then SetIdle.
+        GameObject enemyBody = Obj("EnemyBody", g.transform, position);
+        enemyBody.AddComponent<Enemy_AnimHelper>();
+        enemy.animator = enemyBody.AddComponent<Animator>();
+        enemyBody.AddComponent<ClipEvents>().events = new[]
+        {
+            new ClipEvents.Event { state = 2, time = 0.3f, message = "Hit" },
+            new ClipEvents.Event { state = 2, time = 0.6f, message = "SetIdle" },
+        };
     }
 
     static void BuildGui(Game game, GameObject floatingText)
