@@ -18,7 +18,6 @@ namespace UnityEngine.Advertisements
         /// <summary>How many ads were asked for.</summary>
         public static int showCount { get; set; }
         public static bool isSupported => true;
-        public static bool isInitialized => gameId != null;
         public static bool isShowing => false;
 
         public static void Initialize(string appId, bool testMode)

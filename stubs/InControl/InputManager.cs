@@ -6,7 +6,6 @@ namespace InControl
     {
         bool pressed;
         int changedAtFrame = -1;
-        public bool IsPressed => pressed;
         public bool WasPressed => pressed && changedAtFrame == UnityEngine.Time.frameCount;
         public bool WasReleased => !pressed && changedAtFrame == UnityEngine.Time.frameCount;
 
@@ -30,7 +29,6 @@ namespace InControl
     {
         public InputControl Action1 { get; } = new InputControl();
         public InputControl Action2 { get; } = new InputControl();
-        public InputControl Action3 { get; } = new InputControl();
         public InputControl Action4 { get; } = new InputControl();
         public InputControl Command { get; } = new InputControl();
         public InputControl DPadUp { get; } = new InputControl();

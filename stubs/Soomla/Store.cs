@@ -8,54 +8,24 @@ using UnityEngine;
 
 namespace Soomla.Store
 {
-    public abstract class PurchaseType { }
-
-    public class PurchaseWithMarket : PurchaseType
+    public class PurchaseWithMarket
     {
-        public string ProductId { get; }
-        public double Price { get; }
-        public PurchaseWithMarket(string productId, double price) { ProductId = productId; Price = price; }
+        public PurchaseWithMarket(string productId, double price) { }
     }
 
-    public abstract class VirtualItem
+    public class VirtualCurrency { }
+    public class VirtualCurrencyPack { }
+    public class VirtualCategory { }
+
+    public abstract class VirtualGood
     {
-        public string Name { get; }
-        public string Description { get; }
         public string ItemId { get; }
-        protected VirtualItem(string name, string description, string itemId) { Name = name; Description = description; ItemId = itemId; }
+        protected VirtualGood(string itemId) { ItemId = itemId; }
     }
 
-    public abstract class PurchasableVirtualItem : VirtualItem
-    {
-        public PurchaseType PurchaseType { get; }
-        protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId) { PurchaseType = purchaseType; }
-    }
-
-    public class VirtualCurrency : VirtualItem
-    {
-        public VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId) { }
-    }
-    public abstract class VirtualGood : PurchasableVirtualItem
-    {
-        protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType) { }
-    }
     public class LifetimeVG : VirtualGood
     {
-        public LifetimeVG(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType) { }
-    }
-    public class VirtualCurrencyPack : PurchasableVirtualItem
-    {
-        public VirtualCurrencyPack(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType) { }
-    }
-    public class VirtualCategory
-    {
-        public string Name { get; }
-        public List<string> GoodItemIds { get; }
-        public VirtualCategory(string name, List<string> goodItemIds) { Name = name; GoodItemIds = goodItemIds; }
+        public LifetimeVG(string name, string description, string itemId, PurchaseWithMarket purchaseType) : base(itemId) { }
     }
 
     public interface IStoreAssets
@@ -90,14 +60,12 @@ namespace Soomla.Store
     {
         internal static readonly Dictionary<string, int> balances = new Dictionary<string, int>();
 
-        static VirtualItem Find(string itemId) =>
-            SoomlaStore.assets?.GetGoods().Cast<VirtualItem>().Concat(SoomlaStore.assets.GetCurrencies())
-                .Concat(SoomlaStore.assets.GetCurrencyPacks()).FirstOrDefault(i => i.ItemId == itemId);
+        static bool Known(string itemId) => SoomlaStore.assets != null && SoomlaStore.assets.GetGoods().Any(g => g.ItemId == itemId);
 
         /// <summary>Asks the market for the item; the market here never takes payment.</summary>
         public static void BuyItem(string itemId)
         {
-            if (Find(itemId) == null) { Debug.LogError("Store: no item " + itemId); return; }
+            if (!Known(itemId)) { Debug.LogError("Store: no item " + itemId); return; }
             Debug.Log("Store: purchase of " + itemId + " not paid");
         }
 
@@ -106,7 +74,7 @@ namespace Soomla.Store
         /// <summary>Gives an item without a purchase; only a test calls it.</summary>
         public static void GiveItem(string itemId, int amount)
         {
-            if (Find(itemId) == null) { Debug.LogError("Store: no item " + itemId); return; }
+            if (!Known(itemId)) { Debug.LogError("Store: no item " + itemId); return; }
             balances[itemId] = GetItemBalance(itemId) + amount;
         }
     }
@@ -116,7 +84,7 @@ namespace Grow.Highway
 {
     public static class GrowHighway
     {
-        public static bool Initialized { get; private set; }
-        public static void Initialize() => Initialized = true;
+        /// <summary>There is no service to connect to here.</summary>
+        public static void Initialize() { }
     }
 }

@@ -83,7 +83,6 @@ namespace UnityEngine
                 Physics2D.Simulate(Time.fixedDeltaTime);
                 RunCoroutines(Phase.Fixed);
                 Time.inFixedStep = false;
-                Time.fixedTime += Time.fixedDeltaTime;
             }
             RunStarts();
             ForEachBehaviour("Update");
@@ -386,7 +385,7 @@ namespace UnityEngine
         {
             if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
             if (f.DeclaringType.Assembly == typeof(Engine).Assembly) return true;
-            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;
+            if (!f.IsPublic) return false;
             return SerializableType(f.FieldType);
         }
 
@@ -406,7 +405,7 @@ namespace UnityEngine
             if (depth > 7) return;
             IEnumerable<FieldInfo> fields = obj is Object ? Fields(obj.GetType()).Where(f => f.DeclaringType.Assembly != typeof(Engine).Assembly)
                 : obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(f => !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && SerializableType(f.FieldType));
+                    .Where(f => !f.IsNotSerialized && f.IsPublic && SerializableType(f.FieldType));
             foreach (FieldInfo f in fields)
             {
                 Type t = f.FieldType;
@@ -531,9 +530,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string name) =>
             invokes.RemoveAll(i => i.owner == owner && (name == null || i.name == name));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            invokes.Any(i => i.owner == owner && (name == null || i.name == name));
-
         static void RunInvokes()
         {
             foreach (InvokeCall i in invokes.ToList())
@@ -582,7 +578,6 @@ namespace UnityEngine
             Physics2D.Reset();
             Application.loadedLevel = index;
             Application.loadedLevelName = scene.name;
-            Time.timeSinceLevelLoad = 0;
             Debug.Log("Loaded level " + index + " \"" + scene.name + "\"");
             Build(scene.build);
         }
@@ -614,6 +609,5 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

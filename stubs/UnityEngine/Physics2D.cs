@@ -23,9 +23,6 @@ namespace UnityEngine
         [NonSerialized] internal Vector2 force;
         [NonSerialized] internal float torque;
 
-        public Vector2 position => transform.position;
-        public float rotation => transform.eulerAngles.z;
-
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
         public void AddForce(Vector2 f, ForceMode2D mode)
         {
@@ -42,9 +39,6 @@ namespace UnityEngine
             if (mode == ForceMode2D.Impulse) angularVelocity += t / mass * Mathf.Rad2Deg;
             else torque += t;
         }
-        public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
-        public bool IsSleeping() => false;
-        public void WakeUp() { }
     }
 
     public class Collider2D : Behaviour
@@ -64,7 +58,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Bounds bounds { get { var (min, max) = Box(); return new Bounds((min + max) / 2, max - min); } }
 
         internal bool Live => Alive && enabled && gameObject.activeInHierarchy;
         internal Vector2 Center
@@ -77,7 +70,6 @@ namespace UnityEngine
         }
         internal virtual (Vector2 min, Vector2 max) Box() => (Center, Center);
         internal virtual bool Contains(Vector2 p) { var (min, max) = Box(); return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y; }
-        public bool OverlapPoint(Vector2 p) => Contains(p);
     }
 
     public class BoxCollider2D : Collider2D
@@ -109,27 +101,10 @@ namespace UnityEngine
     public class EdgeCollider2D : Collider2D
     {
         public Vector2[] points = new Vector2[0];
-        public int pointCount => points.Length;
     }
 
-    public class Joint2D : Behaviour
-    {
-        public Rigidbody2D connectedBody;
-    }
-    /// <summary>A hinge joint: its values are kept; no joint is simulated.</summary>
-    public class HingeJoint2D : Joint2D
-    {
-        public bool useLimits;
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size / 2;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
+    /// <summary>A hinge joint: no joint is simulated.</summary>
+    public class HingeJoint2D : Behaviour { }
 
     public struct RaycastHit2D
     {
@@ -144,16 +119,12 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point, normal;
-        public Collider2D collider, otherCollider;
     }
 
     public class Collision2D
     {
         public Collider2D collider;
-        public Rigidbody2D rigidbody;
         public ContactPoint2D[] contacts;
-        public Vector2 relativeVelocity;
-        public bool enabled = true;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -166,7 +137,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         const float Skin = 0.02f;
         static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
@@ -181,7 +151,6 @@ namespace UnityEngine
             if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
             else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains((a, b));
 
         static IEnumerable<Collider2D> Colliders(int mask) =>
             Object.FindObjectsOfType<Collider2D>().Where(c => c.Live && (mask & (1 << c.gameObject.layer)) != 0);
@@ -205,8 +174,6 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) => LinecastAll(start, end, layerMask).FirstOrDefault();
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end) => LinecastAll(start, end, DefaultRaycastLayers);
         public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask)
         {
@@ -365,13 +332,7 @@ namespace UnityEngine
             Vector2 n = (self.Center - other.Center).normalized;
             var (smin, smax) = self.Box(); var (omin, omax) = other.Box();
             Vector2 point = new Vector2((Mathf.Max(smin.x, omin.x) + Mathf.Min(smax.x, omax.x)) / 2, (Mathf.Max(smin.y, omin.y) + Mathf.Min(smax.y, omax.y)) / 2);
-            Vector2 vs = self.attachedRigidbody ? self.attachedRigidbody.velocity : Vector2.zero;
-            Vector2 vo = other.attachedRigidbody ? other.attachedRigidbody.velocity : Vector2.zero;
-            return new Collision2D
-            {
-                collider = other, rigidbody = other.attachedRigidbody, relativeVelocity = vo - vs,
-                contacts = new[] { new ContactPoint2D { point = point, normal = n, collider = other, otherCollider = self } }
-            };
+            return new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { point = point, normal = n } } };
         }
 
         // Sent to the collider's object and, where it differs, its rigidbody's.

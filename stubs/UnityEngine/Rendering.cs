@@ -12,46 +12,25 @@ namespace UnityEngine
     {
         public int width, height;
     }
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture2D : Texture { }
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     /// <summary>A blank sprite placeholder.</summary>
-    public class Sprite : Object
-    {
-        public Rect rect;
-        public Texture2D texture;
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Sprite : Object { }
 
     public class Material : Object
     {
         public Color color = Color.white;
-        public Shader shader;
         public Texture mainTexture;
         public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            color = source.color; shader = source.shader; mainTexture = source.mainTexture;
-            properties = new Dictionary<string, object>(source.properties);
-        }
         public void SetColor(string name, Color value) { if (name == "_Color") color = value; properties[name] = value; }
-        public Color GetColor(string name) => name == "_Color" ? color : properties.TryGetValue(name, out object v) ? (Color)v : Color.clear;
         public void SetFloat(string name, float value) => properties[name] = value;
         public float GetFloat(string name) => properties.TryGetValue(name, out object v) ? (float)v : 0f;
         public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; properties[name] = value; }
-        public Texture GetTexture(string name) => name == "_MainTex" ? mainTexture : properties.TryGetValue(name, out object v) ? (Texture)v : null;
         public void SetTextureOffset(string name, Vector2 value) { if (name == "_MainTex") mainTextureOffset = value; properties[name + "_ST"] = value; }
         public Vector2 GetTextureOffset(string name) =>
             name == "_MainTex" ? mainTextureOffset : properties.TryGetValue(name + "_ST", out object v) ? (Vector2)v : Vector2.zero;
@@ -61,7 +40,7 @@ namespace UnityEngine
     {
         [NonSerialized] bool isEnabled = true;
         public bool enabled { get => isEnabled; set => isEnabled = value; }
-        public Material sharedMaterial = new Material((Shader)null);
+        public Material sharedMaterial = new Material();
         public Material[] sharedMaterials;
         public string sortingLayerName = "Default";
         public int sortingOrder;
@@ -78,7 +57,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class MeshRenderer : Renderer { }
@@ -87,15 +65,10 @@ namespace UnityEngine
     {
         public Vector3[] positions = new Vector3[2];
         public float startWidth = 1, endWidth = 1;
-        public Color startColor = Color.white, endColor = Color.white;
-        public bool useWorldSpace = true;
         public void SetVertexCount(int count) => Array.Resize(ref positions, count);
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
-
-    public class ParticleSystemRenderer : Renderer { }
 
     /// <summary>Keeps its emission and play state and the particles a script sets; nothing is simulated.</summary>
     public class ParticleSystem : Component
@@ -103,37 +76,14 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position, velocity;
-            public float lifetime, startLifetime, size, rotation;
-            public Color32 color;
         }
 
         public bool enableEmission = true;
-        public float emissionRate = 10;
-        public float startSize = 1, startSpeed = 5, startLifetime = 5, duration = 5, playbackSpeed = 1;
-        public Color startColor = Color.white;
-        public bool loop = true, playOnAwake = true;
-        public int maxParticles = 1000;
-        public float gravityModifier;
-        [NonSerialized] bool playing = true;
         [NonSerialized] Particle[] particles = new Particle[0];
 
-        public bool isPlaying => playing;
-        public bool isStopped => !playing;
         public int particleCount => particles.Length;
-        public void Play() => playing = true;
-        public void Play(bool withChildren) => playing = true;
-        public void Stop() => playing = false;
-        public void Stop(bool withChildren) => playing = false;
-        public void Pause() => playing = false;
-        public void Clear() => particles = new Particle[0];
-        public void Emit(int count)
-        {
-            var added = Enumerable.Range(0, count).Select(i => new Particle
-            {
-                position = transform.position, lifetime = startLifetime, startLifetime = startLifetime, size = startSize
-            });
-            particles = particles.Concat(added).Take(maxParticles).ToArray();
-        }
+        public void Emit(int count) =>
+            particles = particles.Concat(Enumerable.Range(0, count).Select(i => new Particle { position = transform.position })).ToArray();
         public int GetParticles(Particle[] into)
         {
             int n = Math.Min(into.Length, particles.Length);
@@ -141,16 +91,6 @@ namespace UnityEngine
             return n;
         }
         public void SetParticles(Particle[] from, int size) => particles = from.Take(size).ToArray();
-        public new ParticleSystemRenderer renderer => GetComponent<ParticleSystemRenderer>();
-    }
-
-    public struct Color32
-    {
-        public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        public static implicit operator Color32(Color c) =>
-            new Color32((byte)(Mathf.Clamp01(c.r) * 255), (byte)(Mathf.Clamp01(c.g) * 255), (byte)(Mathf.Clamp01(c.b) * 255), (byte)(Mathf.Clamp01(c.a) * 255));
     }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -161,10 +101,6 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         [NonSerialized] float? aspectSet;
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
-        public Color backgroundColor = Color.black;
-        public float depth;
         public RenderTexture targetTexture;
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main =>
@@ -183,11 +119,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(((p.x - c.x) / w + 1) / 2 * Screen.width, ((p.y - c.y) / h + 1) / 2 * Screen.height, p.z - c.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
     }
 
     /// <summary>A blank audio clip placeholder of the given length.</summary>
@@ -201,7 +132,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, mute;
         [NonSerialized] bool playing;
         [NonSerialized] float startedAt;
         [NonSerialized] public readonly List<AudioClip> oneShots = new List<AudioClip>();
@@ -221,7 +152,6 @@ namespace UnityEngine
             source.Play();
             Object.Destroy(go, clip ? clip.length : 0f);
         }
-        public void Play(ulong delay) => Play();
         public void Stop() => playing = false;
         public void Pause() => playing = false;
         public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
@@ -233,7 +163,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -244,15 +173,11 @@ namespace UnityEngine
         public bool IsName(string name) => state == name || (state != null && state.EndsWith("." + name));
     }
 
-    public class RuntimeAnimatorController : Object { }
-
     /// <summary>Keeps its parameters, layer weights and played state; there are no clips, so the host
     /// sends the animation events.</summary>
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public bool applyRootMotion;
         public float playbackTime;
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [NonSerialized] readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -265,16 +190,11 @@ namespace UnityEngine
         public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetLayerWeight(int layer, float weight) => layerWeights[layer] = weight;
-        public float GetLayerWeight(int layer) => layerWeights.TryGetValue(layer, out float w) ? w : layer == 0 ? 1 : 0;
         public void Play(string stateName) => Play(stateName, -1, 0);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0);
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; stateTime = normalizedTime; }
-        public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
         public void ForceStateNormalizedTime(float normalizedTime) => stateTime = normalizedTime;
-        public void Rebind() { parameters.Clear(); state = null; stateTime = 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
             new AnimatorStateInfo { state = state, normalizedTime = stateTime, length = 1 };
     }

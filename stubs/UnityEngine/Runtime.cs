@@ -13,32 +13,22 @@ namespace UnityEngine
         internal static bool inFixedStep;
         public static float time { get; private set; }
         public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get; internal set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get; internal set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Mathf.Max(0f, value); }
 
         internal static void BeginFrame(float dt)
         {
-            unscaledDeltaTime = dt;
             scaledDelta = dt * scale;
             time += scaledDelta;
-            timeSinceLevelLoad += scaledDelta;
-            realtimeSinceStartup += dt;
             frameCount++;
         }
 
         internal static void Reset()
         {
-            scaledDelta = 0; scale = 1f; time = 0; fixedTime = 0; realtimeSinceStartup = 0;
-            timeSinceLevelLoad = 0; frameCount = 0; fixedDeltaTime = 0.02f; inFixedStep = false;
+            scaledDelta = 0; scale = 1f; time = 0; frameCount = 0; fixedDeltaTime = 0.02f; inFixedStep = false;
         }
     }
-
-    public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor }
 
     public static class Application
     {
@@ -47,9 +37,6 @@ namespace UnityEngine
         /// <summary>The folder for saves; the host sets it.</summary>
         public static string persistentDataPath { get; set; } = ".";
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => false;
-        public static bool isLoadingLevel => false;
 
         public static void LoadLevel(int index) => Engine.RequestLoad(index, false);
         public static void LoadLevel(string name) => Engine.RequestLoad(name, false);
@@ -73,20 +60,15 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     /// <summary>Keys, buttons, axes, mouse and touches; the host sets them before a frame.</summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<Touch> touchList = new List<Touch>();
         public static Vector3 mousePosition { get; set; }
 
@@ -96,17 +78,14 @@ namespace UnityEngine
             if (pressed && held.Add(key)) down.Add(key);
             if (!pressed && held.Remove(key)) up.Add(key);
         }
-        /// <summary>Host: sets an axis; keys still drive the default axes when it is 0.</summary>
-        public static void SetAxis(string name, float value) => axes[name] = value;
         public static void SetTouches(params Touch[] touches) { touchList.Clear(); touchList.AddRange(touches); }
 
         internal static void EndFrame() { down.Clear(); up.Clear(); GUI.clicked = null; }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); touchList.Clear(); mousePosition = Vector3.zero; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
@@ -122,12 +101,9 @@ namespace UnityEngine
                 default: return new KeyCode[0];
             }
         }
-        public static bool GetButton(string name) => ButtonKeys(name).Any(GetKey);
         public static bool GetButtonDown(string name) => ButtonKeys(name).Any(GetKeyDown);
-        public static bool GetButtonUp(string name) => ButtonKeys(name).Any(GetKeyUp);
         public static float GetAxis(string name)
         {
-            if (axes.TryGetValue(name, out float v) && v != 0) return v;
             switch (name)
             {
                 case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0);
@@ -135,10 +111,7 @@ namespace UnityEngine
                 default: return 0;
             }
         }
-        public static float GetAxisRaw(string name) => GetAxis(name);
         public static int touchCount => touchList.Count;
-        public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => touchList.ToArray();
     }
 
     public static class Debug
@@ -146,8 +119,6 @@ namespace UnityEngine
         /// <summary>Errors and exceptions logged so far; a host or test may read and clear it.</summary>
         public static readonly List<string> errors = new List<string>();
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message)
         {
             errors.Add(message?.ToString());
@@ -155,11 +126,6 @@ namespace UnityEngine
         }
         public static void LogException(Exception e) => LogError(e.ToString());
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     public static class PlayerPrefs
@@ -167,14 +133,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static void SetString(string key, string value) => values[key] = value;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Screen
@@ -194,7 +153,6 @@ namespace UnityEngine
     {
         /// <summary>Host: the text of the GUI button clicked in the next frame.</summary>
         public static string clicked;
-        public static Color color { get; set; } = Color.white;
         public static bool Button(Rect position, string text) => clicked != null && clicked == text;
         public static void Label(Rect position, string text) { }
     }
