@@ -123,11 +123,9 @@ public abstract class Arena : World
 
     protected static void NoErrors() => Assert.True(Debug.errors.Count == 0, string.Join("\n", Debug.errors));
 
-    protected static void Press(KeyCode key)
+    protected static new void Press(KeyCode key)
     {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
+        World.Press(key);
         Engine.Step();
     }
 }

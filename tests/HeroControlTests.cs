@@ -33,11 +33,9 @@ public class HeroControlTests : HeroWorld
         Assert.Empty(Debug.errors);
     }
 
-    static void Press(KeyCode key)
+    static new void Press(KeyCode key)
     {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
+        World.Press(key);
         Engine.Step();
     }
 

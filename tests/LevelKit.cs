@@ -77,7 +77,6 @@ public abstract class LevelKit : World
         return done();
     }
 
-    protected static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 
     /// <summary>The errors the game logs on purpose for damage that is not the hero's.</summary>
     protected static string[] OtherErrors(params string[] expected) => Debug.errors.Where(e => !expected.Contains(e)).ToArray();

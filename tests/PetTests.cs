@@ -49,7 +49,6 @@ public class PetTests : World
         return pet;
     }
 
-    static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 
     [Fact]
     public void PetChasesFoodEatsItAndGrowsStillFacingIt()

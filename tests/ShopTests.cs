@@ -30,12 +30,6 @@ public abstract class LevelWorld : World
         Click("Stop");
     }
 
-    protected static void PressKey(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
-    }
 
     protected static ProgressContainer.progressData SavedLevel1() =>
         ProgressContainer.Load(Application.persistentDataPath).progress.Find(p => p.level == Scenes.Level1Index);
@@ -86,7 +80,7 @@ public class ShopTests : LevelWorld
         GUIManager.instance.HeroInZone();
         Assert.False(GUIManager.instance.talentButton.activeSelf);
 
-        PressKey(KeyCode.I);
+        Press(KeyCode.I);
         Time.timeScale = 1;
         Engine.Step();
         Assert.Equal(0, Time.timeScale);
@@ -95,7 +89,7 @@ public class ShopTests : LevelWorld
         Assert.Equal(0, Stats.stats[2].level);
         Assert.Equal(0, Stats.totalCoins);
 
-        PressKey(KeyCode.I);
+        Press(KeyCode.I);
         Assert.Equal(1, Time.timeScale);
         Assert.False(GameObject.Find("Shop"));
         Assert.NotNull(SavedLevel1());
@@ -205,7 +199,7 @@ public class ShopTests : LevelWorld
             skates.skateIconsGroup = Group("SkateIcons", shop, 5);
             skates.text = Scenes.Obj("SkatesText", shop).AddComponent<Text>();
         });
-        PressKey(KeyCode.I);
+        Press(KeyCode.I);
         Engine.Step();
         Assert.True(skills[0].lockIcon.activeSelf);
         Assert.Equal(new[] { false, false, false }, On(skills[0].icons));
@@ -214,9 +208,9 @@ public class ShopTests : LevelWorld
         Assert.Equal(new[] { true, true, true, false, false }, On(skates.skateIcons));
         Assert.Equal("3", skates.text.text);
 
-        PressKey(KeyCode.I);
+        Press(KeyCode.I);
         Stats.skates = 4;
-        PressKey(KeyCode.I);
+        Press(KeyCode.I);
         Engine.Step();
         Assert.Equal(new[] { true, true, true, true, false }, On(skates.skateIcons));
         Assert.Equal("4", skates.text.text);

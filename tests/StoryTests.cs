@@ -33,12 +33,6 @@ public class StoryTests : World
         return g;
     }
 
-    static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
-    }
 
     [Fact]
     public void DialogShowsMessagesOnClicksAndEndFadesToCredits()

@@ -14,12 +14,6 @@ public class ToolTests : World
         return g.AddComponent<T>();
     }
 
-    static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
-    }
 
     [Fact]
     public void DebugOverlayCountsFpsSlowsTimeAndTouchesRestart()

@@ -33,12 +33,6 @@ public class TutorialTests : World
 
     static int Page(Tutorial_Menu menu) => Array.FindIndex(menu.tutorials, p => p.activeSelf);
 
-    static void Press(KeyCode key)
-    {
-        Input.SetKey(key, true);
-        Engine.Step();
-        Input.SetKey(key, false);
-    }
 
     [Fact]
     public void HintZoneShowsTutorialThatPausesTurnsPagesAndClosesOnEscape()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,16 @@ public abstract class World : IDisposable
     protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     protected static void Click(string name) => Program.Click(name);
+
+    /// <summary>Presses a key for one frame.</summary>
+    protected static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Step();
+        Input.SetKey(key, false);
+    }
+
+    protected static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 
     public void Dispose()
     {
