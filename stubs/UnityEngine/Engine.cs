@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class Engine
     {
         // One frame is 1/50 s of real time; the fixed step is Time.fixedDeltaTime of scaled time.
-        public const float FrameTime = 0.02f;
+        const float FrameTime = 0.02f;
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
