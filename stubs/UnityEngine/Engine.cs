@@ -23,7 +23,6 @@ namespace UnityEngine
         static List<GameObject> building;
         static (int index, AsyncOperation op)? pendingLoad;
         static float fixedAccumulator;
-        internal static int frame;
         internal enum Phase { Fixed, Update, EndOfFrame }
 
         public static bool QuitRequested { get; internal set; }
@@ -37,14 +36,13 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); scenes.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
-            pendingLoad = null; fixedAccumulator = 0; frame = 0; QuitRequested = false;
+            pendingLoad = null; fixedAccumulator = 0; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Physics2D.Reset();
             Application.loadedLevel = -1; Application.loadedLevelName = "";
         }
 
         /// <summary>Loads a registered scene at once, as the engine does for the first scene.</summary>
         public static void LoadScene(int index) => DoLoad(index);
-        public static void LoadScene(string name) => DoLoad(SceneIndex(name));
 
         /// <summary>Builds objects as a scene holds them: their Awake and OnEnable come once all are made.</summary>
         public static void Build(Action build)
@@ -71,7 +69,6 @@ namespace UnityEngine
         {
             // What the host did between frames counts as done in the frame before.
             FinishFrame();
-            frame++;
             Time.BeginFrame(FrameTime);
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
@@ -320,11 +317,8 @@ namespace UnityEngine
                 return shallow;
             }
             var map = new Dictionary<Object, Object>();
-            var made = new List<GameObject>();
-            var outer = building;
-            building = made;
-            GameObject root;
-            try
+            GameObject root = null;
+            Build(() =>
             {
                 root = CopyTree(src, null, map);
                 foreach (var pair in map)
@@ -332,12 +326,7 @@ namespace UnityEngine
                 root.name = src.name + "(Clone)";
                 if (position.HasValue) root.transform.localPosition = position.Value;
                 if (rotation.HasValue) root.transform.localRotation = rotation.Value;
-            }
-            finally { building = outer; }
-            if (outer != null) outer.AddRange(made);
-            else
-                foreach (GameObject g in made)
-                    if (g.activeInHierarchy) foreach (Component c in g.components.ToList()) Awaken(c);
+            });
             return root;
         }
 
@@ -472,7 +461,7 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); more = false; }
             if (co.done) return;
             if (!more) { Finish(co); return; }
-            co.frame = frame;
+            co.frame = Time.frameCount;
             co.wait = null;
             co.phase = Phase.Update;
             switch (co.routine.Current)
@@ -503,7 +492,7 @@ namespace UnityEngine
             {
                 if (co.done || co.wait is Coroutine || co.phase != phase) continue;
                 if (!co.owner.Alive || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); continue; }
-                if (phase == Phase.Update && co.frame == frame) continue;
+                if (phase == Phase.Update && co.frame == Time.frameCount) continue;
                 if (co.wait is AsyncOperation a && !a.isDone) continue;
                 if (co.resumeAt > Time.time) continue;
                 co.resumeAt = 0;
