@@ -91,13 +91,10 @@ public class ProgressContainer
         BinaryFormatter bf = new BinaryFormatter();
         // Limits what the file may create to the types listed in ProgressBinder.
         bf.Binder = new ProgressBinder();
-        FileStream file = File.Open(path, FileMode.Open);
+        using FileStream file = File.Open(path, FileMode.Open);
         // Throws SerializationException when the file names any type outside ProgressBinder's
-        // list.
-        ProgressContainer data = (ProgressContainer)bf.Deserialize(file);
-        file.Close();
-
-        return data;
+        // list; the file is closed either way.
+        return (ProgressContainer)bf.Deserialize(file);
     }
 
     public void NewGame(bool hardcore)

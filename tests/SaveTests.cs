@@ -33,5 +33,10 @@ public class SaveTests : World
         using (FileStream file = File.Create(Path.Combine(Application.persistentDataPath, "playerInfo.dat")))
             new BinaryFormatter().Serialize(file, new Hashtable { { "coins", 99 } });
         Assert.Throws<SerializationException>(() => ProgressContainer.Load(Application.persistentDataPath));
+
+        ProgressContainer fresh = new ProgressContainer();
+        fresh.stats.coins = 5;
+        fresh.Save(Application.persistentDataPath);
+        Assert.Equal(5, ProgressContainer.Load(Application.persistentDataPath).stats.coins);
     }
 }

@@ -115,14 +115,16 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    /// <summary>A button: a click the host makes on an active and enabled button runs onClick.</summary>
+    /// <summary>A button: a click the host makes on an active and enabled button runs onClick;
+    /// an exception from a handler is logged, as the engine does.</summary>
     public class Button : UIBehaviour
     {
         public UnityEvent onClick = new UnityEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled) onClick.Invoke();
+            try { if (isActiveAndEnabled) onClick.Invoke(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 
