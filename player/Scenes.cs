@@ -371,6 +371,19 @@ public static class Scenes
             stat.offButton = Obj("CantBuy" + i, shopPanel.transform);
             stat.textCost = MakeText("Cost" + i, shopPanel.transform);
         }
+        var skills = Obj("SkillsPanel", shopPanel.transform).AddComponent<ShopController_Skills>();
+        skills.skills = new ShopController_Skills.Skill[3];
+        for (int i = 0; i < 3; i++)
+        {
+            var skill = skills.skills[i] = new ShopController_Skills.Skill { id = i };
+            skill.iconsGroup = Obj("Skill" + i + "Icons", skills.transform);
+            for (int k = 0; k < 3; k++) Obj("Icon" + k, skill.iconsGroup.transform);
+            skill.lockIcon = Obj("Skill" + i + "Lock", skills.transform);
+        }
+        var skates = Obj("SkatesPanel", shopPanel.transform).AddComponent<ShopController_Skates>();
+        skates.skateIconsGroup = Obj("SkateIcons", skates.transform);
+        for (int k = 0; k < 5; k++) Obj("Icon" + k, skates.skateIconsGroup.transform);
+        skates.text = MakeText("SkatesText", skates.transform);
 
         gui.skillUnlockWindows = new UnlockSkill_Window[3];
         gui.skillUpScreen = new GameObject[3];

@@ -189,18 +189,10 @@ public class ShopTests : LevelWorld
         StartLevel1();
         Stats.abillities[1].level = 2;
         Stats.skates = 3;
-        Transform shop = Find<ShopController>("ShopController").shop.transform;
-        ShopController_Skills.Skill[] skills = null;
-        ShopController_Skates skates = null;
-        Engine.Build(() =>
-        {
-            skills = Scenes.Obj("SkillsPanel", shop).AddComponent<ShopController_Skills>().skills = new[] { Skill(0, shop), Skill(1, shop) };
-            skates = Scenes.Obj("SkatesPanel", shop).AddComponent<ShopController_Skates>();
-            skates.skateIconsGroup = Group("SkateIcons", shop, 5);
-            skates.text = Scenes.Obj("SkatesText", shop).AddComponent<Text>();
-        });
         Press(KeyCode.I);
         Engine.Step();
+        ShopController_Skills.Skill[] skills = Find<ShopController_Skills>("SkillsPanel").skills;
+        ShopController_Skates skates = Find<ShopController_Skates>("SkatesPanel");
         Assert.True(skills[0].lockIcon.activeSelf);
         Assert.Equal(new[] { false, false, false }, On(skills[0].icons));
         Assert.False(skills[1].lockIcon.activeSelf);
@@ -215,16 +207,6 @@ public class ShopTests : LevelWorld
         Assert.Equal(new[] { true, true, true, true, false }, On(skates.skateIcons));
         Assert.Equal("4", skates.text.text);
         Assert.Empty(Debug.errors);
-    }
-
-    static ShopController_Skills.Skill Skill(int id, Transform parent) =>
-        new ShopController_Skills.Skill { id = id, iconsGroup = Group("Skill" + id, parent, 3), lockIcon = Scenes.Obj("Lock" + id, parent) };
-
-    static GameObject Group(string name, Transform parent, int icons)
-    {
-        GameObject group = Scenes.Obj(name, parent);
-        for (int i = 0; i < icons; i++) Scenes.Obj(name + i, group.transform);
-        return group;
     }
 
     static bool[] On(GameObject[] objects) => Array.ConvertAll(objects, g => g.activeSelf);
