@@ -86,9 +86,10 @@ public class CutScene_1_5_2 : MonoBehaviour {
 	}
 	void OnTriggerEnter2D (Collider2D col) {
 		
-		// This only sets started and does not begin the scene; the scene only runs through Do().
+		// The started flag keeps the scene from running more than once per load.
 		if (col.transform == Hero.instance.transform && !started){
 			started = true;
+			Do();
 
 		}
 		

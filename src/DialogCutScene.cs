@@ -49,9 +49,9 @@ public class DialogCutScene : MonoBehaviour
 			
 		}
 		
-		// Escape skips the scene from any point. It also runs End, so endObject still gets
+		// Escape skips the running scene from any point. It also runs End, so endObject still gets
 		// triggered.
-		if ( Input.GetKeyDown( KeyCode.Escape ) )
+		if ( Input.GetKeyDown( KeyCode.Escape ) && active )
 		{
 			End( );
 		}

@@ -436,6 +436,9 @@ public class Enemy : MonoBehaviour
                 
                 transform.localScale = Vector3.one;
                 transform.rotation = fly.next_waypoint.rotation;
+                // An acrobat at its seat tells the wheel; the wheel assembles at the eighth.
+                if (gameObject.name.Contains("Acrobat"))
+                    FindObjectOfType<AcrobatWheelLogic>().ReadyNotify();
                 yield break;
             }
 

@@ -625,22 +625,33 @@ public class BossTests : Arena
     }
 
     [Fact]
-    public void TheAcrobatsAssembleOnTheirPathsAndFallApartWhenTheWheelEnemyDies()
+    public void TheAcrobatsFlyToTheirSeatsThenTheWheelStartsAndFallsApartWhenItsEnemyDies()
     {
         Level();
         AcrobatWheelLogic logic = null;
+        Enemy wheel = null;
         BaloonLogic balloon = null;
         Engine.Build(() =>
         {
             logic = Make<AcrobatWheelLogic>("AcrobatWheel", 3, 1.5f);
-            Enemy wheel = Foe(logic.gameObject, 1);
+            wheel = Foe(logic.gameObject, 1);
             wheel.sendDeathEventToRoot = true;
-            logic.acrobat_prefab = Foe(Prefab("Acrobat"), 3).gameObject;
+            wheel.enabled = false;
+            Enemy acrobat = Foe(Prefab("Acrobat"), 3);
+            acrobat.fly.on = true; acrobat.fly.random = false; acrobat.fly.fly_speed = 100; acrobat.fly.delayBetweenFlights = 0;
+            Make("AcrobatGraphics", 0, 0, acrobat.transform);
+            logic.acrobat_prefab = acrobat.gameObject;
             logic.acrobat_prefab.AddComponent<SpriteRenderer>();
             logic.pose = new Sprite { name = "pose" };
-            logic.acrobat_spawn_points = new[] { Make("Spawn0", 10, 6).transform, Make("Spawn1", 12, 6).transform };
-            logic.acrobat_land_points = new[] { Make("Land0", 6, 1).transform, Make("Land1", 8, 1).transform };
-            logic.acrobat_target_points = new[] { Make("Seat0", 3, 3, logic.transform).transform, Make("Seat1", 3, 0, logic.transform).transform };
+            logic.acrobat_spawn_points = new Transform[8];
+            logic.acrobat_land_points = new Transform[8];
+            logic.acrobat_target_points = new Transform[8];
+            for (int a = 0; a < 8; a++)
+            {
+                logic.acrobat_spawn_points[a] = Make("Spawn" + a, 10 + a, 6).transform;
+                logic.acrobat_land_points[a] = Make("Land" + a, 6 + a, 1).transform;
+                logic.acrobat_target_points[a] = Make("Seat" + a, 3 + Mathf.Cos(a * Mathf.PI / 4), 1.5f + Mathf.Sin(a * Mathf.PI / 4), logic.transform).transform;
+            }
             balloon = Make<BaloonLogic>("Baloon", -6, 8);
             balloon.clown = Foe(Make("Clown", -6, 5, balloon.transform), 3).transform;
             balloon.clown.rigidbody2D.isKinematic = false;
@@ -648,9 +659,13 @@ public class BossTests : Arena
         });
         Engine.Step();
         Enemy[] acrobats = Object.FindObjectsOfType<Enemy>().Where(e => e.name == "Acrobat(Clone)").ToArray();
-        Assert.Equal(2, acrobats.Length);
+        Assert.Equal(8, acrobats.Length);
         Assert.All(acrobats, a => Assert.Equal(logic.transform, a.fly.waypoints[4].parent));
         Assert.All(acrobats, a => Assert.Same(logic.pose, a.GetComponent<SpriteRenderer>().sprite));
+        Assert.False(wheel.enabled);
+        StepUntil(() => wheel.enabled, 500);
+        Assert.All(acrobats, a => Assert.Equal(logic.transform, a.transform.parent.parent));
+        Assert.All(acrobats, a => Assert.False(a.enabled));
 
         OnLegs();
         Strike();

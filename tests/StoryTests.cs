@@ -35,7 +35,7 @@ public class StoryTests : World
 
 
     [Fact]
-    public void DialogShowsMessagesOnClicksAndEndFadesToCredits()
+    public void DialogToComeOutlastsEscapeThenShowsMessagesOnClicksAndEndFadesToCredits()
     {
         Load(Scenes.Level1Index);
         DialogSystem dialog = null;
@@ -49,7 +49,6 @@ public class StoryTests : World
             dialog.char1Text = TextObj("Char1", dialog.holder.transform);
             dialog.char2Text = TextObj("Char2", dialog.holder.transform);
             scene = Obj("Dialog").AddComponent<DialogCutScene>();
-            scene.gameObject.SetActive(false);
             scene.messages = new[]
             {
                 new DialogCutScene.message { character = 1, text = "Who are you?" },
@@ -65,9 +64,14 @@ public class StoryTests : World
             roll.speed = 5;
             roll.text = creditsText;
             credits.SetActive(false);
-            Zone("DialogZone", 0, 4, scene.gameObject);
+            Zone("DialogZone", 5, 2, scene.gameObject);
         });
-        Engine.Step(3);
+        Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
+        Assert.True(scene.gameObject.activeSelf);
+        Assert.False(GUIManager.instance.blackScreen.gameObject.activeSelf);
+        Click("GoRight");
+        for (int i = 0; i < 200 && !dialog.holder.activeSelf; i++) Engine.Step();
         Assert.True(dialog.holder.activeSelf);
         Assert.False(GUIManager.instance.HUD.activeSelf);
         Assert.Equal(("Who are you?", ""), (dialog.char1Text.text, dialog.char2Text.text));
@@ -293,7 +297,7 @@ public class StoryTests : World
     }
 
     [Fact]
-    public void WagonSlidesInUnderAPanTheTrickWalksTheHeroAndTheBossFalls()
+    public void WagonSlidesInUnderAPanTheTrickWalksTheHeroAndItsEndTriggerDropsTheBoss()
     {
         Load(Scenes.Level1Index);
         CutScene_1_5_1 wagonScene = null;
@@ -345,16 +349,14 @@ public class StoryTests : World
             var fight = boss.AddComponent<Boss_1_5>();
             fight.animator = boss.AddComponent<Animator>();
             fight.health = 100;
-            var fall = Obj("BossFall").AddComponent<CutScene_1_5_2>();
+            var fall = Zone("BossFall", Hero.instance.transform.position.x, 4, null).AddComponent<CutScene_1_5_2>();
             rails = fall.rails = Obj("Rails");
             GameObject prefabs = Obj("BossPrefabs");
             prefabs.SetActive(false);
             fall.soulsEffect = Obj("Souls", prefabs.transform);
             fall.bossDieEffect = Obj("BossBlast", prefabs.transform);
         });
-        Engine.Step();
-        CutScene_1_5_2.instance.Do();
-        Engine.Step(120);
+        Engine.Step(121);
         Assert.True(Hero.instance.cutScene);
         Assert.False(rails);
         Assert.InRange(boss.transform.position.y, -400, 9);
