@@ -276,6 +276,8 @@ public class Boss_1_5 : MonoBehaviour {
         onWagon = false;
         hitted = false;
         rigidbody2D.isKinematic = true;
+        // A kinematic body keeps moving by its velocity, so the push's speed is stopped here.
+        rigidbody2D.velocity = Vector2.zero;
 
         Vector3 pos = transform.position;
         float t = 0;

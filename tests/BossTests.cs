@@ -53,11 +53,13 @@ public class BossTests : Arena
     }
 
     [Fact]
-    public void TheWagonBossIsPushedOffByItsOwnDeflectedShotAndItsFallKillsItSoTheLevelIsWon()
+    public void TheWagonBossIsPushedOffByItsOwnDeflectedShotsAndItsSecondFallKillsItSoTheLevelIsWon()
     {
         Level();
-        Boss_1_5 boss = Boss15(21);
+        Boss_1_5 boss = Boss15(42);
         Face(false);
+        // The hero stands through both rounds' volleys.
+        hero.health = 100;
 
         StepUntil(() => bossUI.canvas.activeSelf, 1000);
         Assert.Same(boss.icon, bossUI.icon.sprite);
@@ -66,14 +68,24 @@ public class BossTests : Arena
         StepUntil(() => GameObject.Find("Acid(Clone)") != null, 1500);
         Assert.Same(GameObject.Find("Train").transform, GameObject.Find("Acid(Clone)").transform.parent);
 
-        // Battle 2: on the wagon the boss shoots zigzag shots; the hero's trick sends one back.
-        Boss_1_5_Projectile2 shot = null;
-        StepUntil(() => (shot = Object.FindObjectOfType<Boss_1_5_Projectile2>()) != null
-            && shot.transform.position.x > hero.transform.position.x - 4, 3000);
-        Assert.Same(shot.gameObject, hero.interactionObject);
-        Press(KeyCode.E);
-        Assert.True(shot.hitted);
-        Assert.Equal(20, boss.health);
+        // Battle 2: on the wagon the boss shoots zigzag shots; the hero's trick sends one back and
+        // its push knocks him off. After the first fall the battle starts over.
+        for (int round = 0; round < 2; round++)
+        {
+            Boss_1_5_Projectile2 shot = null;
+            StepUntil(() => (shot = Object.FindObjectsOfType<Boss_1_5_Projectile2>().FirstOrDefault(p => !p.hitted
+                && p.transform.position.x > hero.transform.position.x - 4)) != null, 4000);
+            Assert.Same(shot.gameObject, hero.interactionObject);
+            Press(KeyCode.E);
+            Assert.True(shot.hitted);
+            Assert.Equal(41 - 21 * round, boss.health);
+            if (round == 0)
+            {
+                StepUntil(() => boss.health == 21, 1000);
+                Engine.Step();
+                Assert.Equal(0.5f, bossUI.hpBar.rectTransform.localScale.x, 3);
+            }
+        }
 
         StepUntil(() => !boss, 1000);
         Assert.True(Won);
