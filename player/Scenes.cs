@@ -62,6 +62,14 @@ public static class Scenes
         return g.AddComponent<Image>();
     }
 
+    /// <summary>A shop panel's group of level icons, as its code counts them from the children.</summary>
+    static GameObject IconGroup(string name, Transform parent, int icons)
+    {
+        GameObject group = Obj(name, parent);
+        for (int k = 0; k < icons; k++) Obj("Icon" + k, group.transform);
+        return group;
+    }
+
     static Slider MakeSlider(string name, Transform parent, UnityAction onChange)
     {
         GameObject g = Obj(name, parent);
@@ -365,8 +373,7 @@ public static class Scenes
         {
             int id = i;
             var stat = shopStats.stats[i] = new ShopController_Stats.Stat { id = i, icons = new GameObject[0] };
-            stat.iconsGroup = Obj("Stat" + i + "Icons", shopPanel.transform);
-            for (int k = 0; k < 6; k++) Obj("Icon" + k, stat.iconsGroup.transform);
+            stat.iconsGroup = IconGroup("Stat" + i + "Icons", shopPanel.transform, 6);
             stat.onButton = MakeButton("Buy" + i, shopPanel.transform, () => shopStats.AddLevel(id)).gameObject;
             stat.offButton = Obj("CantBuy" + i, shopPanel.transform);
             stat.textCost = MakeText("Cost" + i, shopPanel.transform);
@@ -376,13 +383,11 @@ public static class Scenes
         for (int i = 0; i < 3; i++)
         {
             var skill = skills.skills[i] = new ShopController_Skills.Skill { id = i };
-            skill.iconsGroup = Obj("Skill" + i + "Icons", skills.transform);
-            for (int k = 0; k < 3; k++) Obj("Icon" + k, skill.iconsGroup.transform);
+            skill.iconsGroup = IconGroup("Skill" + i + "Icons", skills.transform, 3);
             skill.lockIcon = Obj("Skill" + i + "Lock", skills.transform);
         }
         var skates = Obj("SkatesPanel", shopPanel.transform).AddComponent<ShopController_Skates>();
-        skates.skateIconsGroup = Obj("SkateIcons", skates.transform);
-        for (int k = 0; k < 5; k++) Obj("Icon" + k, skates.skateIconsGroup.transform);
+        skates.skateIconsGroup = IconGroup("SkateIcons", skates.transform, 5);
         skates.text = MakeText("SkatesText", skates.transform);
 
         gui.skillUnlockWindows = new UnlockSkill_Window[3];
