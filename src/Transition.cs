@@ -10,7 +10,7 @@ public class Transition : MonoBehaviour {
 	public float blackScreenTime;
 	 
 	/// <summary>
-	/// Blocks a second transition while one is running; nothing sets it back.
+	/// Blocks a second transition while one is running; cleared when it ends.
 	/// </summary>
 	bool doing;
 
@@ -41,6 +41,7 @@ public class Transition : MonoBehaviour {
 		EnableObjects();
 		yield return new WaitForSeconds(blackScreenTime);
 		GUIManager.instance.HideBlackScreen();
+		doing = false;
 	
 	}
 

@@ -79,6 +79,28 @@ public class EventTests : LevelKit
     }
 
     [Fact]
+    public void ATransitionSwapsTheRoomEachTimeItIsFired()
+    {
+        Transition transition = null;
+        GameObject room = null;
+        Engine.Build(() =>
+        {
+            transition = Obj("Transition", 0, 0).AddComponent<Transition>();
+            transition.toDisable = new[] { room = Obj("Room", 0, 0) };
+            transition.toEnable = new GameObject[0];
+            transition.blackScreenTime = 0.5f;
+        });
+        for (int i = 0; i < 2; i++)
+        {
+            room.SetActive(true);
+            transition.SendMessage("DoBehaviour");
+            Assert.True(StepUntil(() => !room.activeSelf, 150));
+            Engine.Step(40);
+        }
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
     public void TheHeroEnteringATriggerSetsOffADelayedMoveWhoseEndShowsTheNextPiece()
     {
         GameObject delay = null, reward = null;
