@@ -449,8 +449,8 @@ public class GUIManager : MonoBehaviour
 
     void HideDieScreen()
     {
-        // Lowers alpha by one frame's deltaTime per call; LoseGUI is hidden only once the alpha
-        // reaches 0.
+        // Lowers alpha by one frame's deltaTime per call and calls itself again next frame; LoseGUI
+        // is hidden once the alpha reaches 0.
         if (LoseGUI && LoseGUI.activeSelf)
         {
             Color c2 = blackScreen.color;
@@ -461,6 +461,8 @@ public class GUIManager : MonoBehaviour
 
             if (c2.a <= 0)
                 LoseGUI.SetActive(false);
+            else
+                Invoke("HideDieScreen", 0);
         }
     }
 

@@ -36,6 +36,9 @@ public class HudTests : LevelWorld
         Assert.True(GameObject.Find("LoseScreen"));
         Assert.True(GameObject.Find("LivesInfinite"));
         Assert.Null(GameObject.Find("Lives"));
+        Gui.Restart();
+        Engine.Step(70);
+        Assert.Null(GameObject.Find("LoseScreen"));
         Assert.Empty(Debug.errors);
     }
 
