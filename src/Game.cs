@@ -431,7 +431,10 @@ public void Win()
 		if (loadingScreen) {
 			loadingScreen.SetActive (true);
 		}
-		GUIManager.instance.mainMenu.SetActive (false);
+		if(GUIManager.instance.mainMenu)
+		{
+			GUIManager.instance.mainMenu.SetActive (false);
+		}
 		Debug.Log ("Loading : " + id);	
 		StartCoroutine (InnerLoad (id));
 	}

@@ -265,6 +265,7 @@ public class LevelFlowTests : World
             zone.AddComponent<BoxCollider2D>().isTrigger = true;
             zone.AddComponent<LevelTransition>().nextLevelName = "level_2";
         });
+        GUIManager.instance.mainMenu = null;   // a level whose GUI holds no main menu
         Put(30);
         StepUntil(2);
         Assert.Equal("level_2", Application.loadedLevelName);
