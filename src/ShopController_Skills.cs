@@ -85,9 +85,8 @@ public class ShopController_Skills : MonoBehaviour
 
         public bool CheckCost()
         {
-            // The comparison is strict, so a cost exactly equal to the coins does not pass. It
-            // reads stats rather than abillities.
-            if (HeroStats.instance.stats[id].coinsToLevelUp < HeroStats.instance.totalCoins)
+            // The skill's next level costs the skates its ability needs to leave this level.
+            if (HeroStats.instance.abillities[id].levelUpSkate[level] <= HeroStats.instance.skates)
             {
                 return true;
             }

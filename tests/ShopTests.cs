@@ -197,6 +197,8 @@ public class ShopTests : LevelWorld
         Assert.Equal(new[] { false, false, false }, On(skills[0].icons));
         Assert.False(skills[1].lockIcon.activeSelf);
         Assert.Equal(new[] { true, true, false }, On(skills[1].icons));
+        Assert.True(skills[2].CheckCost());    // costs exactly the 3 skates
+        Assert.False(skills[1].CheckCost());
         Assert.Equal(new[] { true, true, true, false, false }, On(skates.skateIcons));
         Assert.Equal("3", skates.text.text);
 
