@@ -97,6 +97,10 @@ public class GUI_Zone_Helper : MonoBehaviour
             i.image.gameObject.SetActive(false);
         }
 
+        // Show turns it back on while special is set.
+        if (special)
+            specialAttackIcon.SetActive(false);
+
         Game.instance.progressData.settings.helpersHidden = true;
     }
 

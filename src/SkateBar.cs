@@ -70,7 +70,8 @@ public class SkateBar : MonoBehaviour
         UpdateBar();
         UpdateIcons();
         Show();
-        // Schedules the bar to hide showTime seconds after each update.
+        // Schedules the bar to hide showTime seconds after the latest update.
+        CancelInvoke("Close");
         Invoke("Close", showTime);
     }
     
