@@ -21,10 +21,10 @@ public class ParticleAttraction : MonoBehaviour {
 		// Rotation is reset every frame so particle positions line up with world directions.
 		transform.rotation = Quaternion.identity;
 
-		souls.GetParticles(particles);
+		int live = souls.GetParticles(particles);
 
-		// Walks all 5000 slots, including ones the system did not fill.
-		for(int i=0; i<particles.Length; i++) {
+		// Walks only the live particles the system filled.
+		for(int i=0; i<live; i++) {
 			// Without a target the particles are left unchanged for this frame.
 			if (!point)
 				return;
@@ -40,8 +40,8 @@ public class ParticleAttraction : MonoBehaviour {
 			particles[i].velocity = Vector3.Lerp(particles[i].velocity, vel, Time.deltaTime);
 		}
 
-		// Writes all 5000 slots back.
-		souls.SetParticles(particles, 5000);
+		// Writes only the live particles back.
+		souls.SetParticles(particles, live);
 	}
 
 	// Update is called once per frame

@@ -20,10 +20,10 @@ public class ParticleAttractionVector : MonoBehaviour {
 	void ProcessEffect() {
 		transform.rotation = Quaternion.identity;
 		
-		souls.GetParticles(particles);
+		int live = souls.GetParticles(particles);
 		
-		// All 5000 slots are processed whatever the live particle count.
-		for(int i=0; i<particles.Length; i++) {
+		// Only the live particles are processed.
+		for(int i=0; i<live; i++) {
 			// calculate direction to target
 			Vector3 dir = point - particles[i].position;
 			// normalize it
@@ -36,7 +36,7 @@ public class ParticleAttractionVector : MonoBehaviour {
 			particles[i].velocity = Vector3.Lerp(particles[i].velocity, vel, Time.deltaTime);
 		}
 		
-		souls.SetParticles(particles, 5000);
+		souls.SetParticles(particles, live);
 	}
 
 	// Update is called once per frame

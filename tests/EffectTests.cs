@@ -249,7 +249,7 @@ public class EffectTests : World
         pulled.Emit(2); pulledTo.Emit(2); souls.Emit(3);
         Engine.Step();
         Assert.Equal(Vector3.Lerp(Vector3.zero, Vector3.right * 5, 0.02f), First(pulled).velocity);
-        Assert.Equal(5000, pulled.particleCount);
+        Assert.Equal((2, 2), (pulled.particleCount, pulledTo.particleCount));
         Assert.Equal(Vector3.Lerp(Vector3.zero, Vector3.down * 5, 0.02f), First(pulledTo).velocity);
         Assert.True(First(souls).velocity.x > 0);
         Assert.Equal(50, souls.particleCount);
