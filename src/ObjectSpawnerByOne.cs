@@ -63,18 +63,18 @@ public class ObjectSpawnerByOne : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		Check ();
-		// Runs once per frame while empty, so current keeps rising after the last group.
 		if (currentGOs.Length == 0 ) {
 			Spawn (current);
 			current++;
-			// current passes objects.Length one frame after the last group spawns, so this block
-			// repeats every frame after that.
+			// current passes objects.Length once the last group is cleared; the messages are sent
+			// once and the spawner stops.
 			if (current > objects.Length) {
 				transform.SendMessage("DoBehaviour", SendMessageOptions.DontRequireReceiver);
 				if (sendTo && sendDoBehaviour)
 				sendTo.SendMessage("DoBehaviour", SendMessageOptions.DontRequireReceiver);
 				if (sendTo)
 					sendTo.SendMessage("SpawnFinished", SendMessageOptions.DontRequireReceiver);
+				enabled = false;
 			}
 		}
 	}

@@ -517,6 +517,9 @@ public class HazardTests : LevelKit
         Object.Destroy(b);
         Engine.Step(3);
         Assert.True(done.activeSelf);
+        done.SetActive(false);
+        Engine.Step(2);
+        Assert.False(done.activeSelf);
         spawner.SendMessage("TakeDamageWorld", 2);
         Engine.Step();
         Assert.True(spawner == null);
