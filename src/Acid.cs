@@ -59,6 +59,9 @@ public class Acid : MonoBehaviour
 
 	void HurtPlayer()
 	{
+		// A skate the hero rides is his child; it takes the hit in his place.
+		skate = Hero.instance.GetComponentInChildren<GroundSkate>();
+		onSkate = skate && skate.CheckPlayer();
 		if(!onSkate)
 		{
 			if(!customSound)
@@ -84,7 +87,6 @@ public class Acid : MonoBehaviour
 		if(coll.transform == Hero.instance.transform)
 			playerIn = false;
 
-		// Whether the hero is riding the skate is only updated when the skate leaves the trigger.
 		if(coll.transform.GetComponent<GroundSkate>())
 		{
 			onSkate = coll.transform.GetComponent<GroundSkate>().CheckPlayer();

@@ -16,6 +16,11 @@ public class HazardTests : LevelKit
         Engine.Step(30);
         Assert.Equal(hero.maxHealth - 2, hero.health);
         Assert.True(GameObject.Find("Acid").audio.isPlaying);
+        GroundSkate skate = null;
+        Engine.Build(() => skate = Body(Box("Skate", 0, -2, 2, 1, true), true).gameObject.AddComponent<GroundSkate>());
+        skate.PossessByPlayer();
+        Engine.Step(50);
+        Assert.Equal((hero.maxHealth - 2, 8), (hero.health, skate.health));
         hero.transform.position = new Vector3(50, -15, 0);
         Assert.True(StepUntil(() => Game.instance.dead, 50));
         Assert.True(GameObject.Find("LoseScreen").activeSelf);
