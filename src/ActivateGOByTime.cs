@@ -23,9 +23,9 @@ public class ActivateGOByTime : MonoBehaviour {
 			
 						while (timer < events[i].delay) 
 						{
-								// The timer adds the fixed step once per rendered frame, so the
-								// real wait depends on frame rate.
-								timer += Time.fixedDeltaTime;
+								// The timer adds each rendered frame's time, so the delay is in
+								// seconds whatever the frame rate.
+								timer += Time.deltaTime;
 								yield return new WaitForEndOfFrame ();
 						}
 

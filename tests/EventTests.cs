@@ -249,4 +249,16 @@ public class EventTests : LevelKit
         Assert.Equal(1, Count("Fizz(Clone)"));
         Assert.Empty(Debug.errors);
     }
+
+    [Fact]
+    public void ATimedActivationWaitsItsDelayInSecondsWhenPhysicsStepsFasterThanFrames()
+    {
+        GameObject late = null;
+        Time.fixedDeltaTime = 0.01f;
+        Engine.Build(() => Obj("Timed", 0, 0).AddComponent<ActivateGOByTime>().events = new[] { new ActivateGOByTime.CompEvent { delay = 0.2f, go = late = Obj("Late", 0, 0) } });
+        Engine.Step(8);
+        Assert.False(late.activeSelf);
+        Engine.Step(4);
+        Assert.True(late.activeSelf);
+    }
 }
