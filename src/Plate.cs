@@ -70,8 +70,8 @@ public class Plate : MonoBehaviour {
 	}
 
 	public void BreakTrick() {
-		// If the plate belongs to a PlateArray the whole group breaks together. Needs a parent.
-		if (transform.parent.GetComponent<PlateArray>()) {
+		// If the plate belongs to a PlateArray the whole group breaks together.
+		if (transform.parent && transform.parent.GetComponent<PlateArray>()) {
 			transform.parent.GetComponent<PlateArray>().BreakAll();
 		}
 		else

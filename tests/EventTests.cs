@@ -61,6 +61,10 @@ public class EventTests : LevelKit
         Assert.Equal(2, Object.FindObjectsOfType<Plate>().Length);
         foreach (Plate p in Object.FindObjectsOfType<Plate>()) Assert.False(p.parts[0].isKinematic);
         Assert.True(shown.activeSelf);
+        Engine.Build(() => (plate = Box("Lone", 70, 0.5f, 2, 0.5f).AddComponent<Plate>()).parts = new Rigidbody2D[0]);
+        hero.interactionObject = plate.gameObject;
+        hero.BreakPlates();
+        Assert.True(plate.collider2D.isTrigger);
 
         hero.transform.position = new Vector3(28, 1, 0);
         hero.SendMessage("Hit1");
