@@ -49,14 +49,13 @@ public class EnviromentZone : MonoBehaviour {
 	{
 		if ( col.gameObject == Hero.instance.gameObject )
 		{
-			// Restoring is skipped when the saved value was null, so the zone's effect stays in
-			// place.
-			if ( lastLandingEffect )
+			// What the zone replaced is restored, even when the saved value was null.
+			if ( landingEffect )
 			{
 				Hero.instance.landingEffect = lastLandingEffect;
 			}
 			
-			if ( lastLandingEffectLegs )
+			if ( landingEffectLegs )
 			{
 				Hero.instance.landingEffectLegs= lastLandingEffectLegs;
 			}

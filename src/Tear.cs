@@ -76,6 +76,9 @@ public class Tear : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.T))
 			ActivateTear();
 
+		if(hero == null)
+			return;
+
 		if (Vector2.Distance (hero.transform.position, transform.position) <= radius)
 		{
 			heroIn = true;	
