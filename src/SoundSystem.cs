@@ -12,7 +12,7 @@ public class SoundSystem : MonoBehaviour
 
     /// <summary>
     /// The source is created playing, and SoundMod then mutes it in Awake and rescales it by
-    /// distance; the object is never destroyed here.
+    /// distance; the object is destroyed when the clip ends.
     /// </summary>
     public static void PlayOnce(AudioClip clip, Vector3 pos,float range)
     {
@@ -24,6 +24,7 @@ public class SoundSystem : MonoBehaviour
         newSource.Play();
         SoundMod newMod = newGo.AddComponent<SoundMod>();
         newMod.range = range;
+        Destroy(newGo, clip.length);
 
     }
 

@@ -334,7 +334,7 @@ public class EffectTests : World
         Assert.All(bangs, x => Assert.True(x.isPlaying));
         Assert.Contains(bangs, x => x.GetComponent<SoundMod>());
         Engine.Step(20);
-        Assert.Single(Object.FindObjectsOfType<AudioSource>(), x => x.name == "bang");
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), x => x.name == "bang");
         Assert.Null(GameObject.Find("Puff"));
         Assert.Empty(Debug.errors);
     }
