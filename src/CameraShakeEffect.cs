@@ -19,9 +19,9 @@ public class CameraShakeEffect : MonoBehaviour{
 	void Update ()
 	{
 		t += Time.deltaTime;
-		// Step size shrinks linearly to zero as t reaches time, so the shake eases out; time must
-		// be non-zero or this divides by zero.
-		offset = Vector3.MoveTowards(offset,generatedOffset,Time.deltaTime * speed * ((time - t) / time));
+		// Step size shrinks linearly to zero as t reaches time, so the shake eases out; an infinite
+		// shake keeps its full step. A finite shake's time must be non-zero or this divides by zero.
+		offset = Vector3.MoveTowards(offset,generatedOffset,Time.deltaTime * speed * (infinite ? 1 : (time - t) / time));
 		if(Vector3.Distance(offset,generatedOffset) < 0.05f)
 		{
 			generatedOffset = GenerateOffset();
