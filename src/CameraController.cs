@@ -99,8 +99,8 @@ public class CameraController : MonoBehaviour
         if (!lookAtPlayer)
             LookAt(lookPoint);
 
-        // Reads Hero.instance directly, so this throws if no hero exists yet.
-        if (!hero)
+        // Retries the hero lookup until a hero exists.
+        if (!hero && Hero.instance)
             hero = Hero.instance.transform;
 
         AssignEffects();
@@ -117,8 +117,9 @@ public class CameraController : MonoBehaviour
     public void DisableHeroFollowing()
     {
         lookAtPlayer = false;
-        // Freezes the camera at its current spot so FixedUpdate keeps it there.
-        lookPoint = transform.position;
+        // Freezes the camera at its current spot so FixedUpdate keeps it there; LookAt adds the
+        // offset back.
+        lookPoint = transform.position - currOffset;
     }
 
     public void EnableHeroFollowing()

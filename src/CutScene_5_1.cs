@@ -32,7 +32,7 @@ public class CutScene_5_1 : MonoBehaviour
 
 		cam.lookAtPlayer = false;
 
-		cam.lookPoint = Camera.main.transform.position;
+		cam.lookPoint = Camera.main.transform.position - cam.GetOffset();
 
 		while(cam.lookPoint != points[0].position)
 		{

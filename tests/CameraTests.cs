@@ -93,6 +93,35 @@ public class CameraTests : World
         shake.ShakeOnce(20, 1);
         Engine.Step();
         Assert.Empty(Cam.shakes);
+
+        CameraShakeEffect steady = null;
+        Engine.Build(() =>
+        {
+            steady = Scenes.Obj("SteadyShake").AddComponent<CameraShakeEffect>();
+            (steady.infinite, steady.time, steady.power, steady.speed, steady.Dir) = (true, 0.2f, 1, 20, Vector2.one);
+        });
+        Engine.Step(100);
+        Assert.Same(steady, Cam.shakes.Single());
+        Assert.InRange(steady.offset.magnitude, 0.001f, 1);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void CameraWaitsForAHeroAndStopsWhereItStandsWhenFollowingIsOff()
+    {
+        Load(Scenes.MenuIndex);
+        Hero.instance = null; // as when the game starts, before any level made a hero
+        Engine.Build(() => Scenes.Obj("LevelCamera").AddComponent<CameraController>());
+        Engine.Step(3);
+        Assert.Empty(Debug.errors);
+
+        Load(Scenes.Level1Index);
+        Engine.Step(30);
+        Vector3 held = Camera.main.transform.position;
+        Cam.DisableHeroFollowing();
+        Click("GoRight");
+        Engine.Step(30);
+        Assert.InRange(Vector3.Distance(held, Camera.main.transform.position), 0, 0.001f);
         Assert.Empty(Debug.errors);
     }
 

@@ -221,8 +221,10 @@ public class StoryTests : World
         Engine.Step(495);
         var cam = Camera.main.GetComponent<CameraController>();
         Assert.True(cam.lookAtPlayer);
+        float y = Camera.main.transform.position.y;
         Engine.Step(10);
         Assert.False(cam.lookAtPlayer);
+        Assert.InRange(y - cam.lookPoint.y, 0.5f, 2);
         Assert.Single(cam.shakes);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
         Vector3 start = cam.lookPoint;
