@@ -57,6 +57,9 @@ public class Acid_2_5 : MonoBehaviour
 
 	void HurtPlayer()
 	{
+		// A skate the hero rides is his child; it takes the hit in his place.
+		skate = Hero.instance.GetComponentInChildren<GroundSkate>();
+		onSkate = skate && skate.CheckPlayer();
 		if(!onSkate)
 		{
 			// If customSounds is empty the default hurt sound plays; otherwise one is picked at

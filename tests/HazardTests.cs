@@ -21,6 +21,9 @@ public class HazardTests : LevelKit
         skate.PossessByPlayer();
         Engine.Step(50);
         Assert.Equal((hero.maxHealth - 2, 8), (hero.health, skate.health));
+        Engine.Build(() => Box("Acid2", 0, 1, 6, 2, true).AddComponent<Acid_2_5>().damageRate = 0.5f);
+        Engine.Step(50);
+        Assert.Equal((hero.maxHealth - 2, 4), (hero.health, skate.health));
         hero.transform.position = new Vector3(50, -15, 0);
         Assert.True(StepUntil(() => Game.instance.dead, 50));
         Assert.True(GameObject.Find("LoseScreen").activeSelf);
