@@ -72,8 +72,8 @@ public class Acrobats_Wheel : MonoBehaviour
 
 	float GetPosXAt (float t, float initVelx, Vector3 initPos)
 	{
-		// The extra 0.5 t² term adds a small forward drift on top of the linear motion.
-		float x = initVelx * t + (.5f * (t * t));
+		// Linear, so x reaches the target at two jumpTime, as the y arc does.
+		float x = initVelx * t;
 		x += initPos.x;
 		return x;
 	}

@@ -618,6 +618,8 @@ public class BossTests : Arena
         });
         Engine.Step();
         Assert.True(bossUI.canvas.activeSelf);
+        StepUntil(() => wheel.currentPoint == 1, 100);
+        Assert.Equal(3f, wheel.transform.position.x, 3);
         StepUntil(() => wheel.currentPoint == 2, 400);
         StepUntil(() => wheel.currentPoint == 1, 200);
         Assert.NotNull(GameObject.Find("WheelLanding(Clone)"));
