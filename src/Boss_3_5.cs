@@ -32,6 +32,8 @@ public class Boss_3_5 : MonoBehaviour {
 	public GameObject laserEffect;
 	private GameObject eff1;
 	private GameObject eff2;
+	private GameObject fire1;
+	private GameObject fire2;
 	public int hitCount = 0;
 	public bool hitting = false;
 
@@ -312,6 +314,7 @@ public class Boss_3_5 : MonoBehaviour {
 			if (phase1.health <= 0 && !megaHit) {
 				megaHit = true;
 				StopAllCoroutines();
+				StopLasers();
 				StartCoroutine(MegaHit());
 			}
 
@@ -401,8 +404,8 @@ public class Boss_3_5 : MonoBehaviour {
 
 	private IEnumerator DoPhase2() {
 		laserShoot = true;
-		GameObject fire1 = Instantiate(fireEffect, laser1.transform.position, Quaternion.identity) as GameObject;
-		GameObject fire2 = Instantiate(fireEffect, laser2.transform.position, Quaternion.identity) as GameObject;
+		fire1 = Instantiate(fireEffect, laser1.transform.position, Quaternion.identity) as GameObject;
+		fire2 = Instantiate(fireEffect, laser2.transform.position, Quaternion.identity) as GameObject;
 		fire1.transform.parent = transform;
 		fire2.transform.parent = transform;
 		yield return new WaitForSeconds(2f);
@@ -446,6 +449,19 @@ public class Boss_3_5 : MonoBehaviour {
 		laserShoot = false;
 
 		StartCoroutine(DoPhase3());
+	}
+
+	/// <summary>
+	/// Clears what a laser sweep stopped by StopAllCoroutines leaves on, as the sweep's own end does.
+	/// </summary>
+	private void StopLasers() {
+		laser1.gameObject.SetActive(false);
+		laser2.gameObject.SetActive(false);
+		Destroy(eff1);
+		Destroy(eff2);
+		Destroy(fire1);
+		Destroy(fire2);
+		laserShoot = false;
 	}
 
 	/// <summary>
@@ -517,6 +533,7 @@ public class Boss_3_5 : MonoBehaviour {
 	private void Explode() {
 		dead = true;
 		StopAllCoroutines();
+		StopLasers();
 		StartCoroutine(Die());
 	}
 

@@ -64,6 +64,7 @@ public class Boss_3_5_Fist : MonoBehaviour {
 	public void StartHitMega(float pos) {
 		// Stops any regular slam so the mega slam takes full control of position and flags.
 		StopAllCoroutines();	
+		canDamage = false;
 		StartCoroutine(HitMega(pos));
 	}
 
@@ -112,7 +113,8 @@ public class Boss_3_5_Fist : MonoBehaviour {
 			Camera.main.GetComponent<CameraShake>().ShakeOnce(shakeSpeed, shakePower);
 		}
 
-		Instantiate(hitEffect, transform.position + new Vector3(0, -1, -2), Quaternion.identity);
+		if (hitEffect)
+			Instantiate(hitEffect, transform.position + new Vector3(0, -1, -2), Quaternion.identity);
 
 		canDamage = false;
 

@@ -257,6 +257,40 @@ public class BossTests : Arena
         NoErrors();
     }
 
+    [Fact]
+    public void Boss35sFistSlamsOnWithoutAHitEffectAndStopsHurtingWhenItsSlamIsCutByTheMegaSlam()
+    {
+        Level();
+        Boss_3_5 boss = Boss35(50);
+        hero.transform.position = new Vector3(-25, 551, 0);
+        boss.rightFist.hitEffect = null;
+        StepUntil(() => boss.rightFist.diff != 0, 900);
+        StepUntil(() => !boss.rightFist.Hitting(), 100);
+        boss.rightFist.diff = 0;
+        StepUntil(() => boss.rightFist.diff != 0, 200);
+        boss.TakeDamageWorld(50);
+        Engine.Step();
+        int health = hero.health;
+        hero.transform.position = boss.rightFist.transform.position;
+        Engine.Step(2);
+        Assert.Equal(health, hero.health);
+        NoErrors();
+    }
+
+    [Fact]
+    public void Boss35sLaserSweepCutByTheMegaSlamLeavesNoLaserOrEffectOn()
+    {
+        Level();
+        Boss_3_5 boss = Boss35(50);
+        StepUntil(() => boss.rightFist.hardHits, 1500);
+        StepUntil(() => boss.laser1.gameObject.activeSelf, 500);
+        boss.TakeDamageWorld(50);
+        Engine.Step();
+        Assert.False(boss.laser1.gameObject.activeSelf);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Effect(Clone)" && t.parent);
+        NoErrors();
+    }
+
     // ---- job 19: boss 4_5, head, hands, drones ----
 
     /// <summary>The 4_5 boss beside the hero (placed at x 100): hands up at y 6, the head at y 10,
