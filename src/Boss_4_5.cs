@@ -48,8 +48,8 @@ public class Boss_4_5 : MonoBehaviour {
 
 	private void Start() {
 		startPos = transform.position;
-		// Starts at state 2, so states needs at least three entries. Losing or finishing a state
-		// moves the index down or up without bounds checks.
+		// Starts at state 2, so states needs at least three entries. Losing a state moves the index
+		// down (losing state 0 ends the fight); finishing one moves it up without a bounds check.
 		StartState(2);
 		startScale = transform.localScale;
 		anim = GetComponent<Animator>();
@@ -131,7 +131,10 @@ public class Boss_4_5 : MonoBehaviour {
 		// curHP = maxHP below repeats what StartState already did.
 		if (curHP <= 0) {
 			StopAllCoroutines();
-			StartState(state - 1);
+			if (state == 0)
+				Destroy(gameObject);
+			else
+				StartState(state - 1);
 			curHP = maxHP;
 		}
 	}

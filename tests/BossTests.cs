@@ -431,6 +431,8 @@ public class BossTests : Arena
         Assert.Equal(hero.transform.position.x, GameObject.Find("RainBeam(Clone)").transform.position.x);
         for (int i = 0; i < 4; i++) Strike();
         Assert.Equal(2, boss.state);
+        for (int i = 0; i < 12; i++) Strike();
+        Assert.False(boss);
         NoErrors();
     }
 
