@@ -181,7 +181,9 @@ public class Boss_5 : MonoBehaviour
 		public void TakeDamage (int dam)
 		{
 				// Damage counts against both total health and the slam pool; agony can start and
-				// then Die restarts it in the same call.
+				// then Die restarts it in the same call. Hits during the death sequence do nothing.
+				if (die)
+						return;
 				health -= dam;
 				BossUI.instance.SetHPBar (health, maxHealth);
 				phase1.health -= dam;

@@ -557,7 +557,9 @@ public class BossTests : Arena
         Strike();
         Strike();
         Assert.True(hero.god);
-        StepUntil(() => Won, 500);
+        Engine.Step(100);
+        Strike();
+        StepUntil(() => Won, 60);
         Assert.False(boss);
         NoErrors();
     }
