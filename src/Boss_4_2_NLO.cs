@@ -188,6 +188,9 @@ public class Boss_4_2_NLO : MonoBehaviour {
 
 	void SpawnSphere()
 	{
+		// A sphere still on its run when phase 2 comes again is removed, so the win reaches the only one.
+		if(sphereInstance)
+			Destroy(sphereInstance);
 		sphereInstance = Instantiate(spherePrefab, spherePoint.transform.position, Quaternion.identity) as GameObject;
 	}
 

@@ -120,6 +120,10 @@ public class FlightTests : Arena
         Assert.True(bossUI.canvas.activeSelf);
         StepUntil(() => boss.phase == 2 && GameObject.Find("Sphere(Clone)"), 300);
         Assert.False(boss.guns[0].GetComponent<Boss_4_2_NLO_Gun>().enabled);
+        StepUntil(() => boss.phase == 1, 100);
+        StepUntil(() => boss.phase == 2, 100);
+        Engine.Step();
+        Assert.Equal(1, Count("Sphere(Clone)"));
 
         for (int i = 0; i < 200 && (boss.guns[0] || boss.guns[1]); i++) Fire(events);
         Assert.Equal(0f, bossUI.hpBar.rectTransform.localScale.x);
