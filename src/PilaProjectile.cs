@@ -14,6 +14,7 @@ public class PilaProjectile : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		lastPos = transform.position;
 	}
 	
 	// Update is called once per frame
@@ -22,7 +23,7 @@ public class PilaProjectile : MonoBehaviour
 		transform.Translate(Vector3.right * Time.deltaTime * speed);
 		
 		float dist = Vector3.Distance(lastPos, transform.position);
-		Vector2 dir = lastPos - transform.position;
+		Vector2 dir = transform.position - lastPos;
 		RaycastHit2D hit = Physics2D.Raycast(lastPos, dir, dist, mask);
 		// Hit runs on every frame the ray finds a collider. The projectile is not destroyed here.
 		if (hit.collider != null)

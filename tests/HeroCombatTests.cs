@@ -129,6 +129,27 @@ public class HeroCombatTests : HeroWorld
         Assert.Empty(Debug.errors);
     }
 
+    [Fact]
+    public void ASawHurtsWhatItCrossesInThatFrameAndNothingAtTheWorldOrigin()
+    {
+        Level();
+        Enemy ahead = Foe(-25.5f), atOrigin = Foe(0);
+        hero.shootParams.pilaPrefab = Build(() =>
+        {
+            var saw = Prefab("Saw").AddComponent<PilaProjectile>();
+            saw.speed = 150;
+            saw.damage = 1;
+            saw.mask = 1;
+            return saw.gameObject;
+        });
+        hero.shootParams.ammo = 1;
+        Legs();
+        Shoot();
+        Engine.Step();
+        Assert.Equal(9, ahead.health);
+        Assert.Equal(10, atOrigin.health);
+    }
+
     static void Shoot()
     {
         Input.SetKey(KeyCode.Mouse0, true);
