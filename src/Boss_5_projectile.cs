@@ -78,9 +78,9 @@ public class Boss_5_projectile : MonoBehaviour {
 
         float dist = Vector3.Distance(lastPos, transform.position);
 
-        // The ray is cast from lastPos toward lastPos itself reversed, over the distance moved
-        // this frame, so fast frames can still register a collider crossed between positions.
-        Vector2 dir = lastPos - transform.position;
+        // The ray is cast from lastPos toward the new position, over the distance moved this
+        // frame, so fast frames can still register a collider crossed between positions.
+        Vector2 dir = transform.position - lastPos;
         RaycastHit2D hit = Physics2D.Raycast(lastPos, dir, dist, mask);
         if (hit.collider != null) {
             Hit(hit.collider.gameObject);

@@ -542,6 +542,24 @@ public class BossTests : Arena
         NoErrors();
     }
 
+    [Fact]
+    public void Boss5sArcShotHitsTheEnemyItCrossesOnItsLastStep()
+    {
+        Level();
+        Enemy foe = null;
+        Boss_5_projectile arc = null;
+        Engine.Build(() =>
+        {
+            foe = Foe(Make("Foe", -23.7f, 1.5f), 10);
+            foe.GetComponent<BoxCollider2D>().size = new Vector2(0.2f, 3);
+            arc = Prefab<Boss_5_projectile>("Arc");
+            arc.speed = 5; arc.damage = 1; arc.mask = 1;
+        });
+        ((Boss_5_projectile)Object.Instantiate(arc, new Vector3(-5, 1.5f, 0), Quaternion.identity)).finalPos = new Vector3(-25, 1.5f, 0);
+        Engine.Step(12);
+        Assert.Equal(9, foe.health);
+    }
+
     // ---- job 21: the dragon boss ----
 
     [Fact]
