@@ -166,7 +166,10 @@ public class Laser : MonoBehaviour {
 		lineRenderer.SetWidth(width * a, width * a);
 		if(timer <= 0)
 		{
-			GameObject inst = Instantiate(onDestroyEffect, transform.position, Quaternion.identity) as GameObject;
+			if(onDestroyEffect)
+			{
+				GameObject inst = Instantiate(onDestroyEffect, transform.position, Quaternion.identity) as GameObject;
+			}
 			Destroy(gameObject);
 		}
 	}

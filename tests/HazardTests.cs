@@ -238,6 +238,9 @@ public class HazardTests : LevelKit
             laser.mask = laser.EffectMask = 1; laser.width = 1; laser.hitEffect = Prefab("Burn");
             var burn = laser.gameObject.AddComponent<LaserDamage>();
             burn.damage = 1; burn.rate = 0.5f;
+            var fading = Obj("FadingLaser", -80, 1).AddComponent<Laser>();
+            fading.gameObject.AddComponent<LineRenderer>();
+            fading.DestroyOverTime = true; fading.time = 0.2f; fading.width = 1;
             var shooter = Obj("LaserGun", -60, 1).AddComponent<RandomLaserShooter>();
             shooter.rate = new Vector2(0.1f, 0.1f); shooter.fakeLaserTime = shooter.laserTime = 0.2f;
             shooter.fakeLaser = Prefab("FakeBeam"); shooter.laser = Prefab("Beam");
@@ -255,6 +258,7 @@ public class HazardTests : LevelKit
         Engine.Step(30);
         Assert.Equal(hero.maxHealth - 2, hero.health);
         Assert.Equal(-1, laser.GetComponent<LineRenderer>().positions[1].x, 3);
+        Assert.Null(GameObject.Find("FadingLaser"));
         Assert.Equal(2, Count("Mine(Clone)"));
         Assert.True(spawner == null);
         GameObject.Find("LaserGun").SendMessage("DoBehaviour");
