@@ -43,18 +43,17 @@ public class FlySettings
 
 	/// <summary>
 	/// Random mode excludes the current target, so with two or more waypoints the same one never
-	/// repeats twice in a row.
+	/// repeats twice in a row; a single waypoint is kept.
 	/// </summary>
 	public Transform GetNextRandomWaypoint()
 	{
 		if(random)
 		{
 			System.Collections.Generic.List<Transform> waypointSet = new System.Collections.Generic.List<Transform>(waypoints);
-			if(next_waypoint != null)
+			if(next_waypoint != null && waypointSet.Count > 1)
 				waypointSet.Remove(next_waypoint);
 			
-			// With an empty list, or one waypoint that is also the current target, Range returns 0
-			// and indexing throws.
+			// With an empty list Range returns 0 and indexing throws.
 			int index = Random.Range(0, waypointSet.Count);
 			return waypointSet[index];
 		}

@@ -118,6 +118,7 @@ public class EnemyTests : LevelKit
             points[2].eulerAngles = new Vector3(0, 0, 30);
             route = Foe<Enemy>(16, e => { e.fly.on = true; e.fly.random = false; e.fly.waypoints = points; e.fly.fly_speed = 100; e.fly.delayBetweenFlights = 0.1f; }, 8);
             wanderer = Foe<Enemy>(-10, e => { e.fly.on = true; e.fly.waypoints = new[] { points[0], points[1] }; e.fly.fly_speed = 200; e.fly.delayBetweenFlights = 0.1f; }, 8);
+            Foe<Enemy>(-20, e => { e.fly.on = true; e.fly.waypoints = new[] { points[0] }; e.fly.fly_speed = 200; e.fly.delayBetweenFlights = 0.1f; }, 8);
         });
         Transform last = null;
         int changes = 0;
