@@ -31,7 +31,7 @@ public class Enemy_Throw : MonoBehaviour {
 		// Time to fall targetHeight under gravity, from h = g·t²/2.
 		timeOfFlight = Mathf.Sqrt(targetHeight /(-Physics.gravity.y / 2));
 		
-		initVelx = (targetDist) / (timeOfFlight * 2);
+		initVelx = (targetDist) / 2;
 		
 		// Launch speed that reaches zero vertical velocity after timeOfFlight.
 		initVel = -Physics.gravity.y * (timeOfFlight);
@@ -63,8 +63,8 @@ public class Enemy_Throw : MonoBehaviour {
 		float c = initVel * t;
 		float temp = b + c;
 		temp += initPos.y;
-		// Adds heightDif linearly, reaching heightDif at t = timeOfFlight·2.
-		temp += heightDif * (t / (timeOfFlight * 2));
+		// Adds heightDif linearly, reaching heightDif at t = 2.
+		temp += heightDif * (t / 2);
 		return temp;
 	}
 

@@ -356,7 +356,9 @@ public class EnemyTests : LevelKit
         Assert.True(minion.GetComponent<Enemy_Throw>().thr);
         Engine.Step(20);
         Assert.True(minion.transform.position.y > 4 && minion.transform.position.x < -5);
-        Assert.True(StepUntil(() => minion == null, 60));
+        Vector3 landing = default;
+        Assert.True(StepUntil(() => { if (minion != null) landing = minion.transform.position; return minion == null; }, 60));
+        Assert.Equal(-4 - Mathf.Sqrt(104) / 2, landing.x, 2);
         Assert.Empty(Debug.errors);
     }
 
