@@ -174,8 +174,6 @@ public class Enemy : MonoBehaviour
             demonAttackAura.SetActive(true);
         }
 
-        if(partisan)
-            animator.speed = 0f;
         // Hero.instance must already exist when Start runs.
         hero = Hero.instance.GetComponent<Hero>();
         if (!animator)
@@ -187,6 +185,8 @@ public class Enemy : MonoBehaviour
             // Falls back to the first child's animator. This needs at least one child.
             animator = transform.GetChild(0).GetComponent<Animator>();
         }
+        if(partisan)
+            animator.speed = 0f;
         startScale = transform.localScale;
         startPosition = transform.position;
         originalHealth = health;
@@ -631,9 +631,9 @@ public class Enemy : MonoBehaviour
             // check never hits this enemy.
             int backup_layer = gameObject.layer;
             gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-            // Direction is transform.right times localScale.x times direction, negated. Because
+            // Direction is transform.right times localScale.x times direction. Because
             // Facing() rotates 180 degrees around Y, transform.right already flips with facing.
-            RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.right * transform.localScale.x * direction * (-1f), 2f, hitMask);
+            RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.right * transform.localScale.x * direction, 2f, hitMask);
 
             gameObject.layer = backup_layer;
 
@@ -1607,6 +1607,7 @@ public class Enemy : MonoBehaviour
         if (!canBeKilled)
         {
             Debug.Log("can't take dmg because I'm acrobat, nigga!");
+            return;
         }
 
         if (!critical)
@@ -1937,7 +1938,7 @@ public class Enemy : MonoBehaviour
         j = new RaycastHit2D();
         // This probe looks ahead for jumpMask obstacles to decide on a jump. Solid hits trigger
         // Jump.
-        j = Physics2D.Raycast((Vector2)transform.position + Vector2.right - Vector2.up, Vector2.right * transform.localScale.x,  3.5f, jumpMask);
+        j = Physics2D.Raycast((Vector2)transform.position + (Vector2)transform.right - Vector2.up, (Vector2)transform.right * transform.localScale.x,  3.5f, jumpMask);
 
         if (rotationWhileMoving.on)
         {

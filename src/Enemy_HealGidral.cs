@@ -45,7 +45,8 @@ public class Enemy_HealGidral : Enemy
 			HealHeart();
 		}
 
-		ProcessEffect();
+		if(heart)
+			ProcessEffect();
 	}
 
 	void LateUpdate()

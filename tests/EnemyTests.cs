@@ -178,8 +178,7 @@ public class EnemyTests : LevelKit
         var arc = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
         Engine.Build(() =>
         {
-            // direction -1 points the run's probe ahead of the body as it faces.
-            charger = Foe<Enemy>(10, e => { e.charge_run.on = true; e.charge_run.walkbackDistance = 3; e.charge_run.powerupDelay = 0.2f; e.charge_run.damage = 3; e.direction = -1; });
+            charger = Foe<Enemy>(10, e => { e.charge_run.on = true; e.charge_run.walkbackDistance = 3; e.charge_run.powerupDelay = 0.2f; e.charge_run.damage = 3; });
             wolf = Foe<Enemy>(-8, e => { e.woolfAttack.on = true; e.woolfAttack.curve = arc; e.woolfAttack.landFX = Prefab("Dust"); e.woolfAttack.jumpDelay = 0.5f; });
             midget = Foe<Enemy>(3, e =>
             {
@@ -196,7 +195,7 @@ public class EnemyTests : LevelKit
         Assert.True(StepUntil(() => hero.health < hero.maxHealth, 200));
         Assert.Equal(hero.maxHealth - 3, hero.health);
         Assert.False(charger.charge_run.is_running);
-        Assert.True(charger.transform.position.x < 3.5f);
+        Assert.InRange(charger.transform.position.x, 2, 3.5f);
 
         Assert.Equal(1, Count("Dust(Clone)"));
         Assert.Equal(0, wolf.transform.position.x, 1);
@@ -359,6 +358,27 @@ public class EnemyTests : LevelKit
         Vector3 landing = default;
         Assert.True(StepUntil(() => { if (minion != null) landing = minion.transform.position; return minion == null; }, 60));
         Assert.Equal(-4 - Mathf.Sqrt(104) / 2, landing.x, 2);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
+    public void AnAcrobatTakesNoHitsAPartisanFindsItsOwnAnimatorAHealerWaitsForAHeartAndAWalkerJumpsAnObstacleOnItsLeft()
+    {
+        Enemy acrobat = null, partisan = null, walker = null;
+        Heart_2_5_3.instance = null; // no heart in this level
+        Engine.Build(() =>
+        {
+            acrobat = Foe<Enemy>(3, e => { e.spotRadius = 0; e.canBeKilled = false; });
+            partisan = Foe<Enemy>(-30, e => { e.partisan = true; e.animator = null; });
+            Foe<Enemy_HealGidral>(-60, e => e.soulsPS = e.gameObject.AddComponent<ParticleSystem>());
+            walker = Foe<Enemy>(12, e => e.jumpMask = 1 << Scenes.GroundLayer);
+            Box("Crate", 8, 1, 1, 2).layer = Scenes.GroundLayer;
+        });
+        Engine.Step();
+        hero.SendMessage("Hit1");
+        Assert.Equal(3, acrobat.health);
+        Assert.Equal(0f, partisan.animator.speed);
+        Assert.True(StepUntil(() => walker.jumped, 60));
         Assert.Empty(Debug.errors);
     }
 
