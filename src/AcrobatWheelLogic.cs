@@ -103,9 +103,10 @@ public class AcrobatWheelLogic : MonoBehaviour
 		for (int a = 0; a < acrobats.Length; a++)
 		{
 			// Making the body non-kinematic and unparenting it lets physics drop the acrobat. The
-			// 1000 damage is credited to the hero.
+			// 1000 damage is credited to the hero, once the acrobat can be killed again.
 			acrobats[a].rigidbody2D.isKinematic = false;
 			acrobats[a].transform.parent = null;
+			acrobats[a].GetComponent<Enemy>().canBeKilled = true;
 			acrobats[a].GetComponent<Enemy>().TakeDamage(1000, Hero.instance.gameObject, false);
 		}
 	}
