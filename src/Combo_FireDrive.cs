@@ -84,10 +84,11 @@ public class Combo_FireDrive : ComboObj {
 			{
 				if(objectsToDamage[i].GetComponent<Acrobats_Wheel>())
 				{
-					// Every wheel collider found resets the timer and deals damage to all gathered
-					// objects again.
+					// The first wheel collider found resets the timer and deals damage to all
+					// gathered objects once.
 					acrobatsTimer = damageRate;
 					DoDamage();
+					break;
 				}
 			}
 		}

@@ -388,12 +388,25 @@ public class HeroTrickTests : HeroWorld
         stats.energy = 10;
         Click("GoRight");
         Engine.Step(30);
+        Acrobats_Wheel wheel = Build(() =>
+        {
+            var ui = new GameObject("BossUI").AddComponent<BossUI>();
+            ui.canvas = new GameObject("BossBar");
+            ui.hpBar = new GameObject("BossHP").Set(g => g.AddComponent<RectTransform>()).AddComponent<UnityEngine.UI.Image>();
+            var w = Box("Wheel", -24, 0, 1, 1, true).AddComponent<Acrobats_Wheel>();
+            w.points = new[] { w.transform };
+            w.height = 1;
+            w.health = w.healthBarrier = 100;
+            return w;
+        });
         Keys(KeyCode.S, KeyCode.W);
         Assert.True(hero.blockMovement);
         Assert.Equal(5, stats.energy);
         Engine.Step(40);
         Assert.False(hero.blockMovement);
         Assert.True(foe.health < 93);
+        // Three ticks under four flames, each a wheel hit and a general hit of 3.
+        Assert.Equal(100 - 3 * 6, wheel.health);
         Assert.Empty(Debug.errors);
     }
 
