@@ -405,8 +405,8 @@ public class HeroTrickTests : HeroWorld
         Engine.Step(40);
         Assert.False(hero.blockMovement);
         Assert.True(foe.health < 93);
-        // Three ticks under four flames, each a wheel hit and a general hit of 3.
-        Assert.Equal(100 - 3 * 6, wheel.health);
+        // Four ticks under overlapping flames, each one wheel hit and one general hit of 3.
+        Assert.Equal(100 - 4 * 6, wheel.health);
         Assert.Empty(Debug.errors);
     }
 
