@@ -68,10 +68,10 @@ public class Combo_SkateKick : ComboObj {
 			n = n.normalized;
 			Debug.Log(n);
 			skate.transform.right = n;
-			if(n.y > 0)
+			if(skate.transform.up.y < 0)
 			{
-				// Flips the sprite when the slope vector points up so it does not render upside
-				// down.
+				// Flips the sprite when aligning it to the slope turned it upside down (the kick
+				// faces left).
 				skate.transform.Rotate(Vector3.right * 180);
 			}
 		}

@@ -355,6 +355,7 @@ public class HeroTrickTests : HeroWorld
             k.skateSpeed = 10;
             k.skateTime = 1;
             k.damage = 7;
+            k.mask = 1 << Scenes.GroundLayer;
             return k;
         });
         Combo_FireDrive drive = Build(() =>
@@ -378,8 +379,9 @@ public class HeroTrickTests : HeroWorld
         Keys(KeyCode.A, KeyCode.S, KeyCode.W);
         Assert.Null(hero.comboInst);
         stats.abillities[1].level = 1;
+        Build(() => Box("Kerb", hero.transform.position.x + 1, 0.2f, 1, 1, true, Scenes.GroundLayer));
         Keys(KeyCode.A, KeyCode.S, KeyCode.W);
-        Assert.NotNull(hero.comboInst.GetComponent<Combo_SkateKick>());
+        Assert.True(hero.comboInst.GetComponent<Combo_SkateKick>().skate.transform.up.y > 0);
         hero.SendMessage("DoComboAction");
         Engine.Step(60);
         Assert.Equal(93, foe.health);
