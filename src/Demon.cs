@@ -146,8 +146,9 @@ public class Demon : MonoBehaviour {
 			}
 			if (hit.transform.GetComponent<Destructible>()){
 				hit.transform.GetComponent<Destructible>().TakeDamageWorld(attack.damage);
+			} else {
+				hit.transform.SendMessage("TakeDamageWorld", attack.damage, SendMessageOptions.DontRequireReceiver);
 			}
-			hit.transform.SendMessage("TakeDamageWorld", attack.damage, SendMessageOptions.DontRequireReceiver);
 		}
 
 	}
@@ -208,6 +209,7 @@ public class Demon : MonoBehaviour {
 			}
 
 		}
+		grounded = false;
 		return;
 	}
 

@@ -316,10 +316,18 @@ public class HeroTrickTests : HeroWorld
         Assert.Equal(-30f, hero.transform.position.x, 0);
         Click("Stop");
         Engine.Step(20);
+        var crate = Build(() => Box("Crate", -22, 1.5f, 1, 1, true).AddComponent<Destructible>());
+        crate.drops = new[] { new Destructible.Drop { Count = 1, obj = Prefab("Shard") } };
         Click("Hit");
         Assert.True(called.hitting);
         called.SendMessage("Hit");
         Assert.Equal(6, foe.health);
+        Assert.Equal(1, Count("Shard(Clone)"));
+        Assert.True(called.grounded);
+        called.Reset();
+        called.TeleportToHero();
+        Engine.Step();
+        Assert.False(called.grounded);
         // The enemy logs damage from anyone but the hero as an error.
         Assert.Equal(new[] { "dmg from bot or env!" }, Debug.errors);
         Debug.errors.Clear();
