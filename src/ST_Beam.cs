@@ -55,9 +55,10 @@ public class ST_Beam : Special_Trick
 			col.size = newSize;
 			col.center = newOffset;
 			
-			// This runs every frame while state is 1, so several NextState calls can be queued
-			// before the first one fires.
-			Invoke("NextState",1f);
+			// This runs every frame while state is 1, but only one NextState call is queued at a
+			// time.
+			if(!IsInvoking("NextState"))
+				Invoke("NextState",1f);
 		}
 		if(state == 2)
 		{

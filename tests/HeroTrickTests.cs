@@ -207,7 +207,13 @@ public class HeroTrickTests : HeroWorld
         Engine.Step(30);
         Assert.True(hero.rigidbody2D.isKinematic);
         Assert.Equal(3f, hero.transform.position.y, 1);
-        Engine.Step(80);
+        // Slowed time as the beam shows, then normal time: its next states come one at a time.
+        var shown = Object.FindObjectOfType<ST_Beam>();
+        for (int f = 0; f < 100 && shown.state == 0; f++) Engine.Step();
+        Time.timeScale = 0.1f;
+        Engine.Step(10);
+        Time.timeScale = 1;
+        Engine.Step(60);
         Assert.Equal(5, foe.health);
         Assert.False(hero.rigidbody2D.isKinematic);
         Assert.Null(GameObject.Find("Beam(Clone)"));

@@ -519,6 +519,9 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string name) =>
             invokes.RemoveAll(i => i.owner == owner && (name == null || i.name == name));
 
+        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
+            invokes.Any(i => i.owner == owner && i.name == name);
+
         static void RunInvokes()
         {
             foreach (InvokeCall i in invokes.ToList())
