@@ -88,11 +88,11 @@ public class ST_Knifes_Demon : Special_Trick
 				}
 			}
     
-			// With no enemies on screen and none selected, the counts match and stage 1 indexes
-			// into an empty list.
+			// With no enemies on screen and none selected, the counts match and the demon goes
+			// straight to stage 2.
 			if(maxEnemies == selectedEnemies.Count || selectedEnemies.Count == onScreen)
 			{
-				stage = 1;
+				stage = selectedEnemies.Count > 0 ? 1 : 2;
 			}
 		}
 		

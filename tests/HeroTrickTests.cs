@@ -274,6 +274,11 @@ public class HeroTrickTests : HeroWorld
         Engine.Step(1);
         Assert.Equal(1.2f, sound.pitch);
         Assert.True(Camera.main.GetComponent<CameraController>().enabled);
+        first.renderer.enabled = second.renderer.enabled = false;
+        GUIManager.instance.DemonK();
+        Engine.Step(2);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Object.FindObjectOfType<ST_Knifes_Demon>());
         Assert.Empty(Debug.errors);
     }
 
