@@ -190,6 +190,7 @@ public class HeroStats : MonoBehaviour {
         if (soundkoolCatCurrent >= soundkoolCat) SayKoolCat();
         float _hpInt = Hero.instance.maxHealth * (hp/100f);
         Hero.instance.health += (int) _hpInt;
+        Hero.instance.health = Mathf.Min(Hero.instance.health, Hero.instance.maxHealth);
     }
 
     private void CheckAbilities()
@@ -211,7 +212,7 @@ public class HeroStats : MonoBehaviour {
 
         int _tries = 0;
 
-        while (_coins > stats[i].coinsToLevelUp)
+        while (_coins > stats[i].coinsToLevelUp && stats[i].level < stats[i].coinsPerLevel.Length)
         {
             if (_coins - stats[i].coinsPerLevel[stats[i].level] < 0) break;
             _coins = _coins - (stats[i].coinsPerLevel[stats[i].level]);

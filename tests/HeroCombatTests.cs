@@ -92,6 +92,11 @@ public class HeroCombatTests : HeroWorld
         hero.health = 5;
         Engine.Step(100);
         Assert.Equal(5 + 2, hero.health);
+        hero.health = 9;
+        machine.cansCount = 1;
+        machine.SendMessage("TakeDamageWorld", 1);
+        Engine.Step(100);
+        Assert.Equal(hero.maxHealth, hero.health);
         Assert.Empty(Debug.errors);
     }
 

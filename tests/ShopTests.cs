@@ -112,6 +112,9 @@ public class ShopTests : LevelWorld
         for (int i = 0; i < 5; i++) Click("Buy2");
         Assert.Equal(5, Stats.stats[2].level);
         Assert.Equal(20 - 1 - (1 + 2 + 3 + 4 + 5), Stats.totalCoins);
+        Stats.stats[2].coins = 3;
+        Stats.SetLevel(2);
+        Assert.Equal(3, Stats.stats[2].coinsInCurrentLevel);
         Assert.Equal("30%", Find<Text>("Crit").text);
         Assert.Null(GameObject.Find("Buy2"));
         Assert.True(GameObject.Find("Buy0"));
