@@ -102,6 +102,12 @@ public class HeroControlTests : HeroWorld
         pad.DPadLeft.SetPressed(false);
         Engine.Step(1);
         Assert.Equal(0f, hero.inputH);
+        pad.LeftStick.Y = 1;
+        Engine.Step(1);
+        Assert.Equal(1f, hero.inputV);
+        pad.LeftStick.Y = 0;
+        Engine.Step(1);
+        Assert.Equal(0f, hero.inputV);
 
         pad.Action1.SetPressed(true);
         pad.Action4.SetPressed(true);
