@@ -400,6 +400,7 @@ public class HeroTrickTests : HeroWorld
         stats.abillities[1].level = 1;
         Build(() => Box("Kerb", hero.transform.position.x + 1, 0.2f, 1, 1, true, Scenes.GroundLayer));
         Keys(KeyCode.A, KeyCode.S, KeyCode.W);
+        Assert.NotNull(hero.comboInst.GetComponent<Combo_SkateKick>());
         Assert.True(hero.comboInst.GetComponent<Combo_SkateKick>().skate.transform.up.y > 0);
         hero.SendMessage("DoComboAction");
         Engine.Step(60);
