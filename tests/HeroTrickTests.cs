@@ -207,7 +207,13 @@ public class HeroTrickTests : HeroWorld
         Engine.Step(30);
         Assert.True(hero.rigidbody2D.isKinematic);
         Assert.Equal(3f, hero.transform.position.y, 1);
-        Engine.Step(80);
+        // Slowed time as the beam shows, then normal time: its next states come one at a time.
+        var shown = Object.FindObjectOfType<ST_Beam>();
+        for (int f = 0; f < 100 && shown.state == 0; f++) Engine.Step();
+        Time.timeScale = 0.1f;
+        Engine.Step(10);
+        Time.timeScale = 1;
+        Engine.Step(60);
         Assert.Equal(5, foe.health);
         Assert.False(hero.rigidbody2D.isKinematic);
         Assert.Null(GameObject.Find("Beam(Clone)"));
@@ -268,6 +274,11 @@ public class HeroTrickTests : HeroWorld
         Engine.Step(1);
         Assert.Equal(1.2f, sound.pitch);
         Assert.True(Camera.main.GetComponent<CameraController>().enabled);
+        first.renderer.enabled = second.renderer.enabled = false;
+        GUIManager.instance.DemonK();
+        Engine.Step(2);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Object.FindObjectOfType<ST_Knifes_Demon>());
         Assert.Empty(Debug.errors);
     }
 
@@ -316,10 +327,18 @@ public class HeroTrickTests : HeroWorld
         Assert.Equal(-30f, hero.transform.position.x, 0);
         Click("Stop");
         Engine.Step(20);
+        var crate = Build(() => Box("Crate", -22, 1.5f, 1, 1, true).AddComponent<Destructible>());
+        crate.drops = new[] { new Destructible.Drop { Count = 1, obj = Prefab("Shard") } };
         Click("Hit");
         Assert.True(called.hitting);
         called.SendMessage("Hit");
         Assert.Equal(6, foe.health);
+        Assert.Equal(1, Count("Shard(Clone)"));
+        Assert.True(called.grounded);
+        called.Reset();
+        called.TeleportToHero();
+        Engine.Step();
+        Assert.False(called.grounded);
         // The enemy logs damage from anyone but the hero as an error.
         Assert.Equal(new[] { "dmg from bot or env!" }, Debug.errors);
         Debug.errors.Clear();
@@ -355,6 +374,7 @@ public class HeroTrickTests : HeroWorld
             k.skateSpeed = 10;
             k.skateTime = 1;
             k.damage = 7;
+            k.mask = 1 << Scenes.GroundLayer;
             return k;
         });
         Combo_FireDrive drive = Build(() =>
@@ -378,8 +398,10 @@ public class HeroTrickTests : HeroWorld
         Keys(KeyCode.A, KeyCode.S, KeyCode.W);
         Assert.Null(hero.comboInst);
         stats.abillities[1].level = 1;
+        Build(() => Box("Kerb", hero.transform.position.x + 1, 0.2f, 1, 1, true, Scenes.GroundLayer));
         Keys(KeyCode.A, KeyCode.S, KeyCode.W);
         Assert.NotNull(hero.comboInst.GetComponent<Combo_SkateKick>());
+        Assert.True(hero.comboInst.GetComponent<Combo_SkateKick>().skate.transform.up.y > 0);
         hero.SendMessage("DoComboAction");
         Engine.Step(60);
         Assert.Equal(93, foe.health);
@@ -388,12 +410,25 @@ public class HeroTrickTests : HeroWorld
         stats.energy = 10;
         Click("GoRight");
         Engine.Step(30);
+        Acrobats_Wheel wheel = Build(() =>
+        {
+            var ui = new GameObject("BossUI").AddComponent<BossUI>();
+            ui.canvas = new GameObject("BossBar");
+            ui.hpBar = new GameObject("BossHP").Set(g => g.AddComponent<RectTransform>()).AddComponent<UnityEngine.UI.Image>();
+            var w = Box("Wheel", -24, 0, 1, 1, true).AddComponent<Acrobats_Wheel>();
+            w.points = new[] { w.transform };
+            w.height = 1;
+            w.health = w.healthBarrier = 100;
+            return w;
+        });
         Keys(KeyCode.S, KeyCode.W);
         Assert.True(hero.blockMovement);
         Assert.Equal(5, stats.energy);
         Engine.Step(40);
         Assert.False(hero.blockMovement);
         Assert.True(foe.health < 93);
+        // Four ticks under overlapping flames, each one wheel hit and one general hit of 3.
+        Assert.Equal(100 - 4 * 6, wheel.health);
         Assert.Empty(Debug.errors);
     }
 
