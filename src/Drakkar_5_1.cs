@@ -75,9 +75,9 @@ public class Drakkar_5_1 : MonoBehaviour
 
 		Debug.Log("Drop");
 
-		// There is no bounds check, so count must not be more than the enemies left, or enemies[0]
-		// throws.
-		for(int i = 0; i < count; ++i)
+		// Drops at most the enemies left, so a short last wave still brings dropped to the start
+		// count.
+		for(int i = 0; i < count && enemies.Count > 0; ++i)
 		{
 			if(infoTo)
 			infoTo.SendMessage("GetInfo",enemies[0].gameObject,SendMessageOptions.DontRequireReceiver);
@@ -107,7 +107,8 @@ public class Drakkar_5_1 : MonoBehaviour
 
 	void Fall()
 	{
-		// The fall animation starts three seconds after the last drop.
+		// Nothing is left to drop; the fall animation starts three seconds after the last drop.
+		readyToDrop = false;
 		Invoke("PlayFallAnim",3);
 	}
 }

@@ -120,6 +120,31 @@ public class SetPieceTests : Arena
         Assert.All(Debug.errors, e => Assert.Contains(e, new[] { "dmg from bot or env!", "target cleared!" }));
     }
 
+    [Fact]
+    public void TheBoardersShipDropsAShortLastWaveAndStopsDroppingOnceEmpty()
+    {
+        Level();
+        Drakkar_5_1 ship = null;
+        Engine.Build(() =>
+        {
+            ship = Make<Drakkar_5_1>("Drakkar_5_1", 0, 12);
+            ship.gameObject.AddComponent<Animator>();
+            ship.countPerDrop = 2;
+            for (int i = 0; i < 3; i++) Passenger(ship.transform, null);
+        });
+        ship.SendMessage("Ready");
+        foreach (int wave in new[] { 2, 1 })
+        {
+            Engine.Step();
+            Assert.Equal(wave, ship.enemiesTeleported.Count);
+            ship.enemiesTeleported.ForEach(e => Object.Destroy(e.gameObject));
+        }
+        Engine.Step(200);
+        Assert.Equal(2, ship.GetComponent<Animator>().GetInteger("stage"));
+        Assert.False(ship.readyToDrop);
+        NoErrors();
+    }
+
     // ---- job 34: 1_3, the acid room ----
 
     [Fact]
