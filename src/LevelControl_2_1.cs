@@ -143,8 +143,8 @@ public class LevelControl_2_1 : MonoBehaviour {
             obstacles = FindObjectsOfType(typeof(Obstacle)) as Obstacle[];
         }
 
-        // Advances within one unit of the waypoint, with no bound check after the last one.
-        if (Hero.instance.transform.position.x - waypoints[curPoint].position.x > -1) NextWaypoint();
+        // Advances within one unit of the waypoint, up to the last one.
+        if (curPoint < waypoints.Length - 1 && Hero.instance.transform.position.x - waypoints[curPoint].position.x > -1) NextWaypoint();
 
         // An obstacle within ±1 on x and inside its length band on y stops the hero, and checks
         // pause for two seconds.

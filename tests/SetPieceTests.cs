@@ -308,6 +308,8 @@ public class SetPieceTests : Arena
         StepUntil(() => chase.curPoint == 2, 300);
         Press(KeyCode.Space);
         StepUntil(() => chase.jumpoffset > 1, 30);
+        StepUntil(() => hero.transform.position.x == 90, 600);
+        Engine.Step();
         NoErrors();
     }
 
