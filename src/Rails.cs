@@ -14,6 +14,8 @@ public class Rails : MonoBehaviour
     public GameObject customSparks;
 
     protected bool onRail;
+    // Set once the hero stands on the rail, so that leaving it past an end lets him down.
+    bool stoodOn;
 
     public AudioClip moveSound;
     public AudioClip HitSound;
@@ -62,7 +64,7 @@ public class Rails : MonoBehaviour
                 {
                     if (hit.transform == transform)
                     {
-                        IsGrounded = true;
+                        IsGrounded = stoodOn = true;
 
 
                         if (!sparks)
@@ -110,7 +112,7 @@ public class Rails : MonoBehaviour
                     if (sparks)
                         sparks.particleSystem.enableEmission = false;
                 }
-                if (!lol)
+                if (!IsGrounded && stoodOn)
                     GetDown();
             }
             else
@@ -128,7 +130,7 @@ public class Rails : MonoBehaviour
 
     public void GetDown()
     {
-        onRail = false;
+        onRail = stoodOn = false;
 
         // The collider is off for 0.5 seconds so the hero is not caught again straight away;
         // SetReady turns it back on as a trigger.

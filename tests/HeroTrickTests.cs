@@ -65,6 +65,18 @@ public class HeroTrickTests : HeroWorld
         Assert.False(rail.collider2D.enabled);
         Engine.Step(25);
         Assert.True(rail.collider2D.isTrigger && rail.collider2D.enabled);
+        Click("Jump");
+        Engine.Step(2);
+        Click("Hit");
+        Engine.Step(2);
+        hero.transform.position = new Vector3(-24.2f, 4.1f, 0);
+        hero.rigidbody2D.velocity = new Vector2(8, 0);
+        Engine.Step(20);
+        Assert.Same(rail, hero.rail);
+        // He grinds off the end: the rail lets him down there, not when he lands beyond it.
+        for (int i = 0; i < 200 && hero.rail; i++) Engine.Step();
+        Assert.Equal(4.2f, hero.transform.position.y, 1);
+        Assert.False(rail.collider2D.enabled);
 
         Ramp ramp = Build(() => Box("Ramp", -40, 3, 6, 0.5f, layer: Scenes.GroundLayer).AddComponent<Ramp>());
         Click("Stop");
