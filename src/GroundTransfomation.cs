@@ -39,15 +39,15 @@ public class GroundTransfomation : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The first non-trigger hit within dist becomes the ground. The last position is only set when
-	/// no ground was stored, so switching ground keeps the old reference point for one frame.
+	/// The first non-trigger hit within dist becomes the ground, and its position the reference point
+	/// when the ground changes; with no hit there is no ground.
 	/// </summary>
 	public bool  Grounded ()
 	{
 		RaycastHit2D[] hits= Physics2D.RaycastAll (transform.position, -Vector3.up, dist, mask);
 		for (int i = 0; i < hits.Length; i++) {
 			if (!hits [i].collider.isTrigger) {
-				if (!ground) {
+				if (ground != hits [i].transform.gameObject) {
 					groundLastPos = hits [i].transform.position;		
 				}
 				ground = hits[i].transform.gameObject;
@@ -55,6 +55,7 @@ public class GroundTransfomation : MonoBehaviour
 				
 			}
 		}
+		ground = null;
 		return false;
 	}
 }

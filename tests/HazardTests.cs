@@ -386,6 +386,7 @@ public class HazardTests : LevelKit
             wheel.AddComponent<LM_Wheels>().rotationSpeed = 10;
             rider = Obj("Rider", -40, 3);
             var carried = rider.AddComponent<GroundTransfomation>(); carried.dist = 1; carried.mask = 1;
+            var ledge = Box("Ledge", -50, 2, 4, 1).AddComponent<Wagon>(); ledge.speed = 1; ledge.l = 4;
             lift = Obj("Lift", 3, 0).AddComponent<Lift>();
             lift.speed = 2; lift.l = 5; lift.useRadius = 4;
             var belt = Obj("Belt", -60, 1).AddComponent<Conveer>();
@@ -406,6 +407,14 @@ public class HazardTests : LevelKit
         Assert.True(box != null);
         Assert.True(StepUntil(() => lift.transform.position.y == 5, 30));
         Assert.True(box == null);
+        // The rider moves with the ground he steps onto, and with none in the air.
+        Transform ledge = GameObject.Find("Ledge").transform;
+        rider.transform.position = ledge.position + Vector3.up;
+        Engine.Step(5);
+        Assert.Equal(0, Vector3.Distance(ledge.position + Vector3.up, rider.transform.position), 1);
+        rider.transform.position = Vector3.up * 30;
+        Engine.Step(5);
+        Assert.Equal(Vector3.up * 30, rider.transform.position);
         Assert.Empty(Debug.errors);
     }
 
