@@ -62,17 +62,16 @@ public class Transformator_1_3 : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other){
 		if(other.GetComponent<Hero>()){
 			heroIn = true;
+			Hero.instance.interactionObject = gameObject;
 		}
-		// The interaction object is set for any collider, not only the hero.
-		Hero.instance.interactionObject = gameObject;
 	}
 
 	void OnTriggerExit2D(Collider2D other){
 		if(other.GetComponent<Hero>()){
 			heroIn = false;
+			if(Hero.instance.interactionObject == gameObject)
+				Hero.instance.interactionObject = null;
 		}
-		if(Hero.instance.interactionObject == gameObject)
-			Hero.instance.interactionObject = null;
 	}
 
 }

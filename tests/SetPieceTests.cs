@@ -234,6 +234,19 @@ public class SetPieceTests : Arena
         Assert.Equal(-4f, acid.transform.position.x, 0);
         Assert.Equal(Camera.main.transform.position.x, background.transform.position.x);
         Assert.True(background.renderer.material.mainTextureOffset.x > 0);
+        // Only the hero coming or going changes what he may use.
+        hero.transform.position = new Vector3(1.5f, 1, 0);
+        Transform crate = Make("Crate", 1.5f, 1).transform;
+        Box(crate, 1, 1); Body(crate, false).gravityScale = 0;
+        Engine.Step(2);
+        crate.position = Vector3.up * 30;
+        Engine.Step(2);
+        Assert.Same(transformer.gameObject, hero.interactionObject);
+        hero.transform.position = new Vector3(40, 1, 0);
+        Engine.Step(2);
+        crate.position = transformer.transform.position;
+        Engine.Step(2);
+        Assert.Null(hero.interactionObject);
         NoErrors();
     }
 
