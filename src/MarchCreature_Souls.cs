@@ -72,7 +72,7 @@ public class MarchCreature_Souls : MonoBehaviour {
 			angles [i] += Time.deltaTime * rotationSpeed;
 			lastPos [i] = particles[i].position;
 		}
-		souls.SetParticles (particles, 50); 
+		souls.SetParticles (particles, count); 
 	}
 
 	void OnTriggerEnter2D (Collider2D col) {

@@ -5,7 +5,7 @@ public class SoulsEffect : MonoBehaviour
 
 	void Start ()
 	{
-		// The buffer is resized to count, but SetParticles below always writes 50.
+		// The buffer is resized to count, and SetParticles below writes all of it.
 		particles = new ParticleSystem.Particle[count];
 		Destroy(gameObject, 3f);
 	}
@@ -28,6 +28,6 @@ public class SoulsEffect : MonoBehaviour
 			Vector3 wantedVel = dir.normalized * Time.deltaTime * attraction;
 			particles[i].velocity = Vector3.Lerp(particles[i].velocity,wantedVel,Time.deltaTime);
 		}
-		souls.SetParticles(particles, 50);
+		souls.SetParticles(particles, particles.Length);
 	}
 }

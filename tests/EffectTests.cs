@@ -216,7 +216,7 @@ public class EffectTests : World
     public void ParticleHelpersPullSwitchEmissionAndDrawLines()
     {
         Load(Scenes.Level1Index);
-        ParticleSystem pulled = null, pulledTo = null, souls = null, own = null, child = null, grandchild = null, auto = null;
+        ParticleSystem pulled = null, pulledTo = null, souls = null, many = null, marching = null, own = null, child = null, grandchild = null, auto = null;
         GameObject door = null, prefabs = null;
         Effect_Line line = null;
         Engine.Build(() =>
@@ -232,6 +232,10 @@ public class EffectTests : World
             souls = Add<ParticleSystem>("Souls", -10, 1);
             souls.gameObject.AddComponent<SoulsEffect>().souls = souls;
             souls.GetComponent<SoulsEffect>().attraction = 50;
+            many = Add<ParticleSystem>("ManySouls", -10, 1);
+            many.gameObject.AddComponent<SoulsEffect>().Set(e => { e.souls = many; e.count = 60; });
+            marching = Add<ParticleSystem>("MarchSouls", 50, 1);
+            marching.gameObject.AddComponent<MarchCreature_Souls>().Set(m => { m.souls = marching; m.count = 60; });
             own = Add<ParticleSystem>("Sparks");
             child = Add<ParticleSystem>("Spark", 0, 0, own.transform);
             grandchild = Add<ParticleSystem>("Ember", 0, 0, child.transform);
@@ -253,6 +257,7 @@ public class EffectTests : World
         Assert.Equal(Vector3.Lerp(Vector3.zero, Vector3.down * 5, 0.02f), First(pulledTo).velocity);
         Assert.True(First(souls).velocity.x > 0);
         Assert.Equal(50, souls.particleCount);
+        Assert.Equal((60, 60), (many.particleCount, marching.particleCount));
 
         own.GetComponent<ParticleSystemHelper>().StopEmmision();
         Assert.Equal((true, false, true), (own.enableEmission, child.enableEmission, grandchild.enableEmission));
