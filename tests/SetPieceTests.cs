@@ -120,6 +120,31 @@ public class SetPieceTests : Arena
         Assert.All(Debug.errors, e => Assert.Contains(e, new[] { "dmg from bot or env!", "target cleared!" }));
     }
 
+    [Fact]
+    public void TheBoardersShipDropsAShortLastWaveAndStopsDroppingOnceEmpty()
+    {
+        Level();
+        Drakkar_5_1 ship = null;
+        Engine.Build(() =>
+        {
+            ship = Make<Drakkar_5_1>("Drakkar_5_1", 0, 12);
+            ship.gameObject.AddComponent<Animator>();
+            ship.countPerDrop = 2;
+            for (int i = 0; i < 3; i++) Passenger(ship.transform, null);
+        });
+        ship.SendMessage("Ready");
+        foreach (int wave in new[] { 2, 1 })
+        {
+            Engine.Step();
+            Assert.Equal(wave, ship.enemiesTeleported.Count);
+            ship.enemiesTeleported.ForEach(e => Object.Destroy(e.gameObject));
+        }
+        Engine.Step(200);
+        Assert.Equal(2, ship.GetComponent<Animator>().GetInteger("stage"));
+        Assert.False(ship.readyToDrop);
+        NoErrors();
+    }
+
     // ---- job 34: 1_3, the acid room ----
 
     [Fact]
@@ -209,6 +234,19 @@ public class SetPieceTests : Arena
         Assert.Equal(-4f, acid.transform.position.x, 0);
         Assert.Equal(Camera.main.transform.position.x, background.transform.position.x);
         Assert.True(background.renderer.material.mainTextureOffset.x > 0);
+        // Only the hero coming or going changes what he may use.
+        hero.transform.position = new Vector3(1.5f, 1, 0);
+        Transform crate = Make("Crate", 1.5f, 1).transform;
+        Box(crate, 1, 1); Body(crate, false).gravityScale = 0;
+        Engine.Step(2);
+        crate.position = Vector3.up * 30;
+        Engine.Step(2);
+        Assert.Same(transformer.gameObject, hero.interactionObject);
+        hero.transform.position = new Vector3(40, 1, 0);
+        Engine.Step(2);
+        crate.position = transformer.transform.position;
+        Engine.Step(2);
+        Assert.Null(hero.interactionObject);
         NoErrors();
     }
 
@@ -283,6 +321,8 @@ public class SetPieceTests : Arena
         StepUntil(() => chase.curPoint == 2, 300);
         Press(KeyCode.Space);
         StepUntil(() => chase.jumpoffset > 1, 30);
+        StepUntil(() => hero.transform.position.x == 90, 600);
+        Engine.Step();
         NoErrors();
     }
 
