@@ -49,7 +49,7 @@ public class Boss_4_5 : MonoBehaviour {
 	private void Start() {
 		startPos = transform.position;
 		// Starts at state 2, so states needs at least three entries. Losing a state moves the index
-		// down (losing state 0 ends the fight); finishing one moves it up without a bounds check.
+		// down (losing state 0 ends the fight); finishing one moves it up, up to the last state.
 		StartState(2);
 		startScale = transform.localScale;
 		anim = GetComponent<Animator>();
@@ -175,9 +175,9 @@ public class Boss_4_5 : MonoBehaviour {
 		}
 
 		// Runs before the walk check; after walkTime of walking the boss advances to the next
-		// state.
+		// state, or starts the last one again.
 		if (walkTimer >= walkTime) {
-			StartState(state + 1);
+			StartState(Mathf.Min(state + 1, states.Length - 1));
 		}
 				
 		if (anim) {

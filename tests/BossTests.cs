@@ -429,6 +429,9 @@ public class BossTests : Arena
         StepUntil(() => boss.state == 3, 100);
         StepUntil(() => GameObject.Find("RainBeam(Clone)"), 200);
         Assert.Equal(hero.transform.position.x, GameObject.Find("RainBeam(Clone)").transform.position.x);
+        boss.SendMessage("EndRise");
+        Engine.Step(60);
+        Assert.Equal(3, boss.state);
         for (int i = 0; i < 4; i++) Strike();
         Assert.Equal(2, boss.state);
         for (int i = 0; i < 12; i++) Strike();
