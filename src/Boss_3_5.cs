@@ -440,19 +440,13 @@ public class Boss_3_5 : MonoBehaviour {
 
 			yield return new WaitForFixedUpdate();
 		}
-		laser1.gameObject.SetActive(false);
-		laser2.gameObject.SetActive(false);
-		Destroy(eff1);
-		Destroy(eff2);
-		Destroy(fire1);
-		Destroy(fire2);
-		laserShoot = false;
+		StopLasers();
 
 		StartCoroutine(DoPhase3());
 	}
 
 	/// <summary>
-	/// Clears what a laser sweep stopped by StopAllCoroutines leaves on, as the sweep's own end does.
+	/// Ends a laser sweep: at its own end, or when StopAllCoroutines cuts it.
 	/// </summary>
 	private void StopLasers() {
 		laser1.gameObject.SetActive(false);
