@@ -86,11 +86,5 @@ public class Acid : MonoBehaviour
 	{
 		if(coll.transform == Hero.instance.transform)
 			playerIn = false;
-
-		if(coll.transform.GetComponent<GroundSkate>())
-		{
-			onSkate = coll.transform.GetComponent<GroundSkate>().CheckPlayer();
-			skate = coll.transform.GetComponent<GroundSkate>();
-		}
 	}
 }

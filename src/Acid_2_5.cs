@@ -84,12 +84,5 @@ public class Acid_2_5 : MonoBehaviour
 	{
 		if(coll.transform == Hero.instance.transform)
 			playerIn = false;
-
-
-		if(coll.transform.GetComponent<GroundSkate>())
-		{
-			onSkate = coll.transform.GetComponent<GroundSkate>().CheckPlayer();
-			skate = coll.transform.GetComponent<GroundSkate>();
-		}
 	}
 }

@@ -39,7 +39,6 @@ public class Rails : MonoBehaviour
         // Stays a trigger until collidble is set, so the hero falls through until it lands on the
         // rail.
         collider2D.isTrigger = !collidble;
-        bool lol = false;
 
         if (Hero.instance)
         {
@@ -51,7 +50,6 @@ public class Rails : MonoBehaviour
 
             if (hero.GetComponent<Hero>().rail == this)
             {
-                lol = true;
                 bool IsGrounded = false;
 
                 LayerMask Mask = hero.GetComponent<Hero>().groundedMask;
