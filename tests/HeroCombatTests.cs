@@ -105,14 +105,7 @@ public class HeroCombatTests : HeroWorld
     {
         Level();
         Enemy foe = Foe(-24, 100);
-        hero.shootParams.pilaPrefab = Build(() =>
-        {
-            var saw = Prefab("Saw").AddComponent<PilaProjectile>();
-            saw.speed = 20;
-            saw.damage = 5;
-            saw.mask = 1;
-            return saw.gameObject;
-        });
+        hero.shootParams.pilaPrefab = Saw(20, 5);
         Build(() => Box("SawBox", -30, 1, 1, 1, trigger: true).AddComponent<PilaAmmo>()).ammoCount = 2;
         Engine.Step(2);
         Assert.Equal(2, hero.shootParams.ammo);
@@ -139,14 +132,7 @@ public class HeroCombatTests : HeroWorld
     {
         Level();
         Enemy ahead = Foe(-25.5f), atOrigin = Foe(0);
-        hero.shootParams.pilaPrefab = Build(() =>
-        {
-            var saw = Prefab("Saw").AddComponent<PilaProjectile>();
-            saw.speed = 150;
-            saw.damage = 1;
-            saw.mask = 1;
-            return saw.gameObject;
-        });
+        hero.shootParams.pilaPrefab = Saw(150, 1);
         hero.shootParams.ammo = 1;
         Legs();
         Shoot();
@@ -154,6 +140,15 @@ public class HeroCombatTests : HeroWorld
         Assert.Equal(9, ahead.health);
         Assert.Equal(10, atOrigin.health);
     }
+
+    static GameObject Saw(float speed, int damage) => Build(() =>
+    {
+        var saw = Prefab("Saw").AddComponent<PilaProjectile>();
+        saw.speed = speed;
+        saw.damage = damage;
+        saw.mask = 1;
+        return saw.gameObject;
+    });
 
     static void Shoot()
     {

@@ -46,12 +46,16 @@ public class HeroTrickTests : HeroWorld
         Level(-26);
         Rails rail = Build(() => Box("Rail", -18, 3, 10, 0.4f, layer: Scenes.GroundLayer).AddComponent<Rails>());
         rail.customSparks = Build(() => new GameObject("Sparks").Set(g => g.AddComponent<ParticleSystem>()));
-        Click("Jump");
-        Engine.Step(2);
-        Click("Hit");
-        Engine.Step(2);
-        hero.transform.position = new Vector3(-24.2f, 4.1f, 0);
-        hero.rigidbody2D.velocity = new Vector2(8, 0);
+        void Board()
+        {
+            Click("Jump");
+            Engine.Step(2);
+            Click("Hit");
+            Engine.Step(2);
+            hero.transform.position = new Vector3(-24.2f, 4.1f, 0);
+            hero.rigidbody2D.velocity = new Vector2(8, 0);
+        }
+        Board();
         Click("GoRight");
         Click("Hit");
         Engine.Step(20);
@@ -65,12 +69,7 @@ public class HeroTrickTests : HeroWorld
         Assert.False(rail.collider2D.enabled);
         Engine.Step(25);
         Assert.True(rail.collider2D.isTrigger && rail.collider2D.enabled);
-        Click("Jump");
-        Engine.Step(2);
-        Click("Hit");
-        Engine.Step(2);
-        hero.transform.position = new Vector3(-24.2f, 4.1f, 0);
-        hero.rigidbody2D.velocity = new Vector2(8, 0);
+        Board();
         Engine.Step(20);
         Assert.Same(rail, hero.rail);
         // He grinds off the end: the rail lets him down there, not when he lands beyond it.
