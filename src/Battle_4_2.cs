@@ -67,7 +67,7 @@ public class Battle_4_2 : MonoBehaviour
 				// enemies.
 				int r = Random.Range ((int)row.x, (int)row.y);
 				for (int i = 0; i < r; i++) {
-						GameObject ufo = Instantiate (ufoPrefab, pos, Quaternion.identity) as GameObject;
+						Instantiate (ufoPrefab, pos, Quaternion.identity);
 						yield return new WaitForSeconds (rowRate);
 				}
 		}

@@ -66,7 +66,7 @@ public class Battle_5_1 : MonoBehaviour {
 
 		for(int i=0;i<r;i++)
 		{
-			GameObject ufo = Instantiate(birdPrefab, pos, Quaternion.identity) as GameObject;
+			Instantiate(birdPrefab, pos, Quaternion.identity);
 			
 			yield return new WaitForSeconds(rowRate);
 		}

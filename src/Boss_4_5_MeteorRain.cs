@@ -31,9 +31,7 @@ public class Boss_4_5_MeteorRain : Boss_4_5_spell {
         }
     }
     private void SpawnMeteor(Vector3 pos) {
-        Vector3 spawnPos = pos;
-        
-        GameObject inst = Instantiate(laserPrefab, spawnPos, Quaternion.LookRotation(-Vector3.up)) as GameObject;
+        GameObject inst = Instantiate(laserPrefab, pos, Quaternion.LookRotation(-Vector3.up)) as GameObject;
         // Moves the meteor 20 units back along its own flight direction so it travels into the
         // target point instead of appearing on it.
         inst.transform.Translate(inst.GetComponent<Boss_4_5_Projectile>().dir * -20f, Space.World);

@@ -24,15 +24,13 @@ public class Boss_4_5_MeteorSpawn : Boss_4_5_spell {
             Vector3 dir = Vector3.down;
             // With count 5 the x offset runs -1, -0.6, -0.2, 0.2, 0.6; the last never reaches +1
             // because i stops at count - 1.
-            dir += Vector3.left + Vector3.right * (float)(i/((float)count) ) * 2f;
+            dir += Vector3.left + Vector3.right * (i/((float)count) ) * 2f;
             SpawnMeteor(spawnPos, dir);
             yield return new WaitForEndOfFrame();
         }
     }
     private void SpawnMeteor(Vector3 pos, Vector3 dir) {
-        Vector3 spawnPos = pos;
-
-        GameObject inst = Instantiate(laserPrefab, spawnPos, Quaternion.LookRotation(-Vector3.up)) as GameObject;
+        GameObject inst = Instantiate(laserPrefab, pos, Quaternion.LookRotation(-Vector3.up)) as GameObject;
         inst.GetComponent<Boss_4_5_Projectile>().dir = dir;
     }
 }

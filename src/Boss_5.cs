@@ -325,8 +325,7 @@ public class Boss_5 : MonoBehaviour
 
 		public GameObject SpawnDarkCopy ()
 		{
-				GameObject obj = Instantiate (phase3.darkCopy, phase3.spawnPoint.position, Quaternion.identity) as GameObject;
-				return obj;
+				return Instantiate (phase3.darkCopy, phase3.spawnPoint.position, Quaternion.identity) as GameObject;
 		}
 
 		public void EndAttackPhase3 ()

@@ -506,8 +506,7 @@ public class Enemy : MonoBehaviour
 
         if (gameObject.name.Contains("Acrobat") && fly.current_waypoint_id == 2)
         {
-            int r = rand_trajectory_and_anim;
-            if (r == 0)
+            if (rand_trajectory_and_anim == 0)
             {
                 animator.SetInteger("state", 401);
             }
@@ -1934,11 +1933,9 @@ public class Enemy : MonoBehaviour
 
 
 
-        RaycastHit2D j;
-        j = new RaycastHit2D();
         // This probe looks ahead for jumpMask obstacles to decide on a jump. Solid hits trigger
         // Jump.
-        j = Physics2D.Raycast((Vector2)transform.position + (Vector2)transform.right - Vector2.up, (Vector2)transform.right * transform.localScale.x,  3.5f, jumpMask);
+        RaycastHit2D j = Physics2D.Raycast((Vector2)transform.position + (Vector2)transform.right - Vector2.up, (Vector2)transform.right * transform.localScale.x,  3.5f, jumpMask);
 
         if (rotationWhileMoving.on)
         {

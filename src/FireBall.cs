@@ -30,13 +30,11 @@ public class FireBall : MonoBehaviour {
 
 	Vector3 GetOrbitPos(float value, Vector3 pos)
 	{
-		Vector3 curPosition = new Vector3();
 		// Point on a circle of radius distance around pos at angle value in radians.
 		float x = distance * Mathf.Cos(value) + pos.x;
 		float y = distance * Mathf.Sin(value) + pos.y;
-		curPosition = new Vector3(x, y, 0);
 
-		return curPosition;
+		return new Vector3(x, y, 0);
 	}
 
 	public void Launch() {

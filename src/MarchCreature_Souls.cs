@@ -89,12 +89,11 @@ public class MarchCreature_Souls : MonoBehaviour {
 
 	private Vector3 CirclePos(Vector3 center, float radius, float angle)
 	{
-		float ang = angle;
 		Vector3 pos;
 		// Angle 0 points straight up and grows clockwise; e.g. angle 90, radius 2 gives center
 		// plus (2, 0).
-		pos.x = center.x + radius * Mathf.Sin(ang * Mathf.Deg2Rad);
-		pos.y = center.y + radius * Mathf.Cos(ang * Mathf.Deg2Rad);
+		pos.x = center.x + radius * Mathf.Sin(angle * Mathf.Deg2Rad);
+		pos.y = center.y + radius * Mathf.Cos(angle * Mathf.Deg2Rad);
 		pos.z = center.z;
 		return pos;
 	}

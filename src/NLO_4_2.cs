@@ -11,13 +11,9 @@ public class NLO_4_2 : MonoBehaviour
     public float yOffset;
     public int health = 10;
 
-    public NLO_4_2()
-    {
-    }
-
     void Start()
     {
-        if ((bool)Battle_4_2.instance)
+        if (Battle_4_2.instance)
             yOffset = (Battle_4_2.instance.transform.position.y - transform.position.y) / 50;
     }
 
@@ -54,7 +50,7 @@ public class NLO_4_2 : MonoBehaviour
 
     void Die()
     {
-        if ((bool)explosionEffect)
+        if (explosionEffect)
         {
             Instantiate(explosionEffect, transform.position, transform.rotation);
         }
