@@ -105,11 +105,11 @@ public class Boss_3_5 : MonoBehaviour {
 	/// </summary>
 	protected virtual void GetVolume() {
 		audio.GetOutputData(samples, 0); //Get data
-		float m = 0;
+		float sum = 0;
 		for (int i = 0; i < qSamples; i++) {
-			m += samples[i] * samples[i];
+			sum += samples[i] * samples[i];
 		}
-		rmsValue = Mathf.Sqrt(m / qSamples);
+		rmsValue = Mathf.Sqrt(sum / qSamples);
 		dbValue = 20 * Mathf.Log10(rmsValue / refValue);
 		if (dbValue < -160)
 			dbValue = -160;
@@ -566,17 +566,17 @@ public class Boss_3_5 : MonoBehaviour {
 		if (!dead && !laughting && laughTimer <= 0) {
 			laughting = true;
 			samples = new float[qSamples];
-			float a = 0f;
+			float elapsed = 0f;
 			int aud = Random.Range(0, 2);
 			if (audio) {
 				audio.clip = sounds[aud];
 				audio.Play();
 			}
 
-			while (a <= sounds[aud].length) {
+			while (elapsed <= sounds[aud].length) {
 				GetVolume();
 				laughOffset = Mathf.Lerp(laughOffset, rmsValue * laughMult, Time.deltaTime);
-				a += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				yield return new WaitForEndOfFrame();
 			}
 

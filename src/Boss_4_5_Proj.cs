@@ -65,13 +65,13 @@ public class Boss_4_5_Proj : MonoBehaviour
         }
 
         // Linecasting from last to current position catches colliders skipped at high speed.
-        RaycastHit2D[] hit = Physics2D.LinecastAll(lastPos, transform.position, mask);
-        foreach (RaycastHit2D h in hit)
+        RaycastHit2D[] hits = Physics2D.LinecastAll(lastPos, transform.position, mask);
+        foreach (RaycastHit2D hit in hits)
         {
-            if (h.collider != null && h.collider.isTrigger == false)
+            if (hit.collider != null && hit.collider.isTrigger == false)
             {
                 
-                Hit(h.collider.gameObject);
+                Hit(hit.collider.gameObject);
             }
         }
 

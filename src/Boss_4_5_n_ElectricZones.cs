@@ -18,19 +18,19 @@ public class Boss_4_5_n_ElectricZones : MonoBehaviour {
 	void Update ()
     {
         // Runs every frame, so a connection stays in range only until it is destroyed.
-        Collider2D[] messed = Physics2D.OverlapCircleAll(transform.position, radius);
+        Collider2D[] inRange = Physics2D.OverlapCircleAll(transform.position, radius);
 
-        foreach (Collider2D messenger in messed)
+        foreach (Collider2D other in inRange)
         {
-            if (messenger.GetComponent<Boss_4_5_N_Connection>())
+            if (other.GetComponent<Boss_4_5_N_Connection>())
             {
-                if(messenger.GetComponent<Boss_4_5_N_Connection>().type == type)
+                if(other.GetComponent<Boss_4_5_N_Connection>().type == type)
                 {
-                    Connected(messenger.GetComponent<Boss_4_5_N_Connection>());
+                    Connected(other.GetComponent<Boss_4_5_N_Connection>());
                 }
                 else
                 {
-                    KillZones(messenger.gameObject);
+                    KillZones(other.gameObject);
                 }
             }
         }

@@ -17,17 +17,17 @@ public class CometSpawn : MonoBehaviour
 	void SpawnComet() // Спавн кометы
 	{
 		
-		GameObject g = Instantiate(cometPrefab, transform.position, Quaternion.identity) as GameObject; // Создание кометы по нужным координатам
+		GameObject comet = Instantiate(cometPrefab, transform.position, Quaternion.identity) as GameObject; // Создание кометы по нужным координатам
 		// Tilted by angle degrees so it comes in from the side.
-		g.transform.Rotate(Vector3.forward*angle); // Вращение
+		comet.transform.Rotate(Vector3.forward*angle); // Вращение
 		// Moved 100 units along its tilted up axis, so the flight starts 100 units away.
-		g.transform.Translate(Vector3.up*100); // Распологается на определенном расстоянии
+		comet.transform.Translate(Vector3.up*100); // Распологается на определенном расстоянии
 		
 		
 		// Set before Init, because spawning happens when the flight ends.
-		g.GetComponent<Comet>().enemyPrefab = enemy; // Префаб для врага
+		comet.GetComponent<Comet>().enemyPrefab = enemy; // Префаб для врага
 		
-		g.GetComponent<Comet>().Init(transform.position, time); // Инициализация
+		comet.GetComponent<Comet>().Init(transform.position, time); // Инициализация
 	}
 	
 	void DoBehaviour()

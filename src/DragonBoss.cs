@@ -46,21 +46,21 @@ public class DragonBoss : MonoBehaviour
         audio.PlayOneShot(sounds[4]);
         yield return new WaitForEndOfFrame();
         // effectPoint needs three entries: two eyes, then the mouth.
-        GameObject eff = Instantiate(attack1.eyeEffects, attack1.effectPoint[0].position, Quaternion.identity) as GameObject;
-        eff.transform.parent = attack1.effectPoint[0].transform;
-        GameObject eff1 = Instantiate(attack1.eyeEffects, attack1.effectPoint[1].position, Quaternion.identity) as GameObject;
-        eff1.transform.parent = attack1.effectPoint[1].transform;
-        GameObject effM = Instantiate(attack1.mouthEffect, attack1.effectPoint[2].position, Quaternion.identity) as GameObject;
-        effM.transform.parent = attack1.effectPoint[2].transform;
+        GameObject eyeEffect1 = Instantiate(attack1.eyeEffects, attack1.effectPoint[0].position, Quaternion.identity) as GameObject;
+        eyeEffect1.transform.parent = attack1.effectPoint[0].transform;
+        GameObject eyeEffect2 = Instantiate(attack1.eyeEffects, attack1.effectPoint[1].position, Quaternion.identity) as GameObject;
+        eyeEffect2.transform.parent = attack1.effectPoint[1].transform;
+        GameObject mouthEffect = Instantiate(attack1.mouthEffect, attack1.effectPoint[2].position, Quaternion.identity) as GameObject;
+        mouthEffect.transform.parent = attack1.effectPoint[2].transform;
         yield return new WaitForSeconds(3f); 
                 
         // State 1 is the launch animation; it stays for 2 seconds before effects are removed.
         animator.SetInteger("state", 1); //пуск
         yield return new WaitForSeconds(2f);
         animator.SetInteger("state", 0);
-        Destroy(eff);
-        Destroy(eff1);
-        Destroy(effM);
+        Destroy(eyeEffect1);
+        Destroy(eyeEffect2);
+        Destroy(mouthEffect);
         yield return new WaitForSeconds(waitingBetweenAttacks);
         // Each attack starts the other, so the cycle never ends while enabled.
         StartCoroutine(StartAttack2());

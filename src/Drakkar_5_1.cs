@@ -40,14 +40,14 @@ public class Drakkar_5_1 : MonoBehaviour
 
 	List<Enemy> GetEnemies() 
 	{
-		List<Enemy> e = new List<Enemy>();
+		List<Enemy> found = new List<Enemy>();
 		for (int i =0, ii = transform.childCount; i < ii; ++i)
 						if (transform.GetChild(i).GetComponent<Enemy>())
 						{
-								e.Add(transform.GetChild(i).GetComponent<Enemy>());
+								found.Add(transform.GetChild(i).GetComponent<Enemy>());
 								transform.GetChild(i).GetComponent<Enemy>().enabled = false;
 						}
-		return e;
+		return found;
 	}
 
 
@@ -55,15 +55,15 @@ public class Drakkar_5_1 : MonoBehaviour
 	{
 		// Destroyed enemies compare equal to null, so rebuilding the list removes them. An empty
 		// list means the wave is gone.
-		List<Enemy> e = new List<Enemy>();
+		List<Enemy> alive = new List<Enemy>();
 
 		for(int i = 0; i < enemiesTeleported.Count; ++i)
 			if(enemiesTeleported[i])
-			e.Add(enemiesTeleported[i]);
+			alive.Add(enemiesTeleported[i]);
 
-		enemiesTeleported = e;
+		enemiesTeleported = alive;
 
-		if(e.Count == 0)
+		if(alive.Count == 0)
 			return true;
 
 		return false;

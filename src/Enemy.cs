@@ -101,7 +101,7 @@ public class Enemy : MonoBehaviour
     float stunTime;
     bool waited;
     public Color BaseColor = new Color(1,1,1,1);
-    Color col;
+    Color normalColor;
     public float spotRadius = 15.0f;
     public float jumpForce = 15.0f;
     public bool hitting;
@@ -190,7 +190,7 @@ public class Enemy : MonoBehaviour
         startScale = transform.localScale;
         startPosition = transform.position;
         originalHealth = health;
-        col = BaseColor;
+        normalColor = BaseColor;
         if (transform.childCount > 0 && transform.GetChild(0).GetComponent<Enemy_AnimHelper>())
             transform.GetChild(0).GetComponent<Enemy_AnimHelper>().SetColor(BaseColor, 0);
         
@@ -1070,11 +1070,11 @@ public class Enemy : MonoBehaviour
                     continue;
                 }
 
-                float dist2 = Vector2.Distance(transform.position, Game.instance.enemies_list[i].transform.position);
-                if (dist2 < min_dist)
+                float enemyDist = Vector2.Distance(transform.position, Game.instance.enemies_list[i].transform.position);
+                if (enemyDist < min_dist)
                 {
                     no_target = false;
-                    min_dist = dist2;
+                    min_dist = enemyDist;
                     closest_enemy = Game.instance.enemies_list[i];
                 }
 
@@ -1852,7 +1852,7 @@ public class Enemy : MonoBehaviour
         }
     }
     bool allowed_to_move = true;
-    protected void MoveTo(Vector2 pos, float speed0 = -1, bool use_y = false)
+    protected void MoveTo(Vector2 pos, float speedOverride = -1, bool use_y = false)
     {
         if (!allowed_to_move)
         {
@@ -1867,9 +1867,9 @@ public class Enemy : MonoBehaviour
             return;
         }
 		float speed = this.speed;
-        if (speed0 > 0f)
+        if (speedOverride > 0f)
         {
-            speed = speed0;
+            speed = speedOverride;
         }
 		if (hitting)
 		{
@@ -1935,7 +1935,7 @@ public class Enemy : MonoBehaviour
 
         // This probe looks ahead for jumpMask obstacles to decide on a jump. Solid hits trigger
         // Jump.
-        RaycastHit2D j = Physics2D.Raycast((Vector2)transform.position + (Vector2)transform.right - Vector2.up, (Vector2)transform.right * transform.localScale.x,  3.5f, jumpMask);
+        RaycastHit2D obstacle = Physics2D.Raycast((Vector2)transform.position + (Vector2)transform.right - Vector2.up, (Vector2)transform.right * transform.localScale.x,  3.5f, jumpMask);
 
         if (rotationWhileMoving.on)
         {
@@ -1943,16 +1943,16 @@ public class Enemy : MonoBehaviour
         }
 
 
-        if (j && jumped)
+        if (obstacle && jumped)
         {
-            if (j)
+            if (obstacle)
             {
                 vel.x = -this.speed;
             }
             rigidbody2D.velocity = vel;
         }
         rigidbody2D.velocity = vel;
-        if (j && !j.collider.isTrigger)
+        if (obstacle && !obstacle.collider.isTrigger)
         {
 
             Jump();
@@ -1973,8 +1973,8 @@ public class Enemy : MonoBehaviour
     {
         // The ground check sits just below the feet, scaled by height. Jump only goes off when
         // standing on ground and not already mid-jump.
-        RaycastHit2D j = Physics2D.Raycast((Vector2)transform.position - Vector2.up * transform.localScale.y * 1.6f, -Vector2.up, 0.2f);
-        if (j && !jumped)
+        RaycastHit2D ground = Physics2D.Raycast((Vector2)transform.position - Vector2.up * transform.localScale.y * 1.6f, -Vector2.up, 0.2f);
+        if (ground && !jumped)
         {
             // The impulse is scaled by mass, so jumpForce sets the change in speed whatever the
             // mass.
@@ -2035,7 +2035,7 @@ public class Enemy : MonoBehaviour
                     yield return new WaitForSeconds(Time.deltaTime);
                     i += 0.1f;
                 }
-                helper.SetColor(col, 0f);
+                helper.SetColor(normalColor, 0f);
             }
             else
             {

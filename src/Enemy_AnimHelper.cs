@@ -6,31 +6,31 @@ using System.Collections.Generic;
 /// Enemy.
 /// </summary>
 public class Enemy_AnimHelper : MonoBehaviour {
-	private Enemy en;
+	private Enemy enemy;
 	// Use this for initialization
 	void Start () {
 		GetBodyParts(transform);
-		en = transform.parent.GetComponent<Enemy>();
+		enemy = transform.parent.GetComponent<Enemy>();
 	}
 
 	private void Hit()
 	{
-		en.Hit();
+		enemy.Hit();
 	}
 
 	private void Shoot()
 	{
-		en.Shoot();
+		enemy.Shoot();
 	}
 
 	private void SetIdle()
 	{
-		en.SetIdle();
+		enemy.SetIdle();
 	}
 
 	public void ShootOnDeath()
 	{
-		en.ShootOnDeath();
+		enemy.ShootOnDeath();
 	}
 	
 	// Update is called once per frame

@@ -47,16 +47,16 @@ public class Enemy_Hedgehod : Enemy
 		   && !rangedAttack
 		   && !sneezing)
 		{
-			Vector3 d = hero.transform.position - transform.position;
+			Vector3 toHero = hero.transform.position - transform.position;
 			// Facing is right times localScale.x, so a flipped sprite aims left; shooting needs
 			// the hero within 25 degrees.
-			if(Vector2.Angle(transform.right * transform.localScale.x, d) < 25)
+			if(Vector2.Angle(transform.right * transform.localScale.x, toHero) < 25)
 			{
 				Shoot();
 			}
 			
 			// Turns round only when the hero is more than 90 degrees behind.
-			if(Vector2.Angle(transform.right * transform.localScale.x, d) > 90)
+			if(Vector2.Angle(transform.right * transform.localScale.x, toHero) > 90)
 			{
 				Flip();
 			}
@@ -79,8 +79,8 @@ public class Enemy_Hedgehod : Enemy
 		rangedAttack = false;
 
 		Vector3 dir = hero.transform.position - transform.position;
-		GameObject p = Instantiate(projectile, transform.position, Quaternion.LookRotation(dir)) as GameObject;
-		p.GetComponent<ProjecTileStraight>().owner = gameObject;
+		GameObject proj = Instantiate(projectile, transform.position, Quaternion.LookRotation(dir)) as GameObject;
+		proj.GetComponent<ProjecTileStraight>().owner = gameObject;
 
 		if(animator)
 		{

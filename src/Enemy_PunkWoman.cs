@@ -45,8 +45,8 @@ public class Enemy_PunkWoman : Enemy
 		rangedAttack = false;
 		
 		Vector3 dir = hero.transform.position - transform.position;
-		GameObject p = Instantiate(projectile, transform.position, Quaternion.LookRotation(dir)) as GameObject;
-		p.GetComponent<ProjecTileStraight>().owner = gameObject;
+		GameObject proj = Instantiate(projectile, transform.position, Quaternion.LookRotation(dir)) as GameObject;
+		proj.GetComponent<ProjecTileStraight>().owner = gameObject;
 		
 		if(animator)
 		{

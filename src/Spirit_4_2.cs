@@ -90,9 +90,9 @@ public class Spirit_4_2 : MonoBehaviour {
 
 	void ShootPattern(Vector3 point)
 	{
-		GameObject o=Instantiate(projectile, transform.position, Quaternion.LookRotation(Vector3.right)) as GameObject;
-		o.GetComponent<TestProjectile>().targetDist=point.x-transform.position.x;
-		o.GetComponent<TestProjectile>().targetHeight=transform.position.y-point.y;
+		GameObject proj=Instantiate(projectile, transform.position, Quaternion.LookRotation(Vector3.right)) as GameObject;
+		proj.GetComponent<TestProjectile>().targetDist=point.x-transform.position.x;
+		proj.GetComponent<TestProjectile>().targetHeight=transform.position.y-point.y;
 	}
 
 	IEnumerator Shooting()
