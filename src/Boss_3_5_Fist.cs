@@ -41,16 +41,16 @@ public class Boss_3_5_Fist : MonoBehaviour {
 			transform.localPosition = p;
 		}
 
-		Vector3 a;
+		Vector3 angles;
 
 		if (!rotate) {
-			a = startAngles;
+			angles = startAngles;
 		} else {
-			a = startAngles;
-			a.z = 75;
+			angles = startAngles;
+			angles.z = 75;
 		}
 
-		transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.Euler(a), Time.deltaTime * 300); 
+		transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.Euler(angles), Time.deltaTime * 300); 
 	}
 
 	/// <summary>

@@ -191,9 +191,9 @@ public class Boss_4_5 : MonoBehaviour {
 			}
 
 			if (diff > 0) {
-				Vector3 a = startScale;
-				a.x = -a.x;
-				transform.localScale = a;
+				Vector3 flipped = startScale;
+				flipped.x = -flipped.x;
+				transform.localScale = flipped;
 			}
 			
 			if (dist > hitDistance) {

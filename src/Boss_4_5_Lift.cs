@@ -14,13 +14,13 @@ public class Boss_4_5_Lift : MonoBehaviour {
         public bool enemiesInChild;
 
         public int CheckEnemies() {
-            int i = 0;
+            int alive = 0;
             for (int c = 0; c < enemies.Length; c++) {
                 if (enemies[c] != null) {
-                    i++;
+                    alive++;
                 }
             }
-            return i;
+            return alive;
         }
         public void EnableEnemies() {
             for (int i = 0; i < enemies.Length; i++) {
