@@ -38,7 +38,7 @@ public class GUIManager : MonoBehaviour
     public RectTransform joyStick;
 
     PointerEventData evData;
-    PointerEventData evData2;
+    PointerEventData joystickPointer;
     PointerEventData evData3;
 
     Vector2 startJoyPos;
@@ -124,15 +124,15 @@ public class GUIManager : MonoBehaviour
     public void SpawnFloatingText(string text, int size, Color color, Vector3 position, bool randomDir, float gravity, float speed)
     {
         Vector3 pos = Camera.main.WorldToScreenPoint(position);
-        GameObject g = Instantiate(floatingTextPrefab, pos, Quaternion.identity) as GameObject;
-        g.transform.parent = floatingTextCanvas.transform;
-        g.GetComponent<Text>().text = text;
-        g.GetComponent<Text>().fontSize = size;
-        g.GetComponent<Text>().color = color;
-        g.GetComponent<FloatingText>().pos = position;
-        g.GetComponent<FloatingText>().speed = speed;
-        g.GetComponent<FloatingText>().randomDirection = randomDir;
-        g.GetComponent<FloatingText>().gravity = gravity;
+        GameObject floatingText = Instantiate(floatingTextPrefab, pos, Quaternion.identity) as GameObject;
+        floatingText.transform.parent = floatingTextCanvas.transform;
+        floatingText.GetComponent<Text>().text = text;
+        floatingText.GetComponent<Text>().fontSize = size;
+        floatingText.GetComponent<Text>().color = color;
+        floatingText.GetComponent<FloatingText>().pos = position;
+        floatingText.GetComponent<FloatingText>().speed = speed;
+        floatingText.GetComponent<FloatingText>().randomDirection = randomDir;
+        floatingText.GetComponent<FloatingText>().gravity = gravity;
     }
 
     void Awake()
@@ -157,15 +157,15 @@ public class GUIManager : MonoBehaviour
         if (leftSideSensor)
         {
             EventTrigger eventTrigger = leftSideSensor.GetComponent<EventTrigger>();
-            EventTrigger.TriggerEvent triggerEvent = new EventTrigger.TriggerEvent();
+            EventTrigger.TriggerEvent pointerDown = new EventTrigger.TriggerEvent();
             // Stores the pointer so UseJoystick can read its position; Use() marks the event as
             // consumed.
-            triggerEvent.AddListener((data) => { evData2 = (PointerEventData)data; data.Use(); });
-            eventTrigger.delegates.Add(new EventTrigger.Entry() { callback = triggerEvent, eventID = EventTriggerType.PointerDown });
+            pointerDown.AddListener((data) => { joystickPointer = (PointerEventData)data; data.Use(); });
+            eventTrigger.delegates.Add(new EventTrigger.Entry() { callback = pointerDown, eventID = EventTriggerType.PointerDown });
 
-            EventTrigger.TriggerEvent triggerEvent2 = new EventTrigger.TriggerEvent();
-            triggerEvent2.AddListener((data) => { evData2 = (PointerEventData)data; data.Use(); Hero.instance.StopBlock(); });
-            eventTrigger.delegates.Add(new EventTrigger.Entry() { callback = triggerEvent2, eventID = EventTriggerType.PointerUp });
+            EventTrigger.TriggerEvent pointerUp = new EventTrigger.TriggerEvent();
+            pointerUp.AddListener((data) => { joystickPointer = (PointerEventData)data; data.Use(); Hero.instance.StopBlock(); });
+            eventTrigger.delegates.Add(new EventTrigger.Entry() { callback = pointerUp, eventID = EventTriggerType.PointerUp });
         }
     }
 
@@ -223,7 +223,7 @@ public class GUIManager : MonoBehaviour
     /// </summary>
     void UseJoystick()
     {
-        Vector2 pos = evData2.position;
+        Vector2 pos = joystickPointer.position;
 
         if (!useVerticalAxis)
         {
@@ -344,12 +344,12 @@ public class GUIManager : MonoBehaviour
     /// </summary>
     public void ShowUnlockScreen(int id)
     {
-        GameObject g = Instantiate(skillUnlockWindows[id].gameObject, skillUnlockWindows[id].transform.position, Quaternion.identity) as GameObject;
-        g.GetComponent<UnlockSkill_Window>().hudHolder = HUD;
-        g.transform.parent = skillUnlockWindows[id].transform.parent;
-        g.transform.localScale = skillUnlockWindows[id].transform.localScale;
-        g.GetComponent<UnlockSkill_Window>().Init();
-        g.SetActive(true);
+        GameObject window = Instantiate(skillUnlockWindows[id].gameObject, skillUnlockWindows[id].transform.position, Quaternion.identity) as GameObject;
+        window.GetComponent<UnlockSkill_Window>().hudHolder = HUD;
+        window.transform.parent = skillUnlockWindows[id].transform.parent;
+        window.transform.localScale = skillUnlockWindows[id].transform.localScale;
+        window.GetComponent<UnlockSkill_Window>().Init();
+        window.SetActive(true);
 
         // Clears horizontal input so the hero does not keep moving while the window is up.
         Hero.instance.inputH = 0;
@@ -357,10 +357,10 @@ public class GUIManager : MonoBehaviour
 
     public void ShowUpLevelScreen(int id)
     {
-        GameObject g = Instantiate(skillUpScreen[id], skillUpScreen[id].transform.position, Quaternion.identity) as GameObject;
-        g.transform.parent = skillUpScreen[id].transform.parent;
-        g.SetActive(true);
-        g.transform.localScale = skillUpScreen[id].transform.localScale;
+        GameObject screen = Instantiate(skillUpScreen[id], skillUpScreen[id].transform.position, Quaternion.identity) as GameObject;
+        screen.transform.parent = skillUpScreen[id].transform.parent;
+        screen.SetActive(true);
+        screen.transform.localScale = skillUpScreen[id].transform.localScale;
     }
 
     public void StopBlock()
@@ -453,13 +453,13 @@ public class GUIManager : MonoBehaviour
         // is hidden once the alpha reaches 0.
         if (LoseGUI && LoseGUI.activeSelf)
         {
-            Color c2 = blackScreen.color;
+            Color color = blackScreen.color;
 
-            c2.a -= Time.deltaTime;
+            color.a -= Time.deltaTime;
 
-            blackScreen.color = c2;
+            blackScreen.color = color;
 
-            if (c2.a <= 0)
+            if (color.a <= 0)
                 LoseGUI.SetActive(false);
             else
                 Invoke("HideDieScreen", 0);
@@ -589,9 +589,9 @@ public class GUIManager : MonoBehaviour
 	/// </summary>
 	public void SetEnergyBar(float current, float max)
     {
-		Vector3 pos = Vector3.one;
-		pos.y = 1 - (current / max);
-		energyBar.transform.localScale = pos;
+		Vector3 scale = Vector3.one;
+		scale.y = 1 - (current / max);
+		energyBar.transform.localScale = scale;
 	}
 
     void ResetInput()
@@ -622,13 +622,13 @@ public class GUIManager : MonoBehaviour
             return;
         }
 
-        Vector3 pos = Vector3.one;
+        Vector3 scale = Vector3.one;
 
         // Health 25 of max 100 gives y scale 0.25; the clamp stops overheal or negative health
         // from inverting the bar.
-        pos.y = (float)Hero.instance.health / (float)Hero.instance.maxHealth;
-        pos.y = Mathf.Clamp(pos.y, 0, 1);
-        healthBar.localScale = pos;
+        scale.y = (float)Hero.instance.health / (float)Hero.instance.maxHealth;
+        scale.y = Mathf.Clamp(scale.y, 0, 1);
+        healthBar.localScale = scale;
 
         if (Hero.instance.onSkate)
         {
