@@ -53,22 +53,22 @@ public class CoinCounter : MonoBehaviour {
 		SetAlpha(0);
 	 
 	}
-	void SetAlpha(float a)
+	void SetAlpha(float alpha)
 	{
         foreach (Part p in parts)
         {
             if (p.obj)
             {
                 // Keeps the original RGB and overrides only alpha.
-                Color c = p.startColor;
-                c.a = a;
+                Color color = p.startColor;
+                color.a = alpha;
                 if (p.obj.GetComponent<Image>())
                 {
-                    p.obj.GetComponent<Image>().color = c;
+                    p.obj.GetComponent<Image>().color = color;
                 }
                 else if (p.obj.GetComponent<Text>())
                 {
-                    p.obj.GetComponent<Text>().color = c;
+                    p.obj.GetComponent<Text>().color = color;
                 }
             }
         }

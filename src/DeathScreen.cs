@@ -59,11 +59,11 @@ public class DeathScreen : MonoBehaviour {
 	}
 
 	public void SetBSAlpha(float t) {
-		Color c = startBlackScreenColor;
+		Color color = startBlackScreenColor;
 		// Alpha scales from 0 up to the image's own starting alpha, not to 1; for example, t = 0.5
 		// with a start alpha of 0.8 gives 0.4.
-		c.a = Mathf.Lerp(0, startBlackScreenColor.a, t);
-		blackScreen.color = c;
+		color.a = Mathf.Lerp(0, startBlackScreenColor.a, t);
+		blackScreen.color = color;
 	}
 
 }

@@ -20,11 +20,11 @@ public class EndLevel_2_5 : MonoBehaviour {
 	IEnumerator Do () {
 		tear.ActivateTear();
 		Vector3 pos = Camera.main.transform.position;
-		Color c = Color.black;
+		Color screenColor = Color.black;
 		// The screen starts black but fully transparent, then fades in at 0.5 alpha per second,
 		// taking about 2 s.
-		c.a = 0;
-		blackScreen.material.color = c;
+		screenColor.a = 0;
+		blackScreen.material.color = screenColor;
 		pos.x = LookPoint.position.x;
 		pos.y = LookPoint.position.y;
 		Camera.main.GetComponent<CameraController>().enabled = false;
@@ -42,9 +42,9 @@ public class EndLevel_2_5 : MonoBehaviour {
 		// once alpha passes 1.
 		while (train.transform.position.x < transform.position.x + 1000) {
 			Camera.main.transform.position = Vector3.MoveTowards(Camera.main.transform.position, pos, Time.deltaTime * 10);
-			c.a += Time.deltaTime / 2;
-			blackScreen.material.color = c;
-			if (c.a > 1){
+			screenColor.a += Time.deltaTime / 2;
+			blackScreen.material.color = screenColor;
+			if (screenColor.a > 1){
 				GUIManager.instance.ended = true;
 			}
 			train.transform.Translate(Vector3.right * trainSpeed * Time.deltaTime, Space.World);

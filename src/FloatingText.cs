@@ -24,11 +24,11 @@ public class FloatingText : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Color temp = GetComponent<UnityEngine.UI.Text>().color;
+		Color color = GetComponent<UnityEngine.UI.Text>().color;
 		timer += Time.deltaTime;
 		// Alpha runs from 1 to 0 over time; e.g. time 2, timer 0.5 gives 0.75.
-		temp.a = (time - timer)/time;
-		GetComponent<UnityEngine.UI.Text>().color = temp;
+		color.a = (time - timer)/time;
+		GetComponent<UnityEngine.UI.Text>().color = color;
 		
 		grav += Time.deltaTime * gravity;
 

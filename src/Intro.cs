@@ -19,10 +19,10 @@ public class Intro : MonoBehaviour
     {
         Hero.instance.blockMovement = true;
 
-        Color c = new Color(1, 1, 1, 0);
-        Color c1 = new Color(0, 0, 0, 0);
+        Color clearWhite = new Color(1, 1, 1, 0);
+        Color clearBlack = new Color(0, 0, 0, 0);
 
-        text.color = c;
+        text.color = clearWhite;
 
         float _timer = 0;
 
@@ -33,7 +33,7 @@ public class Intro : MonoBehaviour
         while (text.color.a < 0.9)
         {
             _timer += Time.deltaTime;
-            text.color = Color.Lerp(c, Color.white, _timer);
+            text.color = Color.Lerp(clearWhite, Color.white, _timer);
             yield return new WaitForEndOfFrame();
         }
 
@@ -45,8 +45,8 @@ public class Intro : MonoBehaviour
         while (text.color.a > 0)
         {
             _timer += Time.deltaTime;
-            text.color = Color.Lerp(Color.white, c, _timer);
-            background.color = Color.Lerp(Color.black, c1, _timer);
+            text.color = Color.Lerp(Color.white, clearWhite, _timer);
+            background.color = Color.Lerp(Color.black, clearBlack, _timer);
             yield return new WaitForEndOfFrame();
         }
         Hero.instance.blockMovement = false;
