@@ -48,7 +48,7 @@ public class MainMenu : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
-        if ((bool)loadLevelSound)
+        if (loadLevelSound)
         {
             GetComponent<AudioSource>().clip = loadLevelSound;
             GetComponent<AudioSource>().Play();
@@ -84,11 +84,11 @@ public class MainMenu : MonoBehaviour
     {
         Game.instance.progressData.NewGame(hard);
         levelSelection.SetActive(true);
-        LevelButton[] but = (LevelButton[])FindObjectsOfType<LevelButton>();
+        LevelButton[] buttons = FindObjectsOfType<LevelButton>();
         // Buttons are refreshed after the new progress data is set, so they match the new game.
-        foreach (LevelButton b in but)
+        foreach (LevelButton button in buttons)
         {
-            b.CheckButton();
+            button.CheckButton();
         }
     }
 }

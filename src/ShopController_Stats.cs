@@ -47,8 +47,7 @@ public class ShopController_Stats : MonoBehaviour
 
         // Uses fixedDeltaTime, so the counter still moves while timeScale is 0 in the shop.
         currentShowCoins = Mathf.Lerp(currentShowCoins, HeroStats.instance.totalCoins, Time.fixedDeltaTime * 2f);
-        int num = (int)currentShowCoins;
-        coinsCounter.text = num.ToString();
+        coinsCounter.text = ((int)currentShowCoins).ToString();
 
         if(Input.GetKeyDown(KeyCode.O))
         {

@@ -115,18 +115,18 @@ public class SkateBar : MonoBehaviour
     private void UpdateBar()
     {
         // 49 skates fill the bar; e.g. 98 would draw it at double width.
-        float num = (float)HeroStats.instance.skates / 49f;
+        float fillWidth = (float)HeroStats.instance.skates / 49f;
         Vector3 newScale = Vector3.one;
-        newScale.x = num;
+        newScale.x = fillWidth;
         fill.rectTransform.localScale = newScale;
     }
 
     private void UpdateBar(int skates)
     {
 
-        float num =(float) skates / 49f;
+        float fillWidth =(float) skates / 49f;
         Vector3 newScale = Vector3.one;
-        newScale.x = num;
+        newScale.x = fillWidth;
         fill.rectTransform.localScale = newScale;
     }
     private void UpdateIcons()
