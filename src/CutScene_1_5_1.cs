@@ -83,9 +83,9 @@ public class CutScene_1_5_1 : MonoBehaviour {
 		Transform tr = Hero.instance.transform;
 		tr.position = points[0].position;
 		// Flips the facing for the first leg, and the second flip restores the original facing.
-		Vector3 vec = tr.localScale;
-		vec.x = -vec.x;
-		tr.localScale = vec;
+		Vector3 scale = tr.localScale;
+		scale.x = -scale.x;
+		tr.localScale = scale;
 		Hero.instance.anim.SetInteger("state", 1);
 		while (Vector3.Distance(tr.position, points[1].position) > 1) {
 
@@ -94,8 +94,8 @@ public class CutScene_1_5_1 : MonoBehaviour {
 		}
 		Hero.instance.anim.SetInteger("state", 0);
 		yield return new WaitForSeconds(0.5f);
-		vec.x = -vec.x;
-		tr.localScale = vec;
+		scale.x = -scale.x;
+		tr.localScale = scale;
 		Hero.instance.anim.SetInteger("state", 1);
 		while (Vector3.Distance(tr.position, points[0].position) > 1) {
 			

@@ -26,10 +26,10 @@ public class DeviceSwitcher : MonoBehaviour {
 	public Phone phone;
 	// Use this for initialization
 	void Start () {
-		float h = Screen.height;
-		float w = Screen.width;
+		float height = Screen.height;
+		float width = Screen.width;
 		// Height over width, e.g. 1080/1920 = 0.5625 in landscape.
-		float ratio = h / w;
+		float ratio = height / width;
 		Debug.Log("Ratio : "+ratio);
 			foreach(GameObject obj in phone.objs)
 			{

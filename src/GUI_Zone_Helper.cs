@@ -68,14 +68,14 @@ public class GUI_Zone_Helper : MonoBehaviour
     {
         show = true;
 
-        foreach (Icon i in icons)
+        foreach (Icon icon in icons)
         {
             // Icons with on set to false stay hidden even while hints are shown.
-            if (i.on)
-                i.image.gameObject.SetActive(true);
+            if (icon.on)
+                icon.image.gameObject.SetActive(true);
             else
             {
-                i.image.gameObject.SetActive(false);
+                icon.image.gameObject.SetActive(false);
             }
         }
 
@@ -92,9 +92,9 @@ public class GUI_Zone_Helper : MonoBehaviour
     {
         show = false;
 
-        foreach (Icon i in icons)
+        foreach (Icon icon in icons)
         {
-            i.image.gameObject.SetActive(false);
+            icon.image.gameObject.SetActive(false);
         }
 
         // Show turns it back on while special is set.
@@ -106,15 +106,15 @@ public class GUI_Zone_Helper : MonoBehaviour
 
     void SetIcons()
     {
-        foreach (Icon i in icons)
+        foreach (Icon icon in icons)
         {
             if (Hero.instance.onSkate)
             {
-                i.image.sprite = i.onSkate;
+                icon.image.sprite = icon.onSkate;
             }
             else
             {
-                i.image.sprite = i.onLegs;
+                icon.image.sprite = icon.onLegs;
             }
         }
 
@@ -148,9 +148,9 @@ public class GUI_Zone_Helper : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        foreach (Icon i in icons)
+        foreach (Icon icon in icons)
         {
-            i.on = true;
+            icon.on = true;
         }
 
         SwitchToBasicAttackIcon();
