@@ -21,12 +21,12 @@ public class CameraController : MonoBehaviour
 
     void LookAt(Transform target)
     {
-        Vector3 p = transform.position;
-        p.x = target.position.x;
-        p.y = target.position.y;
+        Vector3 targetPos = transform.position;
+        targetPos.x = target.position.x;
+        targetPos.y = target.position.y;
 
         // currOffset eases toward offset in FixedUpdate unless SetOffset has pinned it.
-        Vector3 totalOffset = p + currOffset ;
+        Vector3 totalOffset = targetPos + currOffset ;
 
         Vector3 realDirectionalOffset = directionalOffset;
         // Flipping the hero by localScale.x = -1 mirrors the directional offset, so the camera
@@ -41,7 +41,7 @@ public class CameraController : MonoBehaviour
         // Shakes are added after the lerp so they never feed back into the smoothed position.
         transform.position = lerpPos + ComputeShakes();
 
-        lookPoint = p;
+        lookPoint = targetPos;
     }
 
     /// <summary>
@@ -50,10 +50,10 @@ public class CameraController : MonoBehaviour
     /// </summary>
     public void LookAt(Vector2 p)
     {
-        Vector3 vp = transform.position;
-        vp.x = p.x;
-        vp.y = p.y;
-        transform.position = vp + currOffset + ComputeShakes();
+        Vector3 pos = transform.position;
+        pos.x = p.x;
+        pos.y = p.y;
+        transform.position = pos + currOffset + ComputeShakes();
     }
 
     void Awake()
