@@ -129,9 +129,9 @@ public class Hero : MonoBehaviour
 	private bool pushed;
 	private float pushedTimer;
 	private GameObject lastWallJumpGO;
-	private Collider2D[] col;
+	private Collider2D[] groundColliders;
 	public float animSpeedMod = 1f;
-	private Collider2D c;
+	private Collider2D groundCollider;
 	public bool canUseDemon = true;
 	private CircleCollider2D circle_collider;
 	private void Awake()
@@ -242,7 +242,7 @@ public class Hero : MonoBehaviour
 		this.anim.SetInteger("curHit", this.currentAttackType);
 		this.anim.SetInteger("state", 9);
 		// Facing comes from the sign of scale.x.
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.shootParams.pilaPrefab, base.transform.position, Quaternion.LookRotation(Vector3.forward * base.transform.localScale.x)) as GameObject;
+		UnityEngine.Object.Instantiate(this.shootParams.pilaPrefab, base.transform.position, Quaternion.LookRotation(Vector3.forward * base.transform.localScale.x));
 		this.shooting = true;
 		this.shootParams.ammo--;
 	}
@@ -1369,20 +1369,20 @@ public class Hero : MonoBehaviour
 		{
 			// The probe circle sits 1.1 scaled units below the collider centre and is 0.1 smaller
 			// than the scaled radius, so walls beside the hero do not count as ground.
-			this.col = Physics2D.OverlapCircleAll((Vector2)base.transform.position + (this.circle_collider.center - (Vector2)Vector3.up * 1.1f * base.transform.localScale.y), this.circle_collider.radius * base.transform.localScale.y - 0.1f, this.groundedMask);
-			for (int i = 0; i < this.col.Length; i++)
+			this.groundColliders = Physics2D.OverlapCircleAll((Vector2)base.transform.position + (this.circle_collider.center - (Vector2)Vector3.up * 1.1f * base.transform.localScale.y), this.circle_collider.radius * base.transform.localScale.y - 0.1f, this.groundedMask);
+			for (int i = 0; i < this.groundColliders.Length; i++)
 			{
-				this.c = this.col[i];
-				if (!this.c.isTrigger && this.c.gameObject)
+				this.groundCollider = this.groundColliders[i];
+				if (!this.groundCollider.isTrigger && this.groundCollider.gameObject)
 				{
 					// groundLastPos is reset when the ground object changes, so LateUpdate does
 					// not read the jump between two objects as platform motion.
-					if (this.c.gameObject != this.ground)
+					if (this.groundCollider.gameObject != this.ground)
 					{
-						this.groundLastPos = this.c.gameObject.transform.position;
+						this.groundLastPos = this.groundCollider.gameObject.transform.position;
 					}
 					this.ResetWallJump();
-					this.ground = this.c.gameObject;
+					this.ground = this.groundCollider.gameObject;
 					if (!this.grounded)
 					{
 						this.Landed();
@@ -1403,7 +1403,7 @@ public class Hero : MonoBehaviour
 					this.test = true;
 					// Standing on anything but a rail ends rail riding and lets the rail release
 					// the hero.
-					if (!this.c.transform.GetComponent<Rails>())
+					if (!this.groundCollider.transform.GetComponent<Rails>())
 					{
 						if (this.rail)
 						{
@@ -1682,7 +1682,7 @@ public class Hero : MonoBehaviour
 		if (base.audio && this.sounds[id] && !base.audio.isPlaying)
 		{
 			// A clip already playing is never cut off.
-			base.audio.clip = (this.sounds[id] as AudioClip);
+			base.audio.clip = this.sounds[id];
 			base.audio.Play();
 		}
 	}
@@ -1692,7 +1692,7 @@ public class Hero : MonoBehaviour
 		gameObject.AddComponent<AudioSource>();
 		if (gameObject.audio && this.sounds[id])
 		{
-			gameObject.audio.clip = (this.sounds[id] as AudioClip);
+			gameObject.audio.clip = this.sounds[id];
 			gameObject.audio.Play();
 			// The temporary sound object lives for exactly the clip length.
 			UnityEngine.Object.Destroy(gameObject, this.sounds[id].length);
