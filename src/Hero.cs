@@ -638,30 +638,30 @@ public class Hero : MonoBehaviour
 		{
 			if (!this.accelerate)
 			{
-				Vector3 vector = this.finalMovementVector + new Vector2(this.acceleration * this.inputH, 0f) * Time.deltaTime;
+				Vector3 accelerated = this.finalMovementVector + new Vector2(this.acceleration * this.inputH, 0f) * Time.deltaTime;
 				// The new velocity is kept if it stays under the cap, or if it lowers the current
 				// speed. Steering against the motion therefore still works above maxSpeed. For
 				// example, with a cap of 10, x 12 and opposite input, x becomes smaller and is
 				// accepted.
-				if (Mathf.Abs(vector.x) < this.maxSpeed * this.speedMod || Mathf.Abs(vector.x) < Mathf.Abs(this.finalMovementVector.x))
+				if (Mathf.Abs(accelerated.x) < this.maxSpeed * this.speedMod || Mathf.Abs(accelerated.x) < Mathf.Abs(this.finalMovementVector.x))
 				{
-					this.finalMovementVector = vector;
+					this.finalMovementVector = accelerated;
 				}
 			}
 		}
 		else
 		{
-			bool flag2 = false;
+			bool wallAhead = false;
 			if (raycastHit2D.collider != null && !raycastHit2D.collider.isTrigger)
 			{
-				flag2 = true;
+				wallAhead = true;
 			}
-			if (!flag2)
+			if (!wallAhead)
 			{
-				Vector3 vector2 = this.finalMovementVector + new Vector2(this.acceleration * this.inputH, 0f) * Time.deltaTime;
-				if (Mathf.Abs(vector2.x) < this.maxSpeed * this.speedMod || Mathf.Abs(vector2.x) < Mathf.Abs(this.finalMovementVector.x))
+				Vector3 accelerated = this.finalMovementVector + new Vector2(this.acceleration * this.inputH, 0f) * Time.deltaTime;
+				if (Mathf.Abs(accelerated.x) < this.maxSpeed * this.speedMod || Mathf.Abs(accelerated.x) < Mathf.Abs(this.finalMovementVector.x))
 				{
-					this.finalMovementVector = vector2;
+					this.finalMovementVector = accelerated;
 				}
 			}
 		}
@@ -772,24 +772,23 @@ public class Hero : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool critical = false;
 		if (UnityEngine.Random.Range(0f, 1f) <= this.critChance)
 		{
-			flag = true;
+			critical = true;
 		}
-		RaycastHit2D[] array = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * 1.5f + Vector2.up * -1f, base.transform.right * base.transform.localScale.x, 3f);
-		GameObject gameObject = null;
-		RaycastHit2D[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		RaycastHit2D[] hits = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * 1.5f + Vector2.up * -1f, base.transform.right * base.transform.localScale.x, 3f);
+		GameObject lastEnemy = null;
+		for (int i = 0; i < hits.Length; i++)
 		{
-			RaycastHit2D raycastHit2D = array2[i];
+			RaycastHit2D raycastHit2D = hits[i];
 			// Tracking the last hit object stops one enemy with several colliders in a row from
 			// being hit twice in a row.
-			if (raycastHit2D.transform.GetComponent<Enemy>() && raycastHit2D.transform.gameObject != gameObject)
+			if (raycastHit2D.transform.GetComponent<Enemy>() && raycastHit2D.transform.gameObject != lastEnemy)
 			{
-				gameObject = raycastHit2D.transform.gameObject;
+				lastEnemy = raycastHit2D.transform.gameObject;
 				BattleSystem.instance.AddRage(1);
-				if (flag)
+				if (critical)
 				{
 					UnityEngine.Object.Instantiate(this.critEffect, raycastHit2D.point, Quaternion.LookRotation(base.transform.right * base.transform.localScale.x));
 					// The int overload of Random.Range excludes its maximum, so Range(1, 2) is
@@ -820,58 +819,57 @@ public class Hero : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool critical = false;
 		if (UnityEngine.Random.Range(0f, 1f) <= this.critChance)
 		{
-			flag = true;
+			critical = true;
 		}
 		// The ray starts 3.5 units behind and 2 below the hero and runs radius + 3.5 forward, so
 		// the hit covers both sides of the hero.
-		RaycastHit2D[] array = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * -3.5f + Vector2.up * -2f, Vector3.right * base.transform.localScale.x, this.skateTrickRadius + 3.5f);
-		GameObject gameObject = null;
-		RaycastHit2D[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		RaycastHit2D[] hits = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * -3.5f + Vector2.up * -2f, Vector3.right * base.transform.localScale.x, this.skateTrickRadius + 3.5f);
+		GameObject lastEnemy = null;
+		for (int i = 0; i < hits.Length; i++)
 		{
-			RaycastHit2D raycastHit2D = array2[i];
+			RaycastHit2D raycastHit2D = hits[i];
 			// For enemies, distance is measured level with the hero's height, so only horizontal
 			// offset reduces damage.
-			float num = Vector2.Distance(raycastHit2D.point, base.transform.position);
+			float distance = Vector2.Distance(raycastHit2D.point, base.transform.position);
 			if (raycastHit2D.transform.GetComponent<Enemy>())
 			{
 				Vector3 position = raycastHit2D.transform.position;
 				position.y = base.transform.position.y;
-				num = Vector2.Distance(position, base.transform.position);
+				distance = Vector2.Distance(position, base.transform.position);
 			}
 			// The float Range result is truncated to a whole number. For example, 7.9 becomes 7.
-			float num2 = (int)UnityEngine.Random.Range(this.strenght.x, this.strenght.y);
+			float baseDamage = (int)UnityEngine.Random.Range(this.strenght.x, this.strenght.y);
 			// Damage falls off linearly with distance. For example, radius 5 and distance 2 give a
 			// factor of 0.6, so strength 10 deals 6, or 12 on a crit. Beyond the radius the factor
 			// is negative and is clamped to 0 below.
-			float num3 = 1f - num / this.skateTrickRadius;
-			float num4 = num2 * num3;
-			if (flag)
+			float falloff = 1f - distance / this.skateTrickRadius;
+			float damage = baseDamage * falloff;
+			if (critical)
 			{
-				num4 *= 2f;
+				damage *= 2f;
 			}
-			if (num4 < 0f)
+			if (damage < 0f)
 			{
-				num4 = 0f;
+				damage = 0f;
 			}
-			if (raycastHit2D.transform.GetComponent<Enemy>() && raycastHit2D.transform.gameObject != gameObject)
+			if (raycastHit2D.transform.GetComponent<Enemy>() && raycastHit2D.transform.gameObject != lastEnemy)
 			{
-				gameObject = raycastHit2D.transform.gameObject;
+				lastEnemy = raycastHit2D.transform.gameObject;
 				BattleSystem.instance.AddRage(1);
-				if (flag)
+				if (critical)
 				{
 					UnityEngine.Object.Instantiate(this.critEffect, raycastHit2D.point, Quaternion.LookRotation(base.transform.right * base.transform.localScale.x));
-					raycastHit2D.transform.GetComponent<Enemy>().AttackedCritical((int)num4);
+					raycastHit2D.transform.GetComponent<Enemy>().AttackedCritical((int)damage);
 				}
 				else
 				{
-					raycastHit2D.transform.GetComponent<Enemy>().Attacked((int)num4, true);
+					raycastHit2D.transform.GetComponent<Enemy>().Attacked((int)damage, true);
 				}
 			}
-			raycastHit2D.transform.SendMessage("TakeDamageWorld", (int)num4, SendMessageOptions.DontRequireReceiver);
+			raycastHit2D.transform.SendMessage("TakeDamageWorld", (int)damage, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	public void Hit1()
@@ -893,40 +891,39 @@ public class Hero : MonoBehaviour
 		if (HeroStats.instance.abillities[1].level > 0 && HeroStats.instance.UseEnergy(this.hitEnergy))
 		{
 			UnityEngine.Debug.Log("Attack");
-			RaycastHit2D[] array = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * 1.5f + Vector2.up * -1f, base.transform.right * base.transform.localScale.x, 6f);
-			GameObject gameObject = null;
-			RaycastHit2D[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			RaycastHit2D[] hits = Physics2D.RaycastAll((Vector2)base.transform.position + Vector2.right * base.transform.localScale.x * 1.5f + Vector2.up * -1f, base.transform.right * base.transform.localScale.x, 6f);
+			GameObject lastEnemy = null;
+			for (int i = 0; i < hits.Length; i++)
 			{
-				RaycastHit2D raycastHit2D = array2[i];
+				RaycastHit2D raycastHit2D = hits[i];
 				UnityEngine.Debug.Log("Hit   -   " + raycastHit2D.transform.name);
-				Enemy component = raycastHit2D.transform.GetComponent<Enemy>();
-				if (component && raycastHit2D.transform.gameObject != gameObject)
+				Enemy enemy = raycastHit2D.transform.GetComponent<Enemy>();
+				if (enemy && raycastHit2D.transform.gameObject != lastEnemy)
 				{
-					gameObject = raycastHit2D.transform.gameObject;
+					lastEnemy = raycastHit2D.transform.gameObject;
 					BattleSystem.instance.AddRage(1);
-					component.Attacked((int)UnityEngine.Random.Range(this.fireKickLevels[HeroStats.instance.abillities[1].level].x, this.fireKickLevels[HeroStats.instance.abillities[1].level].y), true);
-					component.Stun(1f);
+					enemy.Attacked((int)UnityEngine.Random.Range(this.fireKickLevels[HeroStats.instance.abillities[1].level].x, this.fireKickLevels[HeroStats.instance.abillities[1].level].y), true);
+					enemy.Stun(1f);
 					if (this.FrozenDeBuff)
 					{
-						GameObject gameObject2 = UnityEngine.Object.Instantiate(this.FrozenDeBuff, raycastHit2D.transform.position, Quaternion.identity) as GameObject;
-						gameObject2.transform.parent = raycastHit2D.transform;
+						GameObject frozen = UnityEngine.Object.Instantiate(this.FrozenDeBuff, raycastHit2D.transform.position, Quaternion.identity) as GameObject;
+						frozen.transform.parent = raycastHit2D.transform;
 					}
 					// Struck enemies are knocked forward by 1400 and up by 700 as impulses.
-					component.transform.rigidbody2D.AddForce(base.transform.right * base.transform.localScale.x * 1400f, ForceMode2D.Impulse);
-					component.transform.rigidbody2D.AddForce(Vector2.up * 700f, ForceMode2D.Impulse);
+					enemy.transform.rigidbody2D.AddForce(base.transform.right * base.transform.localScale.x * 1400f, ForceMode2D.Impulse);
+					enemy.transform.rigidbody2D.AddForce(Vector2.up * 700f, ForceMode2D.Impulse);
 				}
 				raycastHit2D.transform.SendMessage("TakeDamageWorld", (int)UnityEngine.Random.Range(this.fireKickLevels[HeroStats.instance.abillities[1].level].x, this.fireKickLevels[HeroStats.instance.abillities[1].level].y), SendMessageOptions.DontRequireReceiver);
 			}
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(this.hitEffect, base.transform.position - Vector3.up * 1.5f + Vector3.right * base.transform.localScale.x, base.transform.rotation) as GameObject;
+			GameObject kickEffect = UnityEngine.Object.Instantiate(this.hitEffect, base.transform.position - Vector3.up * 1.5f + Vector3.right * base.transform.localScale.x, base.transform.rotation) as GameObject;
 			// The effect turns ±90 degrees about the y axis to point the way the hero faces.
 			if (base.transform.localScale.x > 0f)
 			{
-				gameObject3.transform.Rotate(Vector3.up * 90f);
+				kickEffect.transform.Rotate(Vector3.up * 90f);
 			}
 			else
 			{
-				gameObject3.transform.Rotate(Vector3.up * -90f);
+				kickEffect.transform.Rotate(Vector3.up * -90f);
 			}
 			this.currentAttackType = 0;
 			this.animBehaviour = false;
@@ -948,11 +945,10 @@ public class Hero : MonoBehaviour
 		this.animBehaviour = true;
 		this.blockMovement = true;
 		// Every plate within 5 units is primed before the jump.
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, 5f);
-		Collider2D[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Collider2D[] nearby = Physics2D.OverlapCircleAll(base.transform.position, 5f);
+		for (int i = 0; i < nearby.Length; i++)
 		{
-			Collider2D collider2D = array2[i];
+			Collider2D collider2D = nearby[i];
 			if (collider2D.GetComponent<Plate>())
 			{
 				collider2D.GetComponent<Plate>().ReadyToBreak();
@@ -1052,33 +1048,32 @@ public class Hero : MonoBehaviour
 	}
 	private void CheckClosestEnemy()
 	{
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, 30f);
-		List<Enemy> list = new List<Enemy>();
-		Collider2D[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Collider2D[] nearby = Physics2D.OverlapCircleAll(base.transform.position, 30f);
+		List<Enemy> enemies = new List<Enemy>();
+		for (int i = 0; i < nearby.Length; i++)
 		{
-			Collider2D collider2D = array2[i];
+			Collider2D collider2D = nearby[i];
 			if (collider2D.GetComponent<Enemy>())
 			{
-				list.Add(collider2D.GetComponent<Enemy>());
+				enemies.Add(collider2D.GetComponent<Enemy>());
 			}
 		}
-		float num = float.PositiveInfinity;
-		Enemy enemy = null;
+		float closestDistance = float.PositiveInfinity;
+		Enemy closest = null;
 		Enemy enemy2 = null;
-		foreach (Enemy current in list)
+		foreach (Enemy current in enemies)
 		{
-			if (Vector3.Distance(current.transform.position, base.transform.position) < num)
+			if (Vector3.Distance(current.transform.position, base.transform.position) < closestDistance)
 			{
-				num = Vector3.Distance(current.transform.position, base.transform.position);
-				enemy = current;
+				closestDistance = Vector3.Distance(current.transform.position, base.transform.position);
+				closest = current;
 			}
 		}
-		foreach (Enemy current2 in list)
+		foreach (Enemy current2 in enemies)
 		{
 			// Only the nearest enemy within 30 units is flagged. All others are cleared every
 			// frame.
-			if (current2 != enemy && current2 != enemy2)
+			if (current2 != closest && current2 != enemy2)
 			{
 				current2.closestEnemy = false;
 			}
@@ -1095,9 +1090,9 @@ public class Hero : MonoBehaviour
 			return;
 		}
 		// inertion is replaced only by a stronger slope push, never by a weaker one.
-		Vector2 vector = this.inertion;
+		Vector2 oldInertion = this.inertion;
 		this.slopeVector = this.slopeDir * slope * this.slopeSpeed;
-		if (this.slopeVector.magnitude > vector.magnitude)
+		if (this.slopeVector.magnitude > oldInertion.magnitude)
 		{
 			this.inertion = this.slopeVector;
 		}
@@ -1122,18 +1117,18 @@ public class Hero : MonoBehaviour
 		}
 		this.hit1 = Physics2D.Raycast(this.position + (Vector2)base.transform.right * this.charLenght, -base.transform.up, 6f * base.transform.localScale.y, this.groundedMask);
 		this.hit2 = Physics2D.Raycast(this.position - (Vector2)base.transform.right * this.charLenght, -base.transform.up, 6f * base.transform.localScale.y, this.groundedMask);
-		float num = 0f;
+		float slope = 0f;
 		// slopeDir is set before the hits are validated. If either ray missed or hit a trigger, it
 		// falls back to Vector2.right and the slope is 0.
 		this.slopeDir = this.hit1.point - this.hit2.point;
 		UnityEngine.Debug.DrawLine(new Vector3(this.hit2.point.x, this.hit2.point.y, 0f), new Vector3(this.hit1.point.x, this.hit1.point.y, 0f));
 		if (this.hit1 && this.hit2 && !this.hit1.collider.isTrigger && !this.hit2.collider.isTrigger)
 		{
-			num = this.hit1.point.y - this.hit2.point.y;
+			slope = this.hit1.point.y - this.hit2.point.y;
 			return this.hit1.point.y - this.hit2.point.y;
 		}
 		this.slopeDir = Vector2.right;
-		return num;
+		return slope;
 	}
 	public void StopTransition()
 	{
@@ -1205,7 +1200,7 @@ public class Hero : MonoBehaviour
 			}
 			this.jumped = true;
 			this.grounded = false;
-			Vector3 vector = base.rigidbody2D.velocity;
+			Vector3 velocity = base.rigidbody2D.velocity;
 			if (this.onSkate)
 			{
 				this.anim.SetInteger("state", 3);
@@ -1224,13 +1219,13 @@ public class Hero : MonoBehaviour
 			{
 				if (this.onSkate)
 				{
-					vector.y = this.jumpforce;
+					velocity.y = this.jumpforce;
 				}
 				else
 				{
-					vector.y = this.jumpForceLegs;
+					velocity.y = this.jumpForceLegs;
 				}
-				base.rigidbody2D.velocity = vector;
+				base.rigidbody2D.velocity = velocity;
 			}
 		}
 		else
@@ -1243,11 +1238,10 @@ public class Hero : MonoBehaviour
 			{
 				// The wall probe runs 2 * |scale.x| in the facing direction. lastWallJumpGO blocks
 				// a second jump off the same object until Landed clears it.
-				RaycastHit2D[] array = Physics2D.RaycastAll(this.position, Vector2.right * base.transform.localScale.x, 2f * Mathf.Abs(base.transform.localScale.x), this.groundedMask);
-				RaycastHit2D[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				RaycastHit2D[] hits = Physics2D.RaycastAll(this.position, Vector2.right * base.transform.localScale.x, 2f * Mathf.Abs(base.transform.localScale.x), this.groundedMask);
+				for (int i = 0; i < hits.Length; i++)
 				{
-					RaycastHit2D raycastHit2D = array2[i];
+					RaycastHit2D raycastHit2D = hits[i];
 					if (raycastHit2D.collider != null && raycastHit2D.collider != null && !raycastHit2D.collider.GetComponent<Rails>() && !raycastHit2D.collider.isTrigger && this.lastWallJumpGO != raycastHit2D.transform.gameObject)
 					{
 						if (this.verticalJumpEffect)
@@ -1277,8 +1271,8 @@ public class Hero : MonoBehaviour
 			BattleSystem.instance.AddRage(1);
 			// The int Range gives 0 or 1, which picks one of the two double-jump animations
 			// evenly.
-			int num = UnityEngine.Random.Range(0, 2);
-			if (num == 0)
+			int variant = UnityEngine.Random.Range(0, 2);
+			if (variant == 0)
 			{
 				this.anim.SetInteger("state", 12);
 			}
@@ -1510,18 +1504,18 @@ public class Hero : MonoBehaviour
 		if (this.block && enemy_source)
 		{
 			Vector3 position = enemy_source.transform.position;
-			bool flag = false;
+			bool facingSource = false;
 			// Reduced damage applies only when the hero faces the source while blocking. For
 			// example, count 5 with blockMod 0.5 removes 2 after truncation.
 			if ((position.x < base.transform.position.x && base.transform.localScale.x < 0f) || (position.x > base.transform.position.x && base.transform.localScale.x > 0f))
 			{
-				flag = true;
+				facingSource = true;
 			}
 			this.anim.SetInteger("state", 99);
-			if (flag)
+			if (facingSource)
 			{
-				float num = (float)count * this.blockMod;
-				this.health -= (int)num;
+				float reduced = (float)count * this.blockMod;
+				this.health -= (int)reduced;
 			}
 			else
 			{
@@ -1587,21 +1581,21 @@ public class Hero : MonoBehaviour
 	{
 		if (!this.blockMovement && this.grounded && id == 0)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.spTrickPrefab_df, base.transform.position, Quaternion.identity) as GameObject;
-			gameObject.transform.parent = base.transform;
-			gameObject.GetComponent<Special_Trick>().hero = this;
+			GameObject specialTrick = UnityEngine.Object.Instantiate(this.spTrickPrefab_df, base.transform.position, Quaternion.identity) as GameObject;
+			specialTrick.transform.parent = base.transform;
+			specialTrick.GetComponent<Special_Trick>().hero = this;
 		}
 		if (id == 1 && !this.blockMovement)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(this.spTrickPrefab_dk, base.transform.position, Quaternion.identity) as GameObject;
-			gameObject2.transform.parent = base.transform;
-			gameObject2.GetComponent<Special_Trick>().hero = this;
+			GameObject specialTrick = UnityEngine.Object.Instantiate(this.spTrickPrefab_dk, base.transform.position, Quaternion.identity) as GameObject;
+			specialTrick.transform.parent = base.transform;
+			specialTrick.GetComponent<Special_Trick>().hero = this;
 		}
 		if (id == 2 && !this.blockMovement)
 		{
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(this.spTrickPrefab_beam, base.transform.position, Quaternion.identity) as GameObject;
-			gameObject3.transform.parent = base.transform;
-			gameObject3.GetComponent<Special_Trick>().hero = this;
+			GameObject specialTrick = UnityEngine.Object.Instantiate(this.spTrickPrefab_beam, base.transform.position, Quaternion.identity) as GameObject;
+			specialTrick.transform.parent = base.transform;
+			specialTrick.GetComponent<Special_Trick>().hero = this;
 		}
 	}
 	public void EndWallJump()
@@ -1688,14 +1682,14 @@ public class Hero : MonoBehaviour
 	}
 	private void PlaySoundInstance(int id)
 	{
-		GameObject gameObject = new GameObject(this.sounds[id].name);
-		gameObject.AddComponent<AudioSource>();
-		if (gameObject.audio && this.sounds[id])
+		GameObject soundObject = new GameObject(this.sounds[id].name);
+		soundObject.AddComponent<AudioSource>();
+		if (soundObject.audio && this.sounds[id])
 		{
-			gameObject.audio.clip = this.sounds[id];
-			gameObject.audio.Play();
+			soundObject.audio.clip = this.sounds[id];
+			soundObject.audio.Play();
 			// The temporary sound object lives for exactly the clip length.
-			UnityEngine.Object.Destroy(gameObject, this.sounds[id].length);
+			UnityEngine.Object.Destroy(soundObject, this.sounds[id].length);
 		}
 	}
 	private void PlaySoundInstance(AudioClip clip)
@@ -1704,13 +1698,13 @@ public class Hero : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = new GameObject(clip.name);
-		gameObject.AddComponent<AudioSource>();
-		if (gameObject.audio && clip)
+		GameObject soundObject = new GameObject(clip.name);
+		soundObject.AddComponent<AudioSource>();
+		if (soundObject.audio && clip)
 		{
-			gameObject.audio.clip = clip;
-			gameObject.audio.Play();
-			UnityEngine.Object.Destroy(gameObject, clip.length);
+			soundObject.audio.clip = clip;
+			soundObject.audio.Play();
+			UnityEngine.Object.Destroy(soundObject, clip.length);
 		}
 	}
 	public void OnKillEnemy()
