@@ -30,17 +30,17 @@ public class BurningBuddha : Special_Trick
     void HitEnemies()
     {
         // No mask is passed, so every collider in range is checked.
-        Collider2D[] messed = Physics2D.OverlapCircleAll(transform.position, radius);
+        Collider2D[] nearby = Physics2D.OverlapCircleAll(transform.position, radius);
 
-        foreach (Collider2D messer in messed)
+        foreach (Collider2D other in nearby)
         {
 
-            if (messer.GetComponent<Enemy>())
+            if (other.GetComponent<Enemy>())
             {
-                // f records whether the enemy already burns, so debuffs never stack.
-                bool f = false;
+                // alreadyBurning records whether the enemy already burns, so debuffs never stack.
+                bool alreadyBurning = false;
 
-                Enemy enem = messer.GetComponent<Enemy>();
+                Enemy enem = other.GetComponent<Enemy>();
 
                 foreach (Buff buff in enem.buffs)
                 {
@@ -48,17 +48,17 @@ public class BurningBuddha : Special_Trick
                     if (!buff) continue;
                     else if (buff.GetComponent<Burning_Buddha_Debuff>())
                     {
-                        f = true;
+                        alreadyBurning = true;
                     }
                 }
 
-                if (f == false)
+                if (alreadyBurning == false)
                 {
                     // Parenting to the enemy matters because the debuff reads its target from its
                     // parent.
-                    GameObject deb = Instantiate(debuff.gameObject, messer.transform.position, Quaternion.identity) as GameObject;
-                    deb.transform.parent = messer.transform;
-                    messer.GetComponent<Enemy>().AddBuff(deb.GetComponent<Burning_Buddha_Debuff>());
+                    GameObject deb = Instantiate(debuff.gameObject, other.transform.position, Quaternion.identity) as GameObject;
+                    deb.transform.parent = other.transform;
+                    other.GetComponent<Enemy>().AddBuff(deb.GetComponent<Burning_Buddha_Debuff>());
                 }
             }
 

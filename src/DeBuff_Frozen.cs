@@ -11,11 +11,11 @@ public class DeBuff_Frozen : Buff
         timer = time;
         if (transform.parent.GetComponent<Enemy>())
         {
-            Enemy enem = transform.parent.GetComponent<Enemy>();
+            Enemy enemy = transform.parent.GetComponent<Enemy>();
 
-            enem.AddBuff(this);
+            enemy.AddBuff(this);
             // Velocity is zeroed once at start so the enemy does not slide while stunned.
-            enem.rigidbody2D.velocity = Vector2.zero;
+            enemy.rigidbody2D.velocity = Vector2.zero;
         }
 	}
 
@@ -28,17 +28,17 @@ public class DeBuff_Frozen : Buff
         }
         else if (transform.parent.GetComponent<Enemy>())
         { 
-            Enemy e = transform.parent.GetComponent<Enemy>();
+            Enemy enemy = transform.parent.GetComponent<Enemy>();
 
             timer -= Time.deltaTime;
             if(timer <= 0)
             {
-                e.RemoveBuff(this);
+                enemy.RemoveBuff(this);
                 // Expiry returns the enemy to Fighting whatever its state was before.
-                e.state = Enemy.State.Fighting;
-                if (e.GetComponent<Animator>())
+                enemy.state = Enemy.State.Fighting;
+                if (enemy.GetComponent<Animator>())
                 {
-                    e.GetComponent<Animator>().speed = 1;
+                    enemy.GetComponent<Animator>().speed = 1;
                 }
                 Destroy(gameObject);
                 return;
@@ -46,10 +46,10 @@ public class DeBuff_Frozen : Buff
             else
             { 
                 // Stun and zero animation speed are reapplied every frame while active.
-                e.state = Enemy.State.Stunned;
-                if (e.GetComponent<Animator>())
+                enemy.state = Enemy.State.Stunned;
+                if (enemy.GetComponent<Animator>())
                 {
-                    e.GetComponent<Animator>().speed = 0;
+                    enemy.GetComponent<Animator>().speed = 0;
                 }
             }
 
