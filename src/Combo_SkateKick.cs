@@ -64,10 +64,10 @@ public class Combo_SkateKick : ComboObj {
 		if(hit.collider && hit2.collider)
 		{
 			// Aligns the skate with the line between two ground points a unit either side.
-			Vector3 n = hit.point - hit2.point;
-			n = n.normalized;
-			Debug.Log(n);
-			skate.transform.right = n;
+			Vector3 slope = hit.point - hit2.point;
+			slope = slope.normalized;
+			Debug.Log(slope);
+			skate.transform.right = slope;
 			if(skate.transform.up.y < 0)
 			{
 				// Flips the sprite when aligning it to the slope turned it upside down (the kick

@@ -143,8 +143,8 @@ public class Hero_Platform_5_1 : MonoBehaviour
 
 		if(projectile)
 		{
-			GameObject p = Instantiate(projectile, transform.position + fireOffset, Quaternion.LookRotation(Vector3.right)) as GameObject;
-			p.GetComponent<Projectile_EnergyBall>().owner = gameObject;
+			GameObject ball = Instantiate(projectile, transform.position + fireOffset, Quaternion.LookRotation(Vector3.right)) as GameObject;
+			ball.GetComponent<Projectile_EnergyBall>().owner = gameObject;
 		}
 	}
 

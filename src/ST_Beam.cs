@@ -11,7 +11,7 @@ public class ST_Beam : Special_Trick
     public float damage;
     public int state;
 	private LineRenderer render;
-	private BoxCollider2D col;
+	private BoxCollider2D beamCollider;
 	
 	private bool damageDone = false;
     private Vector3 startPos;
@@ -22,7 +22,7 @@ public class ST_Beam : Special_Trick
 		// of state 0.
 		Invoke ("NextState", 1f);
 		render = GetComponent<LineRenderer> ();
-		col = GetComponent <BoxCollider2D>();
+		beamCollider = GetComponent <BoxCollider2D>();
 		render.enabled = false;
         
         startPos = transform.position;
@@ -52,8 +52,8 @@ public class ST_Beam : Special_Trick
 			// beam's end, e.g. length 8 gives a center of 4.
 			Vector2 newOffset = new Vector2(lenght / 2f,0);
 			
-			col.size = newSize;
-			col.center = newOffset;
+			beamCollider.size = newSize;
+			beamCollider.center = newOffset;
 			
 			// This runs every frame while state is 1, but only one NextState call is queued at a
 			// time.

@@ -91,19 +91,19 @@ public class ST_Fire_Demon : Special_Trick
         for (int i = 0; i < fireBallCount; i++)
         {
             GameObject newBall = Instantiate(fireBallPrefab, transform.position, transform.rotation) as GameObject;
-			FireBall comp = newBall.GetComponent<FireBall>();
+			FireBall fireBall = newBall.GetComponent<FireBall>();
 			
-			comp.orbitValue = step * i;
-			comp.distance = 3f;
-			comp.speed = 3f;
-			comp.origin = transform.position;
+			fireBall.orbitValue = step * i;
+			fireBall.distance = 3f;
+			fireBall.speed = 3f;
+			fireBall.origin = transform.position;
 			// Orbit is called before dir is read, so dir is the offset from the centre to the
 			// ball's orbit position.
-			comp.Orbit();
+			fireBall.Orbit();
 			
-			comp.dir = newBall.transform.position - transform.position;
+			fireBall.dir = newBall.transform.position - transform.position;
 			
-			comp.hero = this.hero;
+			fireBall.hero = this.hero;
 			
 			fireBallList.Add(newBall);
 			
