@@ -9,17 +9,17 @@ public class GUI_Immitator : MonoBehaviour
 
     public GUIManager manager;
 
-    Vector3 stSize1, stSize2;
-    float t = 1;
-    float t2 = 1;
+    Vector3 trickSize, stanceSize;
+    float trickFade = 1;
+    float stanceFade = 1;
 
-    float scale = 1;
-    float scale2 = 1;
+    float trickScale = 1;
+    float stanceScale = 1;
 
     void Start()
     {
-        stSize1 = manager.trickImage.rectTransform.localScale;
-        stSize2 = manager.changeStanceImage.rectTransform.localScale;
+        trickSize = manager.trickImage.rectTransform.localScale;
+        stanceSize = manager.changeStanceImage.rectTransform.localScale;
     }
 
     void Update()
@@ -27,27 +27,27 @@ public class GUI_Immitator : MonoBehaviour
         // Set every frame so the hero keeps reading the keyboard while this component is active.
         Hero.instance.useKeys = true;
 
-        // When t is 0 the scale is 1.3; at t 0.3 or more it is back to 1. The fade uses last
-        // frame's t.
-        scale = Mathf.MoveTowards(1.3f, 1, t);
-        scale2 = Mathf.MoveTowards(1.3f, 1, t2);
+        // When trickFade is 0 the scale is 1.3; at trickFade 0.3 or more it is back to 1. The fade
+        // uses last frame's trickFade.
+        trickScale = Mathf.MoveTowards(1.3f, 1, trickFade);
+        stanceScale = Mathf.MoveTowards(1.3f, 1, stanceFade);
 
-        Color col = new Color(1, 0.75f, 0.2f, 1);
+        Color highlight = new Color(1, 0.75f, 0.2f, 1);
 
-        // The trick highlight fades in about a third of a second; the stance highlight on t2 takes
-        // a full second.
-        t = Mathf.MoveTowards(t, 1, Time.deltaTime * 3);
-        manager.trickImage.color = Color.Lerp(col, Color.white, t);
-        manager.trickImage.rectTransform.localScale = stSize1 * scale;
-        manager.changeStanceImage.rectTransform.localScale = stSize2 * scale2;
+        // The trick highlight fades in about a third of a second; the stance highlight on
+        // stanceFade takes a full second.
+        trickFade = Mathf.MoveTowards(trickFade, 1, Time.deltaTime * 3);
+        manager.trickImage.color = Color.Lerp(highlight, Color.white, trickFade);
+        manager.trickImage.rectTransform.localScale = trickSize * trickScale;
+        manager.changeStanceImage.rectTransform.localScale = stanceSize * stanceScale;
 
-        if (Input.GetKeyDown(KeyCode.E)) t = 0;
+        if (Input.GetKeyDown(KeyCode.E)) trickFade = 0;
 
 
-        t2 = Mathf.MoveTowards(t2, 1, Time.deltaTime);
-        manager.changeStanceImage.color = Color.Lerp(col, Color.white, t2);
+        stanceFade = Mathf.MoveTowards(stanceFade, 1, Time.deltaTime);
+        manager.changeStanceImage.color = Color.Lerp(highlight, Color.white, stanceFade);
 
-        if (Input.GetKeyDown(KeyCode.Q)) t2 = 0;
+        if (Input.GetKeyDown(KeyCode.Q)) stanceFade = 0;
 
         float h = Hero.instance.inputH;
 

@@ -17,16 +17,16 @@ public class PlayerTarget : MonoBehaviour {
 	void Start () {
 		startRot = transform.rotation;
 	}
-	private Quaternion q;
+	private Quaternion targetRot;
 
 	// Update is called once per frame
 	void Update () {
-		Vector2 hero;
+		Vector2 targetPos;
 		if (target)
-			hero = target.transform.position;
+			targetPos = target.transform.position;
 		else
-			hero = Hero.instance.transform.position;
-		Vector2 dif = hero - (Vector2)transform.position;
+			targetPos = Hero.instance.transform.position;
+		Vector2 dif = targetPos - (Vector2)transform.position;
 
 		waitTimer -= Time.deltaTime;
 		float rotZ = Mathf.Atan2(dif.y, dif.x) * Mathf.Rad2Deg;
@@ -37,10 +37,10 @@ public class PlayerTarget : MonoBehaviour {
 		}
 		if (waitTimer <= 0) {
 			// Subtracting 90 makes transform.up point along dif instead of transform.right.
-			q = Quaternion.AngleAxis(rotZ - 90, Vector3.forward);
+			targetRot = Quaternion.AngleAxis(rotZ - 90, Vector3.forward);
 			// Rotations beyond the limit are skipped rather than clamped.
-			if (Quaternion.Angle(q, startRot) < limit) {
-				transform.rotation = Quaternion.Lerp(transform.rotation, q, Time.deltaTime * speed);
+			if (Quaternion.Angle(targetRot, startRot) < limit) {
+				transform.rotation = Quaternion.Lerp(transform.rotation, targetRot, Time.deltaTime * speed);
 			}
 		}
 	}
