@@ -188,8 +188,8 @@ public class HeroStats : MonoBehaviour {
     {
         soundkoolCatCurrent++;
         if (soundkoolCatCurrent >= soundkoolCat) SayKoolCat();
-        float _hpInt = Hero.instance.maxHealth * (hp/100f);
-        Hero.instance.health += (int) _hpInt;
+        float _heal = Hero.instance.maxHealth * (hp/100f);
+        Hero.instance.health += (int) _heal;
         Hero.instance.health = Mathf.Min(Hero.instance.health, Hero.instance.maxHealth);
     }
 

@@ -25,9 +25,6 @@ public class JumpTest : MonoBehaviour
 		Debug.Log("ResetPos!");
 		
 		Vector3 tmp = transform.position;
-		bool dir = false;
-		
-		dir = true;
 		
 		// Face the hero. Both animations restart from time 0.
 		if (Hero.instance.transform.position.x < transform.position.x)

@@ -18,7 +18,7 @@ public class UpMonet : MonoBehaviour
 
     private void PickUp()
     {
-        if ((bool)pickUpEffect)
+        if (pickUpEffect)
         {
             Object.Instantiate(pickUpEffect, transform.position, Quaternion.identity);
         }
@@ -35,7 +35,7 @@ public class UpMonet : MonoBehaviour
         {
             // While a DropAnim is still active the coin cannot be collected. Only a fresh trigger
             // entry after that can pick it up.
-            if ((bool)GetComponent<DropAnim>() && GetComponent<DropAnim>().IsActive())
+            if (GetComponent<DropAnim>() && GetComponent<DropAnim>().IsActive())
             {
                 return;
             }

@@ -225,8 +225,7 @@ public class Zubastik_pet : MonoBehaviour
 
 	Collider2D CheckForEatings()
 	{
-		Collider2D hit = Physics2D.OverlapCircle(transform.position, eating.range, eating.mask);
-		return hit;
+		return Physics2D.OverlapCircle(transform.position, eating.range, eating.mask);
 	}
 
 	/// <summary>
@@ -237,10 +236,10 @@ public class Zubastik_pet : MonoBehaviour
 	{
 		canMove = false;
 		Vector3 finalScale = currentScale * scaleMult;
-		Vector3 anim = currentScale * scaleAnim;
+		Vector3 swellScale = currentScale * scaleAnim;
 		Debug.Log("Anim");
-		while(currentScale != anim){
-			currentScale = Vector3.MoveTowards(currentScale, anim ,Time.deltaTime * scaleSpeed);
+		while(currentScale != swellScale){
+			currentScale = Vector3.MoveTowards(currentScale, swellScale ,Time.deltaTime * scaleSpeed);
 			Face(direction);
 			yield return new WaitForEndOfFrame();
 		}
@@ -298,9 +297,9 @@ public class Zubastik_pet : MonoBehaviour
 			if(moveToHero) MoveTo(Hero.instance.transform.position,5);
 				else MoveTo(idle.currentPos,2);
 			
-			Collider2D eating = CheckForEatings();
+			Collider2D food = CheckForEatings();
 			// Locks onto the first eatable in range and chases it until it is eaten.
-			if(eating) toEat = eating.GetComponent<Zubastik_pet_eatable>(); 
+			if(food) toEat = food.GetComponent<Zubastik_pet_eatable>(); 
 		} else {
 
 			if(state != States.eat)
