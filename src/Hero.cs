@@ -1061,25 +1061,25 @@ public class Hero : MonoBehaviour
 		float closestDistance = float.PositiveInfinity;
 		Enemy closest = null;
 		Enemy enemy2 = null;
-		foreach (Enemy current in enemies)
+		foreach (Enemy enemy in enemies)
 		{
-			if (Vector3.Distance(current.transform.position, base.transform.position) < closestDistance)
+			if (Vector3.Distance(enemy.transform.position, base.transform.position) < closestDistance)
 			{
-				closestDistance = Vector3.Distance(current.transform.position, base.transform.position);
-				closest = current;
+				closestDistance = Vector3.Distance(enemy.transform.position, base.transform.position);
+				closest = enemy;
 			}
 		}
-		foreach (Enemy current2 in enemies)
+		foreach (Enemy enemy in enemies)
 		{
 			// Only the nearest enemy within 30 units is flagged. All others are cleared every
 			// frame.
-			if (current2 != closest && current2 != enemy2)
+			if (enemy != closest && enemy != enemy2)
 			{
-				current2.closestEnemy = false;
+				enemy.closestEnemy = false;
 			}
 			else
 			{
-				current2.closestEnemy = true;
+				enemy.closestEnemy = true;
 			}
 		}
 	}
