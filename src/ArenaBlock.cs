@@ -12,13 +12,13 @@ public class ArenaBlock : MonoBehaviour {
     /// Counts entries still present; destroyed enemies compare equal to null.
     /// </summary>
     public int CheckEnemies() {
-        int i = 0;
-        for (int c = 0; c < enemies.Length; c++) {
-            if (enemies[c] != null) {
-                i++;
+        int count = 0;
+        for (int i = 0; i < enemies.Length; i++) {
+            if (enemies[i] != null) {
+                count++;
             }
         }
-        return i;
+        return count;
     }
 	void Update () {
         if (CheckEnemies() == 0) {

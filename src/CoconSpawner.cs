@@ -36,7 +36,7 @@ public class CoconSpawner : MonoBehaviour {
 		canSpawn = false;
 		go = Instantiate(coconPrefab,point.position,point.rotation) as GameObject;
 		// Cocoons grow to 0.7 scale regardless of the prefab's own scale.
-		Vector3 startScale = Vector3.one * 0.7f;
+		Vector3 fullScale = Vector3.one * 0.7f;
 		go.transform.localScale = Vector3.zero;
 		// Cocoon logic and physics stay off while it grows out of the point.
 		go.GetComponent<Cocon>().enabled = false;
@@ -46,10 +46,10 @@ public class CoconSpawner : MonoBehaviour {
 		go.transform.position -= point.up * 3;
 		Debug.Log("End");
 		// Stops if the cocoon is destroyed mid-growth.
-		while(go && go.transform.localScale != startScale)
+		while(go && go.transform.localScale != fullScale)
 		{
 			Debug.Log("Grow");
-			go.transform.localScale = Vector3.MoveTowards(go.transform.localScale,startScale,Time.deltaTime * growSpeed);
+			go.transform.localScale = Vector3.MoveTowards(go.transform.localScale,fullScale,Time.deltaTime * growSpeed);
 			go.transform.Translate(point.up * Time.deltaTime * growSpeed * 3,Space.World);
 			yield return new WaitForEndOfFrame();
 		}

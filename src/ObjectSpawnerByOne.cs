@@ -50,13 +50,13 @@ public class ObjectSpawnerByOne : MonoBehaviour {
 	/// Drops destroyed entries, so the array length counts the objects of the wave still alive.
 	/// </summary>
 	void Check() {
-		List<GameObject> toRemove = new List<GameObject>();
+		List<GameObject> alive = new List<GameObject>();
 		for (int i=0; i<currentGOs.Length; i++) {
 			if (currentGOs [i] != null) {
-				toRemove.Add(currentGOs[i]);
+				alive.Add(currentGOs[i]);
 			}
 		}
-		currentGOs = toRemove.ToArray();
+		currentGOs = alive.ToArray();
 	}
 	
 
