@@ -49,17 +49,17 @@ public class Cocon : MonoBehaviour {
 		t += Time.deltaTime * rotateSpeed;
 		
 		t2 += Time.deltaTime * shakeSpeed;
-		float curr = Mathf.PingPong(t,rotatePower * 2);
-		float curr2 = Mathf.PingPong(t2,shakePower * 2);
+		float offsetRot = Mathf.PingPong(t,rotatePower * 2);
+		float offsetShake = Mathf.PingPong(t2,shakePower * 2);
 		// Factor is 1 - timer/timeToExplode, so the wobble grows from 0 to full as the timer runs
 		// out.
-		curr = (curr - rotatePower) * (timeToExplode / timeToExplode - timer / timeToExplode);
-		curr2 = (curr2 - shakePower) * (timeToExplode / timeToExplode - timer / timeToExplode);
-		Vector3 n = Vector3.forward * curr;
+		offsetRot = (offsetRot - rotatePower) * (timeToExplode / timeToExplode - timer / timeToExplode);
+		offsetShake = (offsetShake - shakePower) * (timeToExplode / timeToExplode - timer / timeToExplode);
+		Vector3 rot = Vector3.forward * offsetRot;
 		// Scale changes uniformly on all axes by the same amount.
-		Vector3 n2 = Vector3.one * curr2;
-		transform.eulerAngles = startRot + n;// eulerAngles
-		transform.localScale = startScale + n2;
+		Vector3 scale = Vector3.one * offsetShake;
+		transform.eulerAngles = startRot + rot;// eulerAngles
+		transform.localScale = startScale + scale;
 	}
 
 	void Explode()
