@@ -17,19 +17,19 @@ public class B_MoveRandom: MonoBehaviour
 	
 	public bool flying; // Летать
 
-	float s; // Вспомогательная для скорости 
+	float randomSpeed; // Вспомогательная для скорости 
 
 	// Использовать для инициализации
 	void Start () 
 	{
 		// Speed is chosen once between speed.x and speed.y.
-		s = Random.Range(speed.x, speed.y);// Назначается случайным старт
+		randomSpeed = Random.Range(speed.x, speed.y);// Назначается случайным старт
 	}
 
 	void Update () 
 	{
 		if(flying) // Летает потом
-		transform.Translate(dir * s * Time.deltaTime);
+		transform.Translate(dir * randomSpeed * Time.deltaTime);
 	}
 	
 	// Отправить сообщение

@@ -13,7 +13,7 @@ public class RotatingPlatform : MonoBehaviour {
 	private Vector3 startAngles;
 	public RotateParams rotateParams;
 	public float rot;
-	float an;
+	float smoothRot;
 
 	private float angle;
 
@@ -27,18 +27,18 @@ public class RotatingPlatform : MonoBehaviour {
 		Vector3 angles = startAngles;
 		angles.z = angle;
 
-		// an eases toward rot, so the tilt follows the hero smoothly.
-		an = Mathf.Lerp (an, rot, Time.deltaTime * rotateParams.speed);
-		angle = startAngles.z + an;
+		// smoothRot eases toward rot, so the tilt follows the hero smoothly.
+		smoothRot = Mathf.Lerp (smoothRot, rot, Time.deltaTime * rotateParams.speed);
+		angle = startAngles.z + smoothRot;
 		
 		transform.eulerAngles = angles;
 	}
 
 	void Rotate() {
 		// Hero 3 units to the right gives rot -3, up to the limit.
-		float xx = transform.position.x - Hero.instance.transform.position.x;
-		xx = Mathf.Clamp(xx, -rotateParams.limit, rotateParams.limit);
-		rot = xx;
+		float offset = transform.position.x - Hero.instance.transform.position.x;
+		offset = Mathf.Clamp(offset, -rotateParams.limit, rotateParams.limit);
+		rot = offset;
 	}
 
 	void OnCollisionStay2D(Collision2D col) {

@@ -5,7 +5,7 @@ public class SmoothRotating : MonoBehaviour {
 	public float speed;
 	public float power;
 	private float t;
-	private float l;
+	private float smoothAngle;
 	
 	private Vector3 startAngles;
 	public bool smooth;
@@ -22,8 +22,8 @@ public class SmoothRotating : MonoBehaviour {
 		v -= power;
 		Vector3 ang;
 		if (smooth) {
-			l = Mathf.Lerp(l, v, Time.deltaTime);
-			ang = Vector3.forward * l;
+			smoothAngle = Mathf.Lerp(smoothAngle, v, Time.deltaTime);
+			ang = Vector3.forward * smoothAngle;
 		}
 		else 
 			ang = Vector3.forward * v;

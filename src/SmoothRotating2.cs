@@ -5,7 +5,7 @@ public class SmoothRotating2 : MonoBehaviour {
 	public float speed;
 	public float power;
 	private float t;
-	private float l;
+	private float smoothAngle;
 	
 	private Vector3 startAngles;
 	public bool smooth;
@@ -24,8 +24,8 @@ public class SmoothRotating2 : MonoBehaviour {
 		Vector3 ang;
 		if (smooth) {
 			// Smooth mode eases toward v at rate deltaTime, which shrinks the swing.
-			l = Mathf.Lerp(l, v, Time.deltaTime);
-			ang = Vector3.forward * l;
+			smoothAngle = Mathf.Lerp(smoothAngle, v, Time.deltaTime);
+			ang = Vector3.forward * smoothAngle;
 		}
 		else 
 			ang = Vector3.forward * v;
