@@ -30,11 +30,11 @@ public class Acid_1_5 : MonoBehaviour
 		if(t >= time)
 		Destroy(gameObject);
 
-		Color c = Color.white;
-		c.a = (time - t)/time;
+		Color color = Color.white;
+		color.a = (time - t)/time;
 
 		if(GetComponent<SpriteRenderer>())
-		GetComponent<SpriteRenderer>().color  = c;
+		GetComponent<SpriteRenderer>().color  = color;
 
 		damageTimer -= Time.deltaTime;
 		if(playerIn && damageTimer <= 0)

@@ -28,12 +28,12 @@ public class DropsSpawner : MonoBehaviour {
 		{
 			GameObject inst = Instantiate(prefab, transform.position + spawnOffset, transform.rotation) as GameObject;
 
-			float a;
+			float tilt;
 			// Each drop is tilted by a random angle in [-angle, angle] degrees and pushed along
 			// its new up. For example, angle 30 gives a 60 degree spread.
-			a = Random.Range(-angle, angle);
+			tilt = Random.Range(-angle, angle);
 
-			inst.transform.Rotate(Vector3.forward * a);
+			inst.transform.Rotate(Vector3.forward * tilt);
 			if(inst.rigidbody2D)
 			{
 				inst.rigidbody2D.AddForce(inst.transform.up * initForce, ForceMode2D.Impulse);

@@ -83,12 +83,12 @@ public class Flamable_Object : MonoBehaviour {
 				}
 				
 				Collider2D[] cols = Physics2D.OverlapCircleAll( transform.position, range);
-				foreach( Collider2D col2 in cols )
+				foreach( Collider2D other in cols )
 				{
-					if ( col2.GetComponent< Enemy >( ) )
+					if ( other.GetComponent< Enemy >( ) )
 					{
 						// Each enemy collider in range takes a tick of damage.
-						col2.GetComponent< Enemy > ().TakeDamage( damage, gameObject, false );
+						other.GetComponent< Enemy > ().TakeDamage( damage, gameObject, false );
 					}
 				
 				}

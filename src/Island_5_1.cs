@@ -99,11 +99,11 @@ public class Island_5_1 : MonoBehaviour
 		Enemy e = go.GetComponent<Enemy>();
 		// Each dropped enemy attacks a random engine that is still alive and teleports to that
 		// engine's point.
-		int a = Random.Range(0,engines.Count);
+		int engineIndex = Random.Range(0,engines.Count);
 
-		e.enemyToAttack = engines[a].GetComponent<Enemy>();
+		e.enemyToAttack = engines[engineIndex].GetComponent<Enemy>();
 
-		e.teleport.teleportPoints = new Transform[1]{engines[a].point};
+		e.teleport.teleportPoints = new Transform[1]{engines[engineIndex].point};
 
 		e.StartTeleport();
 		// This parent is set after StartTeleport is called.

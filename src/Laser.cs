@@ -159,11 +159,11 @@ public class Laser : MonoBehaviour {
 			return;
 		}
 		timer -= Time.deltaTime;
-		float a;
+		float widthScale;
 		// Equals timer/time, so width shrinks linearly to 0. For example, time 2 and timer 0.5
 		// give 0.25. time must be nonzero.
-		a = 1-(time - timer)/time;
-		lineRenderer.SetWidth(width * a, width * a);
+		widthScale = 1-(time - timer)/time;
+		lineRenderer.SetWidth(width * widthScale, width * widthScale);
 		if(timer <= 0)
 		{
 			if(onDestroyEffect)

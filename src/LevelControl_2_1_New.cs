@@ -110,19 +110,19 @@ public class LevelControl_2_1_New : MonoBehaviour
 		
 		
 		// Keeps the camera's own z from pos while copying the hero's x and y.
-		Vector3 pos2 = pos;
+		Vector3 heroPos = pos;
 		
-		pos2.x = Hero.instance.transform.position.x;
-		pos2.y = Hero.instance.transform.position.y;
+		heroPos.x = Hero.instance.transform.position.x;
+		heroPos.y = Hero.instance.transform.position.y;
 		
 		
 		Debug.Log("ToHero");
 		
-		while(Vector3.Distance(Camera.main.transform.position, pos2) > 2)
+		while(Vector3.Distance(Camera.main.transform.position, heroPos) > 2)
 		{
 			
 			
-			Camera.main.transform.position = Vector3.MoveTowards(Camera.main.transform.position, pos2, Time.deltaTime * 40);
+			Camera.main.transform.position = Vector3.MoveTowards(Camera.main.transform.position, heroPos, Time.deltaTime * 40);
 			
 			yield return new WaitForEndOfFrame();
 		}

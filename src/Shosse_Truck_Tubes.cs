@@ -80,11 +80,11 @@ public class Shosse_Truck_Tubes : MonoBehaviour {
 	void SetAlpha (float a) {
 		for (int i = 0; i < lights.Length; i++) {
 			if (lights[i]) {
-				Color c = finalColors[i];
+				Color color = finalColors[i];
 				// Alpha scales from 0 to the original, e.g. a 0.5 with original alpha 0.8 gives
 				// 0.4.
-				c.a = Mathf.Lerp(0f,  finalColors[i].a, a);
-				lights[i].color = c;
+				color.a = Mathf.Lerp(0f,  finalColors[i].a, a);
+				lights[i].color = color;
 			}
 		}
 	}

@@ -65,10 +65,10 @@ public class TrainsZone : MonoBehaviour {
 		}
 	}
 
-	void SpawnTrain(bool r){
+	void SpawnTrain(bool fromRight){
 		timer = spawnRate;
 		icon = Instantiate(iconPrefab, transform.position, Quaternion.identity) as GameObject;
-		if(r){
+		if(fromRight){
 			curTrain = Instantiate(trainPrefab, spawnPointR.transform.position, Quaternion.identity) as GameObject;
 			curTrain.GetComponent<Train>().dir = -1;
 
