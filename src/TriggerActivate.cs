@@ -18,7 +18,7 @@ public class TriggerActivate : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (!(bool)target)
+        if (!target)
         {
             return;
         }
@@ -41,7 +41,7 @@ public class TriggerActivate : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D other)
     {
-        if (!(bool)target)
+        if (!target)
         {
             return;
         }

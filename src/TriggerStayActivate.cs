@@ -12,7 +12,7 @@ public class TriggerStayActivate : MonoBehaviour
     {
         if (Hero.instance.transform == other.transform)
         {
-            if ((bool)target)
+            if (target)
             {
                 target.SetActive(true);
             }
@@ -27,7 +27,7 @@ public class TriggerStayActivate : MonoBehaviour
     {
         if (Hero.instance.transform == other.transform)
         {
-            if ((bool)target)
+            if (target)
             {
                 target.SetActive(false);
             }
