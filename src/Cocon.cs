@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Cocon : MonoBehaviour {
 	public float shakePower,shakeSpeed,rotatePower,rotateSpeed;
-	float t,t2;
+	float rotateTime,shakeTime;
 	Vector3 startRot;
 	Vector3 startScale;
 	float timer;
@@ -46,11 +46,11 @@ public class Cocon : MonoBehaviour {
 
 	void Shake()
 	{
-		t += Time.deltaTime * rotateSpeed;
+		rotateTime += Time.deltaTime * rotateSpeed;
 		
-		t2 += Time.deltaTime * shakeSpeed;
-		float offsetRot = Mathf.PingPong(t,rotatePower * 2);
-		float offsetShake = Mathf.PingPong(t2,shakePower * 2);
+		shakeTime += Time.deltaTime * shakeSpeed;
+		float offsetRot = Mathf.PingPong(rotateTime,rotatePower * 2);
+		float offsetShake = Mathf.PingPong(shakeTime,shakePower * 2);
 		// Factor is 1 - timer/timeToExplode, so the wobble grows from 0 to full as the timer runs
 		// out.
 		offsetRot = (offsetRot - rotatePower) * (timeToExplode / timeToExplode - timer / timeToExplode);

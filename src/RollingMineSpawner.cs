@@ -17,8 +17,8 @@ public class RollingMineSpawner : MonoBehaviour {
     public float rotatePower;
     public float rotateSpeed;
     public float timeToExplode;
-    float t;
-    float t2;
+    float rotateTime;
+    float shakeTime;
     Vector3 startRot;
     Vector3 startScale;
 
@@ -90,11 +90,11 @@ public class RollingMineSpawner : MonoBehaviour {
 
     void Shake()
     {
-        t += Time.deltaTime * rotateSpeed;
-        t2 += Time.deltaTime * shakeSpeed;
+        rotateTime += Time.deltaTime * rotateSpeed;
+        shakeTime += Time.deltaTime * shakeSpeed;
         // PingPong runs 0 to twice the power and back; minus power gives a range centred on zero.
-        float offsetRot = Mathf.PingPong(t, rotatePower * 2);
-        float offsetShake = Mathf.PingPong(t2, shakePower * 2);
+        float offsetRot = Mathf.PingPong(rotateTime, rotatePower * 2);
+        float offsetShake = Mathf.PingPong(shakeTime, shakePower * 2);
 
         // The factor equals 1 - timer / timeToExplode, so the shake grows from 0 to full as the
         // timer runs out; example: timer 1 of 4 gives 0.75.
